@@ -1,0 +1,102 @@
+using UnityEngine;
+
+public class BattleMapToolGenObject : BattleMapToolBasicObject
+{
+	BattleMapToolTile m_parentTile;
+
+    GameObject m_selector;
+	TeamIndex m_teamIndex;
+
+	public UILabel m_text; 
+	public int m_index;
+
+	public BattleMapToolGenObject()
+	{
+	}
+
+	public int genIndex
+    {
+        get { return m_index; }
+        set
+        {
+			m_text.text = string.Format("{0}", value);
+            m_index = value;
+        }
+    }
+
+	public TeamIndex teamIndex
+    {
+        get { return m_teamIndex; }
+        set
+        {
+			m_teamIndex = value;
+			
+			if(m_teamIndex == TeamIndex.ENEMY)
+			{
+				Material mat = (Material)Resources.Load("Materials/Tile/Editor/EnemyGen", typeof(Material));
+				gameObject.GetComponent<Renderer>().material = mat;
+			}
+			else if(m_teamIndex == TeamIndex.NPC)
+			{
+				Material mat = (Material)Resources.Load("Materials/Tile/Editor/NpcGen", typeof(Material));
+				gameObject.GetComponent<Renderer>().material = mat;
+			}
+        }
+    }
+
+	private void Awake()
+	{
+		m_selector = ResourceManager.Instance.ClonePrefab("ObjectSelector");
+		m_selector.gameObject.SetActive(false);
+		m_selector.transform.parent = BattleMapTool.Instance.m_tileListObject.transform;
+	}
+
+	private void OnDestroy()
+	{
+		GameObject.Destroy(m_selector.gameObject);
+	}
+	
+	// Use this for initialization
+	private void Start () 
+	{
+		
+	}
+	
+	// Update is called once per frame
+	private void Update () 
+	{
+		
+	}
+
+	public override void Reset()
+	{
+		m_selector.gameObject.SetActive(false);
+	}
+
+	public override void Click()
+	{
+		RefreshSelector();
+		m_selector.gameObject.SetActive(true);
+	}
+
+	public void RefreshSelector()
+	{
+		m_selector.transform.localScale = new Vector3(1.2f, 0.4f, 1.2f);
+		Vector3 pos = this.pos;
+		m_selector.transform.position = pos;
+	}
+
+	public BattleMapToolTile parentTile
+    {
+        get { return m_parentTile; }
+        set
+        {
+            m_parentTile = value;
+        }
+    }
+
+	public override bool IsGenObject()
+	{
+		return true;
+	}
+}
