@@ -1,0 +1,7 @@
+// The start (being written).
+public static class Program
+{
+	public static void Main(string[] args)
+	{
+	}
+}
