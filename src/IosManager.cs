@@ -2,11 +2,9 @@ using System;
 
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
-using CodeStage.AntiCheat.Detectors;
 
 using System.Security.Cryptography;
 
-using SimpleJSON;
 
 
 public class IosManager : MonoBehaviour

@@ -282,7 +282,7 @@ public class AccumStatBuff : BuffEffectBase
 	public override void EndBuff(bool purification)
 	{
 		base.EndBuff(purification);
-		m_ownerStat.EndBuffStatus(m_buffData._statIndex, m_accumValue );
+		m_ownerStat.EndBuffStatus(m_buffData._statIndex, -m_accumValue );
 		SetBuffAlarmEffect( m_buffData._statIndex, -m_accumValue);
 
 		if( BattleScene.Instance && BattleScene.Instance.IsCurrState( GameState.Play ) )
@@ -327,7 +327,7 @@ public class AccumStatByMessageBuff : BuffEffectBase
 	public override void EndBuff(bool purification)
 	{
 		base.EndBuff(purification);
-		m_ownerStat.EndBuffStatus(m_buffData._statIndex, m_accumValue );
+		m_ownerStat.EndBuffStatus(m_buffData._statIndex, -m_accumValue );
 		SetBuffAlarmEffect( m_buffData._statIndex, -m_accumValue);
 
 		if( BattleScene.Instance && BattleScene.Instance.IsCurrState( GameState.Play ) )
@@ -460,7 +460,7 @@ public class AddBuffAroundUnitByMessageBuff : BuffEffectBase
 
 
 			// 수치 기반일때
-			if( m_buffData._targetStatIndex != StatusIndex.none )
+			if( m_buffData._targetStatIndex != StatusIndex.None )
 			{
 				float ownerValue = 0f;
 				if( m_buffData._targetStatIndex == StatusIndex.MaxHealthPoint )

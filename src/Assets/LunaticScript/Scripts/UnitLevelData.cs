@@ -16,7 +16,7 @@ public class UnitLevelData
 		_unitIndexName = values[index+idx];
 		idx++;
 		
-		for (StatusIndex i = StatusIndex.MaxHealthPoint; i < StatusIndex.Max_Stat; i++)
+		for (StatusIndex i = StatusIndex.MaxHealthPoint; i < StatusIndex.Max; i++)
 		{
 			float statValue = 0.0f;
 			if (values[index+idx] != string.Empty)
@@ -43,7 +43,7 @@ public class UnitLevelData
 		}
 		idx++;
 		
-		for (StatusIndex i = StatusIndex.MaxHealthPoint; i < StatusIndex.Max_Stat; i++)
+		for (StatusIndex i = StatusIndex.MaxHealthPoint; i < StatusIndex.Max; i++)
 		{
 			float statValue = 0.0f;
 			if (values[index+idx] != string.Empty)
@@ -54,7 +54,7 @@ public class UnitLevelData
 			idx++;
 		}	
 
-		for (StatusIndex i = StatusIndex.MaxHealthPoint; i < StatusIndex.Max_Stat; i++)
+		for (StatusIndex i = StatusIndex.MaxHealthPoint; i < StatusIndex.Max; i++)
 		{
 			float firstValue = _firstData.GetStatValue(i);
 			float lastValue = _lastData.GetStatValue(i);
@@ -86,7 +86,7 @@ public class UnitLevelData
 		{
 			UnitStatusData data = new UnitStatusData();
 
-			for (StatusIndex i = StatusIndex.MaxHealthPoint; i < StatusIndex.Max_Stat; i++)
+			for (StatusIndex i = StatusIndex.MaxHealthPoint; i < StatusIndex.Max; i++)
 			{
 				float value = _lastData.GetStatValue(i) + ((_lastData.GetStatValue(i) - _centerData.GetStatValue(i))/((float)maxLevel/2.0f)*((float)key-(float)maxLevel));
 				data.SetStatValue(i, value);
@@ -98,7 +98,7 @@ public class UnitLevelData
 			UnitStatusData data = new UnitStatusData();
 			if (key < maxLevel/2)
 			{
-				for (StatusIndex i = StatusIndex.MaxHealthPoint; i < StatusIndex.Max_Stat; i++)
+				for (StatusIndex i = StatusIndex.MaxHealthPoint; i < StatusIndex.Max; i++)
 				{
 					float value = _firstData.GetStatValue(i) + ((_centerData.GetStatValue(i) - _firstData.GetStatValue(i))/((float)maxLevel/2.0f)*key);
 					data.SetStatValue(i, value);
@@ -106,7 +106,7 @@ public class UnitLevelData
 			}
 			else
 			{
-				for (StatusIndex i = StatusIndex.MaxHealthPoint; i < StatusIndex.Max_Stat; i++)
+				for (StatusIndex i = StatusIndex.MaxHealthPoint; i < StatusIndex.Max; i++)
 				{
 					float value = _centerData.GetStatValue(i) + ((_lastData.GetStatValue(i) - _centerData.GetStatValue(i))/((float)maxLevel/2.0f)*(key-maxLevel/2));
 					data.SetStatValue(i, value);

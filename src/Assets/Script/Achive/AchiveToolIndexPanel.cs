@@ -12,7 +12,7 @@ public class AchiveToolIndexPanel : FFMonoBehaviour
 	void			Start()
 	{
 		m_achiveIndexList.items.Clear();
-		for (AchiveIndex i = AchiveIndex.None; i < AchiveIndex.AchiveMax; ++i)
+		for (AchiveIndex i = AchiveIndex.None; i < AchiveIndex.Max; ++i)
 		{
 			m_achiveIndexList.items.Add(string.Format("{0}", i));
 		}

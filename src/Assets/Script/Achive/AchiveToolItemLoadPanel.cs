@@ -12,7 +12,7 @@ public class AchiveToolItemLoadPanel : GuiPanel
 	// Base Functions
 	public void		Start()
 	{
-		for (ItemType i = ItemType.None; i < ItemType.MAX; ++i)
+		for (ItemType i = ItemType.None; i < ItemType.EndOfItemType; ++i)
 		{
 			m_typeList.items.Add(string.Format("{0}", i));
 		}

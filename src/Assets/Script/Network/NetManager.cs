@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class NetManager : SingletonBehaviour<NetManager>
 {
-	private const string	GameServerIP	= "game-server.example";
+	private const string	GameServerIP	= "127.0.0.1";
 	private const ushort	GameServerPort	= 12000;
 
 	private IxviRo.GameSession		m_gameSession = new IxviRo.GameSession();
@@ -23,7 +23,10 @@ public class NetManager : SingletonBehaviour<NetManager>
 
 	public void ConnectGameServer()
 	{
-		m_gameSession.Initialize(GameServerIP, GameServerPort);
+		string server = System.Environment.GetEnvironmentVariable("GAME_SERVER");
+		string[] address = ( string.IsNullOrEmpty(server) ? GameServerIP + ":" + GameServerPort : server ).Split(':');
+		m_gameSession.Initialize(address[0], ushort.Parse(address[1]));
+		m_gameSession.Connect();
 	}
 
 	void Update()

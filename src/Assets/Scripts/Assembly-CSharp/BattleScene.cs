@@ -116,6 +116,8 @@ public class BattleScene : FFMonoBehaviour
 		gameObject.AddComponent<SkillDirectionManager>();
 		gameObject.AddComponent<TileManager>();
 		gameObject.AddComponent<ShaderManager>();
+		gameObject.AddComponent<GenManager>();
+		gameObject.AddComponent<AIManager>();
 		
 		m_inputManager = gameObject.AddComponent<GameInputManager>() as GameInputManager;
 		

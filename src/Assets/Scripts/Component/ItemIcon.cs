@@ -38,7 +38,7 @@ public class ItemIcon : FFMonoBehaviour
 		set;
 	}
 
-	public void SetIcon(int index, int num, ClickItemIcon clickItemIcon = null)
+	public void SetIcon(int index, int num = 0, ClickItemIcon clickItemIcon = null)
 	{
 		m_clickItemIcon = clickItemIcon;
 		_itemIndex = index;

@@ -74,7 +74,7 @@ public class GenManager : FFMonoBehaviour
 		// 처리.
 		Unit unit = BattleScene.Instance.SettingGenUnit(m_activeGenList[0]);
 
-		if (unit.GetTeamIndex() == TeamIndex.Player)
+		if (unit.GetTeamIndex() == TeamIndex.PLAYER)
 		{
 			ObjectManager.Instance.AddNumPlayerTeam(1);
 		}

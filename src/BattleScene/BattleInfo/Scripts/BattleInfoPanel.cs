@@ -82,7 +82,7 @@ public class BattleInfoPanel : GuiPanel
 		Util.RemoveGridChild(m_playerSkillGrid);
 		Util.ResetDragPanelPosition(m_playerSkillPanel);
 		
-		for (SkillSlotIndex index = SkillSlotIndex.Attack; index < SkillSlotIndex.MaxCount; ++index)
+		for (SkillSlotIndex index = SkillSlotIndex.Attack; index < SkillSlotIndex.__End; ++index)
         {
             SkillInfo info = m_owner.unitStatus.GetSkillInfoBySlotIndex(index);
 

@@ -131,7 +131,7 @@ public class SkillDirectionManager : FFMonoBehaviour
         }
         else if (UserInfo.Instance.optionData.skipEnemyBattle || UserInfo.Instance.stageData.autoBattleSystem)
         {
-            if (BattleScene.Instance && BattleScene.Instance.turnUnit && BattleScene.Instance.turnUnit.GetTeamIndex() != eTeamIndex.PLAYER)
+            if (BattleScene.Instance && BattleScene.Instance.turnUnit && BattleScene.Instance.turnUnit.GetTeamIndex() != TeamIndex.PLAYER)
             {
                 m_currTime = 1f;
             }
@@ -156,7 +156,7 @@ public class SkillDirectionManager : FFMonoBehaviour
 
     private void ParseEffect(XmlNode node)
     {
-        if (UserInfo.Instance.optionData.skipEnemyBattle && BattleScene.Instance && BattleScene.Instance.turnUnit && BattleScene.Instance.turnUnit.GetTeamIndex() != eTeamIndex.PLAYER)
+        if (UserInfo.Instance.optionData.skipEnemyBattle && BattleScene.Instance && BattleScene.Instance.turnUnit && BattleScene.Instance.turnUnit.GetTeamIndex() != TeamIndex.PLAYER)
         {
             return;
         }

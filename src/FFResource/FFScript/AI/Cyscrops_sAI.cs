@@ -48,10 +48,10 @@ public class Cyscrops_sAI : BaseAI
             // AI 안보는 스킬을 공격이 아닌 애네가 컨트롤한다.
             SkillInfo tileCheckSkill = m_owner.unitStatus.GetSkillInfoBySlotIndex( SkillSlotIndex.Select2 );
             TileManager.Instance.pathFinding.SettingTile( m_owner, m_owner.GetCurrTile(), m_move, m_range, tileCheckSkill ); // 타일을 미리 준비한다.        
-            SkillInfo targetSkill = m_owner.unitStatus.GetSkillInfoBySlotIndex( SkillSlotIndex.Select2 );
+            SkillInfo moveSkill = m_owner.unitStatus.GetSkillInfoBySlotIndex( SkillSlotIndex.Select2 );
             BattleInfoPanel.Instance.ClickSkillButton( SkillSlotIndex.Select2 );
         
-            TileManager.Instance.pathFinding.ShowAITrail( m_owner, m_owner.GetCurrTile(), m_bestTarget.moveTile, m_bestTarget.skillTile, targetSkill );
+            TileManager.Instance.pathFinding.ShowAITrail( m_owner, m_owner.GetCurrTile(), m_bestTarget.moveTile, m_bestTarget.skillTile, moveSkill );
         
             // 종료. 이동만...
             m_owner.ActiveActionByAI( m_owner.GetStartTile(), m_owner.GetStartTile(), SkillSlotIndex.Select2 );

@@ -436,7 +436,7 @@ public class DungeonData
         if (checkCondition)
         {
             //난이도 체크
-            if (ChanceManager.Instance.m_difficult < Difficult.Difficult3)
+            if (ChanceManager.Instance.m_difficult < StageDifficult.Hell)
                 return;
             //레벨 체크
             if (UserInfo.Instance.playerData.maxPlayerLevel < 41)

@@ -121,7 +121,7 @@ namespace IxviRo
 		protected void SetSocketOption()
 		{
 			m_socket.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
-			m_socket.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.DontLinger, true);
+			m_socket.LingerState		= new LingerOption(false, 0);
 			m_socket.NoDelay			= true;
 			m_socket.ReceiveBufferSize	= 64000;
 			m_socket.SendBufferSize		= 64000;

@@ -17,7 +17,7 @@ public class StageToolSurelyItemInfo : MonoBehaviour
 	{
 		m_dropTypeList.items.Clear();
 
-		for(ItemDropType index = ItemDropType.None; index < ItemDropType.Count; ++index)
+		for(ItemDropType index = ItemDropType.None; index < ItemDropType.EndOfItemDropType; ++index)
 		{
 			m_dropTypeList.items.Add(string.Format("{0}", index));
 		}

@@ -1,5 +1,3 @@
-using Common;
-using Message;
 using UnityEngine;
 
 public class QuestPanel : GuiPanel

@@ -2,16 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Xml;
 
-public enum AchiveIndex
-{
-    None = 0,
-    StartPlayer,
-    MovingMaster,
-    BallOlympics,
-    ChallengerMaster,
-    TowerOfTruth,
-    Max,
-}
 public class AchiveToolScene : FFMonoBehaviour
 {
     private static AchiveToolScene instance = null;

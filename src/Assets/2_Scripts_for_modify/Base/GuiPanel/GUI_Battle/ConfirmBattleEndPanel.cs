@@ -1,4 +1,3 @@
-using UnityASync;
 using UnityEngine;
 
 public class ConfirmBattleEndPanel : GuiPanel

@@ -1,4 +1,3 @@
-using UnityASync;
 using UnityEngine;
 
 public class DetailSkillInfoListPanel : GuiPanel
@@ -23,7 +22,7 @@ public class DetailSkillInfoListPanel : GuiPanel
 
         Util.ResetDragPanelPosition (m_dragPanel);
 
-        for (SkillSlotIndex i=SkillSlotIndex.Start; i<SkillSlotIndex.MAX; ++i) {
+        for (SkillSlotIndex i=SkillSlotIndex.Start; i<SkillSlotIndex.__End; ++i) {
             SkillInfo skillInfo = owner.unitStatus.GetSkillInfoBySlotIndex (i);
             if (skillInfo == null) {
                 continue;

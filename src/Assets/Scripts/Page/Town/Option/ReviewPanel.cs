@@ -1,5 +1,4 @@
 using UnityEngine;
-using Message;
 
 public class ReviewPanel : GuiPanel 
 {
@@ -11,7 +10,7 @@ public class ReviewPanel : GuiPanel
     {
         this.ShowPanel();
         
-        if (ScriptManager.Instance.languageIndex == LanguageIndex.Korean_valvalix 
+        if (ScriptManager.Instance.languageIndex == LanguageIndex.Korean 
             || ScriptManager.Instance.languageIndex == LanguageIndex.Korean)
         {
             m_naverButton.SetActive(true);

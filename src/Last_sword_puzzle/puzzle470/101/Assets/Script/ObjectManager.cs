@@ -56,9 +56,9 @@ public class ObjectManager : FFMonoBehaviour
     public Unit AddUnit(GenInfo info, Tile genTile)
     {
         int newUnitIndex = info._unitIndex;
-        if (EnumId.Unit != info._unitcategory1 ||
-             EnumId.Unit != info._unitcategory2 ||
-                 EnumId.Unit != info._unitcategory3)
+        if (UnitCategory1.None != info._unitcategory1 ||
+             UnitCategory1.None != info._unitcategory2 ||
+                 UnitCategory1.None != info._unitcategory3)
         {
             List<UnitScript> list = ScriptManager.Instance.GetUnitScriptListByCategory(info._unitcategory1);
             if (list != null)

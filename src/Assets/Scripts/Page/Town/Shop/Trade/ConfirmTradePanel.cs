@@ -1,6 +1,4 @@
 using UnityEngine;
-using Common;
-using Message;
 
 public class ConfirmTradePanel : GuiPanel
 {

@@ -80,7 +80,7 @@ public class GameInfoPanel : FFMonoBehaviour
 		for(int i = 0 ; i < unitList.Count ; ++ i)
 		{
 			//아군일 떄
-			if(unitList[i].GetTeamIndex() != TeamIndex.Player) continue;
+			if(unitList[i].GetTeamIndex() != TeamIndex.PLAYER) continue;
 				
 			//획득 증폭률 증가
 			gainRatio += unitList[i].unitStatus.GetStatusValue(StatusIndex.GainAssets) * 0.01f;

@@ -42,7 +42,7 @@ public class TurnListButton : MonoBehaviour
 			unitType = "Attacker";
 
 		//인간 배경, 마크 설정
-		if(m_unit.GetTeamIndex() == TeamIndex.Player)
+		if(m_unit.GetTeamIndex() == TeamIndex.PLAYER)
 		{
 			m_background.spriteName = "IconNormalBack";
 			m_markSprite.spriteName = string.Format("Player{0}Mark", unitType);

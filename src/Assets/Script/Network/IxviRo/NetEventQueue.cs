@@ -1,0 +1,9 @@
+namespace IxviRo
+{
+	public class NetEventQueue : MwMrQueue<NetEvent>
+	{
+		public NetEventQueue(int capacity) : base(capacity)
+		{
+		}
+	}
+}

@@ -1,0 +1,4 @@
+namespace IxviRo
+{
+	public delegate void PacketHandler(ushort id, byte[] data);
+}

@@ -1,0 +1,2 @@
+public delegate void DelegateInappBuyResult(bool result);
+public delegate void GpgsResult(bool result);

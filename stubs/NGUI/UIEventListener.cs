@@ -1,0 +1,31 @@
+// Stands in for NGUI's UIEventListener: passes the OnClick / OnPress messages an object gets to the delegates hooked on it.
+using UnityEngine;
+
+public class UIEventListener : MonoBehaviour
+{
+	public delegate void VoidDelegate(GameObject go);
+	public delegate void BoolDelegate(GameObject go, bool state);
+
+	public VoidDelegate onClick;
+	public BoolDelegate onPress;
+
+	void OnClick()
+	{
+		if (onClick != null)
+			onClick(gameObject);
+	}
+
+	void OnPress(bool isPressed)
+	{
+		if (onPress != null)
+			onPress(gameObject, isPressed);
+	}
+
+	public static UIEventListener Get(GameObject go)
+	{
+		UIEventListener listener = go.GetComponent<UIEventListener>();
+		if (listener == null)
+			listener = go.AddComponent<UIEventListener>();
+		return listener;
+	}
+}

@@ -1,0 +1,258 @@
+// Stands in for Unity's assets: Resources (text files read from src/**/Resources, prefabs as placeholders, blank art), TextAsset,
+// textures, materials, shaders, sounds, fonts, and PlayerPrefs kept in GAME_DATA_DIR.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Text;
+
+namespace UnityEngine
+{
+	public static partial class Engine
+	{
+		internal static readonly Dictionary<string, Object> s_assets = new Dictionary<string, Object>();
+		internal static readonly Dictionary<string, TextAsset> s_texts = new Dictionary<string, TextAsset>(StringComparer.OrdinalIgnoreCase);
+		static SortedDictionary<string, string> s_resources;
+		static readonly string[] s_textKinds = { ".xml", ".txt", ".csv", ".bytes", ".json" };
+
+		// Every text file under a folder named Resources in SourceRoot, by its path there without extension.
+		static SortedDictionary<string, string> ResourceFiles()
+		{
+			if (s_resources == null)
+			{
+				s_resources = new SortedDictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+				if (Directory.Exists(SourceRoot))
+				{
+					List<string> dirs = new List<string>(Directory.GetDirectories(SourceRoot, "Resources", SearchOption.AllDirectories));
+					dirs.Sort(StringComparer.Ordinal);
+					foreach (string dir in dirs)
+					{
+						foreach (string file in Directory.GetFiles(dir, "*", SearchOption.AllDirectories))
+						{
+							string key = Path.GetRelativePath(dir, file).Replace('\\', '/');
+							if (Array.IndexOf(s_textKinds, Path.GetExtension(file).ToLowerInvariant()) >= 0 && !s_resources.ContainsKey(key = key.Substring(0, key.Length - Path.GetExtension(file).Length)))
+							{
+								s_resources[key] = file;
+							}
+						}
+					}
+				}
+			}
+			return s_resources;
+		}
+
+		static string Clean(string path) { return path.Replace('\\', '/').Trim().Trim('/'); }
+
+		internal static TextAsset LoadText(string path)
+		{
+			path = Clean(path);
+			if (!s_texts.TryGetValue(path, out TextAsset t) && ResourceFiles().TryGetValue(path, out string file))
+			{
+				s_texts[path] = t = new TextAsset(File.ReadAllBytes(file), Path.GetFileNameWithoutExtension(file));
+			}
+			return t;
+		}
+
+		internal static Object LoadResource(string path, Type type)
+		{
+			path = Clean(path);
+			string last = path.Substring(path.LastIndexOf('/') + 1);
+			if (type == typeof(Object))
+			{
+				TextAsset t = LoadText(path);
+				if (t != null)
+				{
+					return t;
+				}
+				string top = path.Split('/')[0].ToLowerInvariant();
+				type = top == "materials" ? typeof(Material) : top == "textures" ? typeof(Texture2D) : top == "sound" || top == "sounds" ? typeof(AudioClip) : typeof(GameObject);
+			}
+			if (type == typeof(TextAsset))
+			{
+				return LoadText(path);
+			}
+			bool prefab = type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type);
+			string key = (prefab ? "prefab" : type.FullName) + "|" + path.ToLowerInvariant();
+			if (!s_assets.TryGetValue(key, out Object o) || !o)
+			{
+				s_assets[key] = o = prefab ? MakeTree(last, FindType(last), true) : Blank(type, last);
+			}
+			if (type != typeof(GameObject) && o is GameObject g)
+			{
+				return g.GetComponent(type) ?? g.AddComponent(type);
+			}
+			return o;
+		}
+
+		internal static List<Object> LoadFolder(string path, Type type)
+		{
+			List<Object> l = new List<Object>();
+			if (type == typeof(Object) || type == typeof(TextAsset))
+			{
+				string prefix = Clean(path) + "/";
+				foreach (string key in ResourceFiles().Keys)
+				{
+					if (key.StartsWith(prefix, StringComparison.OrdinalIgnoreCase) || prefix == "/")
+					{
+						l.Add(LoadText(key));
+					}
+				}
+			}
+			return l;
+		}
+	}
+
+	public static class Resources
+	{
+		public static Object Load(string path) { return Engine.LoadResource(path, typeof(Object)); }
+		public static Object Load(string path, Type systemTypeInstance) { return Engine.LoadResource(path, systemTypeInstance); }
+		public static T Load<T>(string path) where T : Object { return (T)Engine.LoadResource(path, typeof(T)); }
+		public static Object[] LoadAll(string path) { return Engine.LoadFolder(path, typeof(Object)).ToArray(); }
+		public static Object[] LoadAll(string path, Type systemTypeInstance) { return Engine.LoadFolder(path, systemTypeInstance).ToArray(); }
+		public static T[] LoadAll<T>(string path) where T : Object { return Engine.LoadFolder(path, typeof(T)).ConvertAll(o => (T)o).ToArray(); }
+		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { m_done = true }; }
+	}
+
+	public class TextAsset : Object
+	{
+		readonly byte[] m_bytes;
+		string m_text;
+		public TextAsset() : this(new byte[0], "") { }
+		internal TextAsset(byte[] bytes, string name) { m_bytes = bytes; m_name = name; }
+		public byte[] bytes { get { return m_bytes; } }
+		public string text
+		{
+			get
+			{
+				if (m_text == null)
+				{
+					using (StreamReader r = new StreamReader(new MemoryStream(m_bytes), Encoding.UTF8, true))
+					{
+						m_text = r.ReadToEnd();
+					}
+				}
+				return m_text;
+			}
+		}
+		public override string ToString() { return text; }
+	}
+
+	public class Texture : Object
+	{
+		public virtual int width { get; set; } = 2;
+		public virtual int height { get; set; } = 2;
+	}
+
+	public class Texture2D : Texture
+	{
+		public Texture2D() { }
+		public Texture2D(int width, int height) { this.width = width; this.height = height; }
+	}
+
+	public class RenderTexture : Texture
+	{
+		public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
+		public bool Create() { return true; }
+		public void Release() { }
+	}
+
+	public class Shader : Object
+	{
+		public static Shader Find(string name) { return new Shader { name = name }; }
+	}
+
+	public class Material : Object
+	{
+		readonly Dictionary<string, object> m_values = new Dictionary<string, object>();
+		public Material(Shader shader) { this.shader = shader; }
+		public Material(Material source) { shader = source.shader; m_values = new Dictionary<string, object>(source.m_values); name = source.name; }
+		internal Material() { }
+		internal override Object Copy() { return new Material(this); }
+		public Shader shader { get; set; }
+		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
+		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
+		T Get<T>(string name, T none) { return m_values.TryGetValue(name, out object v) && v is T t ? t : none; }
+		public void SetColor(string name, Color value) { m_values[name] = value; }
+		public Color GetColor(string name) { return Get(name, Color.white); }
+		public void SetFloat(string name, float value) { m_values[name] = value; }
+		public float GetFloat(string name) { return Get(name, 0f); }
+		public void SetTexture(string name, Texture value) { m_values[name] = value; }
+		public Texture GetTexture(string name) { return Get<Texture>(name, null); }
+		public void SetTextureOffset(string name, Vector2 value) { m_values[name + "_ST"] = value; }
+		public Vector2 GetTextureOffset(string name) { return Get(name + "_ST", Vector2.zero); }
+	}
+
+	public class AudioClip : Object
+	{
+		public float length { get { return 0f; } }
+	}
+
+	public class Font : Object
+	{
+	}
+
+	// PlayerPrefs in one file of GAME_DATA_DIR, written on each change.
+	public static class PlayerPrefs
+	{
+		static readonly Dictionary<string, object> s_values = new Dictionary<string, object>();
+		static string FilePath { get { return Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt"); } }
+
+		internal static void Load()
+		{
+			s_values.Clear();
+			if (!File.Exists(FilePath))
+			{
+				return;
+			}
+			foreach (string line in File.ReadAllLines(FilePath))
+			{
+				string[] p = line.Split('\t');
+				if (p.Length == 3)
+				{
+					string key = Unescape(p[1]), v = Unescape(p[2]);
+					s_values[key] = p[0] == "i" ? int.Parse(v, CultureInfo.InvariantCulture) : p[0] == "f" ? float.Parse(v, CultureInfo.InvariantCulture) : (object)v;
+				}
+			}
+		}
+		static string Escape(string s) { return s.Replace("\\", "\\\\").Replace("\t", "\\t").Replace("\n", "\\n").Replace("\r", "\\r"); }
+		static string Unescape(string s)
+		{
+			StringBuilder b = new StringBuilder(s.Length);
+			for (int i = 0; i < s.Length; i++)
+			{
+				char c = s[i];
+				if (c == '\\' && i + 1 < s.Length)
+				{
+					c = s[++i];
+					c = c == 't' ? '\t' : c == 'n' ? '\n' : c == 'r' ? '\r' : c;
+				}
+				b.Append(c);
+			}
+			return b.ToString();
+		}
+		public static void Save()
+		{
+			StringBuilder b = new StringBuilder();
+			foreach (KeyValuePair<string, object> p in s_values)
+			{
+				string kind = p.Value is int ? "i" : p.Value is float ? "f" : "s";
+				b.Append(kind).Append('\t').Append(Escape(p.Key)).Append('\t').Append(Escape(Convert.ToString(p.Value, CultureInfo.InvariantCulture) ?? "")).Append('\n');
+			}
+			Directory.CreateDirectory(Application.persistentDataPath);
+			string tmp = FilePath + ".tmp";
+			File.WriteAllText(tmp, b.ToString());
+			File.Move(tmp, FilePath, true);
+		}
+		static void Set(string key, object value) { s_values[key] = value; Save(); }
+		static T Get<T>(string key, T none) { return s_values.TryGetValue(key, out object v) && v is T t ? t : none; }
+		public static void SetInt(string key, int value) { Set(key, value); }
+		public static void SetFloat(string key, float value) { Set(key, value); }
+		public static void SetString(string key, string value) { Set(key, value ?? ""); }
+		public static int GetInt(string key, int defaultValue = 0) { return Get(key, defaultValue); }
+		public static float GetFloat(string key, float defaultValue = 0f) { return Get(key, defaultValue); }
+		public static string GetString(string key, string defaultValue = "") { return Get(key, defaultValue); }
+		public static bool HasKey(string key) { return s_values.ContainsKey(key); }
+		public static void DeleteKey(string key) { if (s_values.Remove(key)) Save(); }
+		public static void DeleteAll() { s_values.Clear(); Save(); }
+	}
+}
