@@ -118,6 +118,10 @@ public class BattleScene : FFMonoBehaviour
 		gameObject.AddComponent<ShaderManager>();
 		gameObject.AddComponent<GenManager>();
 		gameObject.AddComponent<AIManager>();
+		ResourceManager.Instance.ClonePrefab("BattleCamera");
+		ResourceManager.Instance.ClonePrefab("CameraController");
+		ResourceManager.Instance.ClonePrefab("CutSceneManager");
+		ResourceManager.Instance.ClonePrefab("BattlePopupInfo");
 		
 		m_inputManager = gameObject.AddComponent<GameInputManager>() as GameInputManager;
 		

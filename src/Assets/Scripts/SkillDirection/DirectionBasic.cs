@@ -29,6 +29,11 @@ public class DirectionBasic
         return m_end;
     }
 
+    public bool IsPlay()
+    {
+        return m_play;
+    }
+
     public virtual void DirectionStart()
     {
         m_end = false;

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 public class SkillManager : FFMonoBehaviour
 {
     const float MIN_TIME = 0.3f;
+    const float EFFECT_TIME = 1f;
     const float MAX_TIME = 5f;
 
     static SkillManager instance;
@@ -20,6 +21,7 @@ public class SkillManager : FFMonoBehaviour
     bool m_attackTag;
     bool m_forceEnd;
     float m_elapsedTime;
+    float m_effectTime;
 
     public override void Awake()
     {
@@ -113,6 +115,7 @@ public class SkillManager : FFMonoBehaviour
         m_attackTag = false;
         m_forceEnd = false;
         m_elapsedTime = 0f;
+        m_effectTime = 0f;
 
         // 연출 파일 이름은 스킬 IndexName
         SkillDirectionManager.Instance.SetDirection(skillScript._skillIndexName);
@@ -252,8 +255,18 @@ public class SkillManager : FFMonoBehaviour
         List<DirectionBasic> directionList = SkillDirectionManager.Instance.m_directionList;
         if (directionList.Count != 0)
         {
-            // 스스로 사라지지 않는 이펙트는 정리해서 연출이 끝나게 한다.
-            if (m_elapsedTime >= MAX_TIME && !m_forceEnd)
+            // 시작한 이펙트만 남으면 잠시 뒤 정리해서 연출이 끝나게 한다. (스스로 사라지지 않는 이펙트)
+            bool onlyEffect = true;
+            for (int i = 0; i < directionList.Count; i++)
+            {
+                if (directionList[i] is EffectDirection ? !directionList[i].IsPlay() : !directionList[i].IsEnd())
+                {
+                    onlyEffect = false;
+                }
+            }
+
+            m_effectTime = onlyEffect ? m_effectTime + Time.deltaTime : 0f;
+            if (!m_forceEnd && (m_effectTime >= EFFECT_TIME || m_elapsedTime >= MAX_TIME))
             {
                 m_forceEnd = true;
                 for (int i = 0; i < directionList.Count; i++)

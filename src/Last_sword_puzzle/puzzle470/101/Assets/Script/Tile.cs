@@ -226,7 +226,7 @@ public class Tile : MonoBehaviour
         if (m_showSkill) text += " skill";
         if (m_showTrail) text += " trail";
         if (m_showTarget) text += " target";
-        if (m_useUnit != null) text += " " + m_useUnit.GetName();
+        if (m_useUnit != null) text += " " + (m_useUnit.GetName() ?? m_useUnit.name);
         return text.Length == 0 ? null : text.Trim();
     }
 }
