@@ -33,6 +33,7 @@ public class AdvertisingPanel : GuiPanel {
 			return;
 		}
 		instance = this;
+		m_waitPanel.gameObject.SetActive(false);
 	}
 
 	public override void UpdateOneSecond ()

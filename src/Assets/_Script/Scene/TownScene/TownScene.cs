@@ -85,6 +85,8 @@ public class TownScene : FFMonoBehaviour
 			UserInfo.Instance.FirstSettingAfterPlay();
 
 		ResourceManager.Instance.LoadPrefabFloder("Prefabs/TownPrefab");
+		ResourceManager.Instance.ClonePrefab("StageManager");
+		ResourceManager.Instance.ClonePrefab("AchivementManager");
 
 		m_talkDialog.SetActive(true);
 		m_selectButtonPanel.SetActive(true);
