@@ -53,6 +53,10 @@ namespace UnityEngine
 			try
 			{
 				root = new GameObject(name);
+				if (asset)
+				{
+					root.AddComponent(typeof(Renderer));
+				}
 				if (type != null)
 				{
 					Complete(root.AddComponent(type), 0);
@@ -147,13 +151,12 @@ namespace UnityEngine
 
 		static object Fill(GameObject owner, Type type, string name, int depth, bool single)
 		{
-			if (type == typeof(GameObject))
+			// a plain object of a prefab is a mesh: it carries a (blank) renderer
+			if (type == typeof(GameObject) || type == typeof(Transform))
 			{
-				return Child(owner, name);
-			}
-			if (type == typeof(Transform))
-			{
-				return Child(owner, name).m_transform;
+				GameObject g = Child(owner, name);
+				g.AddComponent(typeof(Renderer));
+				return type == typeof(GameObject) ? (object)g : g.m_transform;
 			}
 			if (typeof(Component).IsAssignableFrom(type))
 			{
