@@ -124,16 +124,26 @@ public static class Program
 		}
 		else
 		{
-			Component input = go.GetComponent("UIInput");
+			// a text field, or the value of a popup list, slider (0 to 1) or toggle (true/false)
+			Component input = go.GetComponent("UIInput") ?? go.GetComponent("UIPopupList") ?? go.GetComponent("UISlider") ?? go.GetComponent("UIToggle");
 			if (input == null)
 			{
-				return "no UIInput on " + w[1];
+				return "no UIInput, UIPopupList, UISlider or UIToggle on " + w[1];
 			}
 			Type t = input.GetType();
 			PropertyInfo p = t.GetProperty("value");
 			if (p != null)
 			{
-				p.SetValue(input, w[2]);
+				object value;
+				try
+				{
+					value = Convert.ChangeType(w[2], p.PropertyType, CultureInfo.InvariantCulture);
+				}
+				catch (FormatException)
+				{
+					return "not a " + p.PropertyType.Name + ": " + w[2];
+				}
+				p.SetValue(input, value);
 			}
 			else
 			{

@@ -75,6 +75,17 @@ public class GPGSManager : FFMonoBehaviour
 		m_saveResult(status == SavedGameRequestStatus.Success);
 	}
 
+	// 게임 UI 에는 복원 버튼이 없다 (TownOptionPanel.LoadButton 이 비어 있음): SendMessage("LoadGame", 파일 이름) 으로 부른다.
+	public void LoadGame(string fileName)
+	{
+		LoadGame(fileName, LoadResult);
+	}
+
+	void LoadResult(bool success)
+	{
+		Debug.Log(string.Format("GPGSManager: load {0}", success ? "done" : "failed"));
+	}
+
 	public void LoadGame(string fileName, GpgsResult result)
 	{
 		m_loadResult = result;

@@ -233,7 +233,7 @@ public class Util
 		UIRoot uiRoot = new GameObject("UI Root").AddComponent<UIRoot>();
 		GameObject camera = new GameObject("Camera");
 		camera.transform.parent = uiRoot.transform;
-		camera.AddComponent<Camera>();
+		camera.AddComponent<Camera>().orthographic = true;	// NGUI 의 UI 카메라
 		camera.AddComponent<UICamera>();
 		new GameObject("Center").transform.parent = camera.transform;
 		return uiRoot;

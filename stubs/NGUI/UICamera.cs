@@ -53,6 +53,8 @@ public class UICamera : MonoBehaviour
 		s_mouse.pos = Input.mousePosition;
 		hoveredObject = null;
 		currentCamera = null;
+		// only a press or a release needs the object under the pointer
+		bool press = Input.GetMouseButtonDown(0) || Input.GetMouseButtonUp(0);
 		foreach (UICamera uiCamera in s_list)
 		{
 			Camera cam = uiCamera.GetComponent<Camera>();
@@ -61,7 +63,7 @@ public class UICamera : MonoBehaviour
 			if (currentCamera == null)
 				currentCamera = cam;
 			RaycastHit hit;
-			if (Physics.Raycast(cam.ScreenPointToRay(Input.mousePosition), out hit, float.PositiveInfinity, cam.cullingMask))
+			if (press && Physics.Raycast(cam.ScreenPointToRay(Input.mousePosition), out hit, float.PositiveInfinity, cam.cullingMask))
 			{
 				currentCamera = cam;
 				hoveredObject = hit.collider.gameObject;

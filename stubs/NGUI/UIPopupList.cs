@@ -9,7 +9,7 @@ public class UIPopupList : MonoBehaviour
 	public List<string> items = new List<string>();
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 
-	string m_value;
+	string m_value = "";
 
 	public string value
 	{

@@ -48,8 +48,9 @@ public class UIToggle : MonoBehaviour
 
 	void OnClick()
 	{
-		// In a group, one stays on: clicking the one that is on does nothing.
-		if (enabled && !(m_value && group != 0))
+		// In a group, one stays on: clicking the one that is on does nothing; a switched-off collider takes no clicks.
+		Collider c = GetComponent<Collider>();
+		if (enabled && (c == null || c.enabled) && !(m_value && group != 0))
 			value = !m_value;
 	}
 

@@ -14,6 +14,9 @@ namespace UnityEngine
 		internal static readonly Dictionary<string, TextAsset> s_texts = new Dictionary<string, TextAsset>(StringComparer.OrdinalIgnoreCase);
 		static SortedDictionary<string, string> s_resources;
 		static readonly string[] s_textKinds = { ".xml", ".txt", ".csv", ".bytes", ".json" };
+		// Art files (prefabs, sounds) kept under a Resources folder, by path without extension: blank placeholders of their name.
+		static SortedDictionary<string, Type> s_art;
+		static readonly Dictionary<string, Type> s_artKinds = new Dictionary<string, Type> { { ".prefab", typeof(GameObject) }, { ".wav", typeof(AudioClip) }, { ".ogg", typeof(AudioClip) } };
 
 		// Every text file under a folder named Resources in SourceRoot, by its path there without extension.
 		static SortedDictionary<string, string> ResourceFiles()
@@ -21,6 +24,7 @@ namespace UnityEngine
 			if (s_resources == null)
 			{
 				s_resources = new SortedDictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+				s_art = new SortedDictionary<string, Type>(StringComparer.OrdinalIgnoreCase);
 				if (Directory.Exists(SourceRoot))
 				{
 					List<string> dirs = new List<string>(Directory.GetDirectories(SourceRoot, "Resources", SearchOption.AllDirectories));
@@ -33,6 +37,10 @@ namespace UnityEngine
 							if (Array.IndexOf(s_textKinds, Path.GetExtension(file).ToLowerInvariant()) >= 0 && !s_resources.ContainsKey(key = key.Substring(0, key.Length - Path.GetExtension(file).Length)))
 							{
 								s_resources[key] = file;
+							}
+							else if (s_artKinds.TryGetValue(Path.GetExtension(file).ToLowerInvariant(), out Type art))
+							{
+								s_art[key.Substring(0, key.Length - Path.GetExtension(file).Length)] = art;
 							}
 						}
 					}
@@ -75,7 +83,7 @@ namespace UnityEngine
 			string key = (prefab ? "prefab" : type.FullName) + "|" + path.ToLowerInvariant();
 			if (!s_assets.TryGetValue(key, out Object o) || !o)
 			{
-				s_assets[key] = o = prefab ? MakeTree(last, FindType(last), true) : Blank(type, last);
+				s_assets[key] = o = prefab ? MakeTree(last, FindType(s_prefabScripts.TryGetValue(last, out string script) ? script : last), true) : Blank(type, last);
 			}
 			if (type != typeof(GameObject) && o is GameObject g)
 			{
@@ -87,15 +95,23 @@ namespace UnityEngine
 		internal static List<Object> LoadFolder(string path, Type type)
 		{
 			List<Object> l = new List<Object>();
+			string prefix = Clean(path) + "/";
 			if (type == typeof(Object) || type == typeof(TextAsset))
 			{
-				string prefix = Clean(path) + "/";
 				foreach (string key in ResourceFiles().Keys)
 				{
 					if (key.StartsWith(prefix, StringComparison.OrdinalIgnoreCase) || prefix == "/")
 					{
 						l.Add(LoadText(key));
 					}
+				}
+			}
+			ResourceFiles();
+			foreach (KeyValuePair<string, Type> art in s_art)
+			{
+				if ((art.Key.StartsWith(prefix, StringComparison.OrdinalIgnoreCase) || prefix == "/") && type.IsAssignableFrom(art.Value))
+				{
+					l.Add(LoadResource(art.Key, art.Value));
 				}
 			}
 			return l;

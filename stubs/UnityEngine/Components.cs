@@ -135,9 +135,11 @@ namespace UnityEngine
 		public Vector3 center, size = Vector3.one;
 		internal override float Hit(Vector3 origin, Vector3 direction)
 		{
+			// in the box's turned (not scaled) frame, so a box scaled to no height is still met, as a tile at its lowest level
 			Transform t = transform;
-			Vector3 o = t.InverseTransformPoint(origin);
-			return Bounds.Hit(center - size * 0.5f, center + size * 0.5f, o, t.InverseTransformPoint(origin + direction) - o);
+			Quaternion back = Quaternion.Inverse(t.rotation);
+			Vector3 lo = Vector3.Scale(center - size * 0.5f, t.lossyScale), hi = Vector3.Scale(center + size * 0.5f, t.lossyScale);
+			return Bounds.Hit(new Vector3(Math.Min(lo.x, hi.x), Math.Min(lo.y, hi.y), Math.Min(lo.z, hi.z)), new Vector3(Math.Max(lo.x, hi.x), Math.Max(lo.y, hi.y), Math.Max(lo.z, hi.z)), back * (origin - t.position), back * direction);
 		}
 	}
 

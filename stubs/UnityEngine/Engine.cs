@@ -266,15 +266,29 @@ namespace UnityEngine
 			s_objects.RemoveAll(g => g.m_destroyed);
 			s_behaviours.RemoveAll(b => b.m_destroyed);
 			LoadedScene = name;
+			GameObject cam = null;
 			if (Camera.main == null)
 			{
-				GameObject cam = new GameObject("Main Camera");
+				cam = new GameObject("Main Camera");
 				cam.tag = "MainCamera";
 				cam.transform.position = new Vector3(0f, 0f, -10f);
 				cam.AddComponent<Camera>().orthographic = true;
 			}
 			Type type = FindType(name);
 			MakeTree(name, type, false);
+			// the scene's own camera gives way to a main camera its objects brought (the battle camera rig)
+			if (cam != null)
+			{
+				cam.tag = "Untagged";
+				if (Camera.main != null)
+				{
+					DestroyNow(cam);
+				}
+				else
+				{
+					cam.tag = "MainCamera";
+				}
+			}
 			if (s_pendingOp != null)
 			{
 				s_pendingOp.m_done = true;
@@ -295,29 +309,37 @@ namespace UnityEngine
 		public static void SetAxis(string axis, float value) { Input.s_axes[axis] = value; }
 
 		// Messages ---------------------------------------------------------------------------------------------
-		static readonly Dictionary<(Type, string, bool), MethodInfo> s_methods = new Dictionary<(Type, string, bool), MethodInfo>();
+		static readonly Dictionary<(Type, string, bool, Type), MethodInfo> s_methods = new Dictionary<(Type, string, bool, Type), MethodInfo>();
 		const BindingFlags Declared = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
 		// The most-derived method of that name taking no argument (or, with wantArg, one; else the other), whatever its access.
-		internal static MethodInfo FindMethod(Type type, string name, bool wantArg)
+		// Of overloads taking one, the one whose parameter takes an argument of argType, as SendMessage matches its value.
+		internal static MethodInfo FindMethod(Type type, string name, bool wantArg, Type argType = null)
 		{
-			var key = (type, name, wantArg);
+			var key = (type, name, wantArg, argType);
 			if (!s_methods.TryGetValue(key, out MethodInfo found))
 			{
 				for (int pass = 0; pass < 2 && found == null; pass++)
 				{
 					int count = (pass == 0) == wantArg ? 1 : 0;
+					MethodInfo other = null;
 					for (Type t = type; t != null && t != typeof(MonoBehaviour) && found == null; t = t.BaseType)
 					{
 						foreach (MethodInfo m in t.GetMethods(Declared))
 						{
 							if (m.Name == name && m.GetParameters().Length == count && !m.IsGenericMethodDefinition)
 							{
+								if (count == 1 && argType != null && !Takes(m.GetParameters()[0].ParameterType, argType))
+								{
+									other = other ?? m;
+									continue;
+								}
 								found = m;
 								break;
 							}
 						}
 					}
+					found = found ?? other;
 					if (name == "Awake" || name == "Start" || name == "Update" || name == "LateUpdate" || name == "FixedUpdate" || name == "OnEnable" || name == "OnDisable" || name == "OnDestroy")
 					{
 						break;
@@ -389,7 +411,7 @@ namespace UnityEngine
 			foreach (Component c in go.m_components.ToArray())
 			{
 				MonoBehaviour b = c as MonoBehaviour;
-				MethodInfo m = b != null && !b.m_destroyed ? FindMethod(b.GetType(), name, arg != null) : null;
+				MethodInfo m = b != null && !b.m_destroyed ? FindMethod(b.GetType(), name, arg != null, arg?.GetType()) : null;
 				if (m == null)
 				{
 					continue;
@@ -411,6 +433,12 @@ namespace UnityEngine
 				Invoke(b, m, args);
 			}
 			return any;
+		}
+
+		// A parameter of type p takes a value of type a as it is, or converted (a number or text to a number, an enum or text).
+		static bool Takes(Type p, Type a)
+		{
+			return p.IsAssignableFrom(a) || (a.IsPrimitive || a == typeof(string)) && (p.IsEnum || p.IsPrimitive || p == typeof(string));
 		}
 
 		internal static object ConvertArg(object arg, Type type)
@@ -608,7 +636,8 @@ namespace UnityEngine
 			{
 				o.m_destroyed = true;
 			}
-			if (go != null)
+			// (object): go is dead by now, and a dead object == null
+			if ((object)go != null)
 			{
 				go.m_transform.m_parent?.m_children.Remove(go.m_transform);
 			}

@@ -10,7 +10,7 @@ namespace UnityEngine
 	public static partial class Engine
 	{
 		// How deep new components get their own fields completed (the scene's component is level 0).
-		const int CompleteDepth = 6;
+		const int CompleteDepth = 8;
 		static readonly Dictionary<string, Type> s_types = new Dictionary<string, Type>();
 		static readonly Dictionary<Type, FieldInfo[]> s_fields = new Dictionary<Type, FieldInfo[]>();
 
@@ -92,6 +92,40 @@ namespace UnityEngine
 			return fields;
 		}
 
+		// What the missing assets held that their scripts do not tell: the script of a prefab named otherwise...
+		internal static readonly Dictionary<string, string> s_prefabScripts = new Dictionary<string, string>
+		{
+			{ "DispositionList", "UnitIconList" },
+			{ "AchiveListObject", "AchiveToolInfoList" },
+			{ "EventSlider", "DirectionInfo" },
+			{ "LearnSkillList", "SkillLearnList" },
+		};
+		// ...and, by "Class.field", about that field's object: "<field" sits under that field's object ("<" alone: beside its owner), "#tag", "+Component" carries
+		// that component too, "*N:Component" has N children carrying that component (a grid's rows), "-" stays empty (made at run time),
+		// ".field" fills that field of its stand-in (NGUI) component.
+		static readonly Dictionary<string, string> s_fieldFacts = new Dictionary<string, string>
+		{
+			// the battle camera rig: yaw (root), pitch, distance, and on it the battle scene's main camera
+			{ "BattleCamera.m_destCameraNode", "<m_rotateCameraNode" },
+			{ "BattleCamera.m_mainCamera", "<m_destCameraNode #MainCamera" },
+			{ "TurnListButton.m_nextTurn", "+TweenScale" },
+			{ "EndConditionPanel.m_victoryGrid", "*3:CustomLabel" },
+			{ "EndConditionPanel.m_loseGrid", "*3:CustomLabel" },
+			{ "BattleScene.m_inputManager", "-" },
+			// the tool scenes' camera rigs: the main camera on the pitch node
+			{ "BattleMapToolCamera.m_mainCamera", "<m_cameraNode #MainCamera" },
+			{ "SDToolCamera.m_mainCamera", "<m_cameraNode #MainCamera" },
+			{ "SDToolScene.m_attacker", "-" },
+			{ "SDToolScene.m_defender", "-" },
+			{ "SDToolControllerPanel.m_effectSlider", ".thumb" },
+			// the bag's dungeon-portal choice stays open once the item's detail panel has closed
+			{ "DetailInvenPanel.m_eventDungeonPotalPanel", "<" },
+			// the player panel's class list: a row for each of the five classes
+			{ "PlayerMainPanel.m_jobList", "*5:PlayerJobList" },
+			// the sweep-ticket check box takes its clicks through a collider that the panel switches off without tickets
+			{ "StageAutoBattlePanel.m_useCleanupTicketToggle", "+UnityEngine.BoxCollider" },
+		};
+
 		static void Complete(Component c, int depth)
 		{
 			if (depth >= CompleteDepth)
@@ -107,6 +141,61 @@ namespace UnityEngine
 					Complete(c, go, f, depth);
 				}
 			}
+			string prefix = c.GetType().Name + ".";
+			foreach (KeyValuePair<string, string> p in s_fieldFacts)
+			{
+				GameObject g = p.Key.StartsWith(prefix) ? FieldObject(c, p.Key.Substring(prefix.Length)) : null;
+				foreach (string fact in g != null ? p.Value.Split(' ') : new string[0])
+				{
+					string rest = fact.Substring(1);
+					if (fact[0] == '<')
+					{
+						Transform t = g.m_transform, parent = rest.Length == 0 ? go.m_transform.m_parent : FieldObject(c, rest).m_transform;
+						t.m_parent.m_children.Remove(t);
+						t.m_parent = parent;
+						parent.m_children.Add(t);
+					}
+					else if (fact[0] == '#')
+					{
+						g.tag = rest;
+					}
+					else if (fact[0] == '+')
+					{
+						Complete(g.AddComponent(FindType(rest)), depth + 1);
+					}
+					else if (fact[0] == '-')
+					{
+						g.m_transform.m_parent.m_children.Remove(g.m_transform);
+						Kill(g);
+						c.GetType().GetField(p.Key.Substring(prefix.Length), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(c, null);
+					}
+					else if (fact[0] == '.')
+					{
+						foreach (Component sc in g.m_components)
+						{
+							FieldInfo sf = sc.GetType().GetField(rest);
+							if (sf != null && sf.GetValue(sc) == null)
+							{
+								sf.SetValue(sc, Fill(g, sf.FieldType, rest, depth + 1, true));
+							}
+						}
+					}
+					else
+					{
+						string[] n = rest.Split(':');
+						for (int i = 0; i < int.Parse(n[0]); i++)
+						{
+							Complete(Child(g, i.ToString()).AddComponent(FindType(n[1])), depth + 1);
+						}
+					}
+				}
+			}
+		}
+
+		static GameObject FieldObject(Component c, string field)
+		{
+			object v = c.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.GetValue(c);
+			return v as GameObject ?? (v as Component)?.m_gameObject;
 		}
 
 		static void Complete(Component c, GameObject go, FieldInfo f, int depth)

@@ -104,6 +104,15 @@ namespace UnityEngine
 		public static bool isPlaying { get { return true; } }
 		public static string version { get { return "1.0"; } }
 		public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
+		// The project's Assets folder, where the editor tools save: GAME_ASSETS_DIR, or <SourceRoot>/Assets
+		public static string dataPath
+		{
+			get
+			{
+				string dir = Environment.GetEnvironmentVariable("GAME_ASSETS_DIR");
+				return Path.GetFullPath(string.IsNullOrEmpty(dir) ? Path.Combine(Engine.SourceRoot, "Assets") : dir);
+			}
+		}
 		// GAME_DATA_DIR, or ~/.first-tactics
 		public static string persistentDataPath
 		{

@@ -25,6 +25,12 @@ public class DetailSkillInfo : MonoBehaviour
         if (m_tileRadiusTransform == null)
         {
             m_tileRadiusTransform = m_tileRadiusGrid.transform;
+            for (int i = m_tileRadiusTransform.childCount; i < 7 * 7; ++i)    // the prefab's 7x7 tile cells, shown when marked
+            {
+                GameObject cell = new GameObject("Tile");
+                cell.transform.parent = m_tileRadiusTransform;
+                cell.SetActive(false);
+            }
         }
 
         SkillScript script = ScriptManager.Instance.GetSkillScript(skillIndex);

@@ -90,7 +90,7 @@ public class Gotcha : FFMonoBehaviour
 		m_fadeEffect = false;
 		m_background.gameObject.SetActive( true );
 		int index = UnityEngine.Random.Range( 0, m_gotchaUnitList.Count );
-		m_result = index;
+		m_result = m_gotchaUnitList[index];
 	}
 
 	public void GotchaStart( uint isn, int index )

@@ -183,6 +183,7 @@ public class PlayerData
                     break;
             }
         }
+        SavePlayerData(m_saveData);
     }
 
     public void SavePlayerData(PlayerSaveData saveData)

@@ -27,6 +27,7 @@ public class InvenList : MonoBehaviour
 			return;
 		}
 
+		name = _itemScript._itemIndexName;	// the bag's entry is found by its item
 		m_itemIconSprite.spriteName = string.Format("{0}", _itemScript._icon);
 
 		SetNum(num);

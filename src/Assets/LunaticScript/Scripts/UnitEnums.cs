@@ -44,7 +44,7 @@ public enum UnitCategory1
 public enum AiType
 {
 	None,
-	Default,
+	Default = None,	// 유닛 자신의 AI 를 그대로 (ObjectManager.AddUnit, 배치는 None 을 넘긴다)
 	AlertAI,
 	AttackerAI,
 	BoneDrakeAI,

@@ -41,7 +41,7 @@ public class AchivementManager : FFMonoBehaviour {
 		for (int i = 0; i < m_achiveList.Count; i++) {
 			if(m_achiveList[i].IsSatisfyCondition ()){
 				m_newButton.gameObject.SetActive(true);
-				m_showNew = false;
+				m_showNew = true;
 			}
 		}
 	}

@@ -34,6 +34,7 @@ public class AdvertisingPanel : GuiPanel {
 		}
 		instance = this;
 		m_waitPanel.gameObject.SetActive(false);
+		m_allRecievePanel.SetActive(false);
 	}
 
 	public override void UpdateOneSecond ()

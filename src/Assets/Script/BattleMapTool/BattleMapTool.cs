@@ -37,6 +37,12 @@ public class BattleMapTool : FFMonoBehaviour
 		instance = this;
 
 		ResourceManager.Instance.LoadAllPrefab();
+
+		// 씬의 UI(UI 카메라)와 툴 카메라: 맵 위에서 내려다본다.
+		Util.GetUiRoot();
+		GameObject cameraObject = ResourceManager.Instance.ClonePrefab("BattleMapToolCamera");
+		cameraObject.transform.position = new Vector3(m_sizeX * m_tileSize * 0.5f, 15.0f, m_sizeY * m_tileSize * 0.5f);
+		cameraObject.transform.rotation = Quaternion.Euler(90.0f, 0.0f, 0.0f);
 	}
 
 	void Start()
@@ -52,6 +58,7 @@ public class BattleMapTool : FFMonoBehaviour
 			}
 			GameObject buttonObject = ResourceManager.Instance.ClonePrefab("TileListButton");
 			TileListButton button = buttonObject.GetComponent<TileListButton>();
+			buttonObject.name = terrain.ToString();
 			button.terrainType = terrain;
 			Util.AddGridChild(buttonObject, m_tileButtonGrid);
 			m_tileButtonList.Add(button);
@@ -250,6 +257,11 @@ public class BattleMapTool : FFMonoBehaviour
 	{
 		GameObject tileObject = ResourceManager.Instance.ClonePrefab("BattleMapToolTile");
 		tileObject.transform.parent = m_tileListObject.transform;
+		tileObject.name = string.Format("Tile_{0}_{1}", x, y);
+		if (tileObject.GetComponent<BoxCollider>() == null)
+		{
+			tileObject.AddComponent<BoxCollider>();
+		}
 
 		BattleMapToolTile tile = tileObject.GetComponent<BattleMapToolTile>();
 		tile.pos = new Vector3(x * m_tileSize, 0.0f, y * m_tileSize);
@@ -384,7 +396,7 @@ public class BattleMapTool : FFMonoBehaviour
 			terrain = (MapTerrain)Enum.Parse(typeof(MapTerrain), node.Attributes["index"].Value);
 		}
 
-		BattleMapToolTile tile = CreateTile(GetIntAttribute(node, "x", 0), GetIntAttribute(node, "y", 0), terrain, GetIntAttribute(node, "level", 0));
+		BattleMapToolTile tile = CreateTile(GetIntAttribute(node, "x", 0), GetIntAttribute(node, "y", 0), terrain, GetIntAttribute(node, "level", 0) + 1);
 
 		int playerGen = GetIntAttribute(node, "playergen", -1);
 		int npcGen = GetIntAttribute(node, "npcgen", -1);
@@ -458,7 +470,8 @@ public class BattleMapTool : FFMonoBehaviour
 				tileElement.SetAttribute("x", x.ToString());
 				tileElement.SetAttribute("y", y.ToString());
 				tileElement.SetAttribute("index", tile.terrainType.ToString());
-				tileElement.SetAttribute("level", tile.GetLevel().ToString());
+				// 게임(TileManager)의 level 은 바닥 위로 올린 단 수
+				tileElement.SetAttribute("level", (tile.GetLevel() - 1).ToString());
 				gridElement.AppendChild(tileElement);
 				tileElementList.Add(tile, tileElement);
 			}
@@ -492,6 +505,6 @@ public class BattleMapTool : FFMonoBehaviour
 		}
 		root.AppendChild(objectElement);
 
-		doc.Save("Assets/Resources/GameData/Map/" + mapName + ".xml");
+		doc.Save(Application.dataPath + "/Resources/GameData/Map/" + mapName + ".xml");
 	}
 }

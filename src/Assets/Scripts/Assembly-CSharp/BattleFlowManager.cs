@@ -46,6 +46,7 @@ public class BattleFlowManager : QuestParent
 				}
 			}
 
+			QuestParser.numChat = 0;
 			foreach (XmlNode node in root.ChildNodes)
 			{
 				switch (node.Name)

@@ -133,6 +133,7 @@ public class BattleScene : FFMonoBehaviour
 
 		m_talkDialog.SetActive(true);
 		m_selectButtonPanel.SetActive(true);
+		m_rewardPanel.gameObject.SetActive(false);	// 보상창은 RewardState 까지 닫혀 있다 (Start 에서 전리품을 읽는다)
 	}
 	
 	public void Start()

@@ -422,7 +422,7 @@ public class SDToolControllerPanel : FFMonoBehaviour {
 			}
 		}
 
-		xmldoc.Save("Assets/Resources/"+filePath+".xml");
+		xmldoc.Save(Application.dataPath + "/Resources/"+filePath+".xml");
 	}
 
 	public void SliderChange() {

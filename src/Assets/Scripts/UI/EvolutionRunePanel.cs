@@ -286,6 +286,7 @@ public class EvolutionRunePanel : GuiPanel
                     EnhanceRuneIcon runeIcon = newObject.GetComponent<EnhanceRuneIcon>();
 
                     runeIcon.SetIcon(data.Value[j], delegateClickIcon);
+                    newObject.name = "Rune" + data.Value[j];	// the rune's entry is found by its save index
 
                     Util.AddGridChild(newObject, grid);
                 }

@@ -95,6 +95,7 @@ public class GainEnhanceRunePanel : GuiPanel
         if(QuestManager.Instance.IsStartQuest() == true)
         {
             itemGrade = ItemGrade.Normal;
+            itemIndex = Util.GetEnhanceRuneItemIndexByGrade(itemGrade);
         }
 
         m_arrayIndex = UserInfo.Instance.enhanceRuneData.AddEnhanceRune(itemIndex, mainStatus, supportIndex, itemGrade, level);

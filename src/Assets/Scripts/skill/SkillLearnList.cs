@@ -20,6 +20,7 @@ public class SkillLearnList : MonoBehaviour
 		m_skillScript = skillScript;
 		m_slotIndex = slotIndex;
 		m_num = num;
+		m_alreadyLearnSprite.gameObject.SetActive( false );	// the prefab's mark starts hidden
 
 		Refresh();
 

@@ -42,6 +42,7 @@ public class BattleInfoPanel : GuiPanel
 
         instance = this;
         m_noBlockButton = false;
+        m_targetPanel.m_noBlockButton = false;  // 턴마다 열고 닫는 대상 정보창도 버튼을 막지 않는다 (씬 설정)
         gameObject.SetActive(false);
     }
 

@@ -14,6 +14,7 @@ public class AchivementList : MonoBehaviour {
 	public void SetAchivement(DelegateClickAchivementList clickQuestList,AchiveIndex achiveIndex,bool satisfy){
 		m_clickList = clickQuestList;
 		m_achiveIndex = achiveIndex;
+		name = achiveIndex.ToString ();	// the list's entry is found by its achievement
 		m_satisfy = satisfy;
 		m_completeSprite.gameObject.SetActive (satisfy);
 		AchiveScript script = ScriptManager.Instance.GetAchiveScript (achiveIndex);

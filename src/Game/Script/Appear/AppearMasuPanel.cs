@@ -4,8 +4,8 @@ public class AppearMasuPanel : GuiPanel {
 	public void OpenPanel(){
 		ShowPanel ();
 		SoundManager.Instance.PlayActionSound("Beep");
-		FFMonoBehaviourManager.Instance.SendEventActionMessage (ActionEventMessage.MeetMasu);
 		UserInfo.Instance.achivementData.AddMeetMasu ();
+		FFMonoBehaviourManager.Instance.SendEventActionMessage (ActionEventMessage.MeetMasu);
 	}
 
 	public override void ClosePanel ()

@@ -11,6 +11,7 @@ public class SuppressionMystInfoList : MonoBehaviour {
 	{
         m_stageScript = stageScript;
         m_arrayIndex = arrayIndex;
+        name = m_stageScript._stageIndexName;	// the entry is found by its stage
         m_nameLabel.SetText(m_stageScript._stageName);
         for (int i = 1; i < (int)m_difficultButtonList.Length; i++)
         {

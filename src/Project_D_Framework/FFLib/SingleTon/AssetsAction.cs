@@ -41,6 +41,7 @@ public class AssetsAction : QuestAction {
 
         message += " 획득 하셨습니다.";
         messageBoxOK.GetComponent<MessageBoxOK>().SetExplain(message);
+        messageBoxOK.GetComponent<MessageBoxOK>().OpenPanel();
         UserInfo.Instance.invenData.gold += m_gold;
         UserInfo.Instance.invenData.soul += m_soul;
         UserInfo.Instance.invenData.crystal += m_crystal;

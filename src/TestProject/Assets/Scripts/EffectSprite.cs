@@ -16,6 +16,9 @@ public class EffectSprite : FFMonoBehaviour
     {
         base.Awake();
 
+        // the prefab's background carries a collider (it blocks clicks during the effect)
+        if (m_backGround.GetComponent<Collider>() == null)
+            m_backGround.gameObject.AddComponent<BoxCollider>();
         m_backGround.GetComponent<Collider>().enabled = false;
     }
 

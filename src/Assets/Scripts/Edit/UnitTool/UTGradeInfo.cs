@@ -215,7 +215,7 @@ public class UTGradeInfo : FFMonoBehaviour
 		}
 
 		m_clickButton = buttonObject.GetComponent<CustomButton>();
-		m_explainLabel = buttonObject.transform.parent.GetChild(2).GetComponent<CustomLabel>();
+		m_explainLabel = m_skillExplainList[System.Array.IndexOf(m_skillButtonList, m_clickButton)];
 		
 		m_selectPanel.OpenPanel(currData);
 	}

@@ -110,7 +110,7 @@ public class UTScene : FFMonoBehaviour
 			root.AppendChild(element);
 		}
 
-		doc.Save("Assets/Resources/GameData/UnitScriptList.xml");
+		doc.Save(Application.dataPath + "/Resources/GameData/UnitScriptList.xml");
 	}
 
 	void SaveDetailInfo(ref XmlDocument doc, ref XmlElement parentElement, UnitScript data)
@@ -228,6 +228,11 @@ public class UTScene : FFMonoBehaviour
 		unitScript._unitIndex		= unitIndex;
 		unitScript._unitIndexName	= unitIndexName;
 		unitScript._unitName		= ScriptManager.Instance.GetText(unitIndexName, false);
+		if(unitScript._unitName == null)
+		{
+			// 텍스트가 아직 없으면 목록에 인덱스 이름으로 보인다.
+			unitScript._unitName = unitIndexName;
+		}
 
 		m_unitList.Add(unitIndexName, unitScript);
 

@@ -79,7 +79,7 @@ public class AchiveToolScene : FFMonoBehaviour
             rootNode.AppendChild(achiveElement);
         }
 
-        doc.Save("Assets/Resources/GameData/AchiveScriptList.xml");
+        doc.Save(Application.dataPath + "/Resources/GameData/AchiveScriptList.xml");
     }
 
     private void SaveClearRewardData( ref XmlDocument doc, ref XmlElement parentElement , AchiveList achiveList )

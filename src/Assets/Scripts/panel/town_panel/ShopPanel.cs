@@ -50,6 +50,7 @@ public class ShopPanel : GuiPanel
 				continue;
 
 			GameObject newCategoryList = ResourceManager.Instance.ClonePrefab( "ShopCategoryList" );
+			newCategoryList.name = i.ToString();	// the tab is found by its category
 			ShopCategoryList categoryList = newCategoryList.GetComponent<ShopCategoryList>();
 			categoryList.SetCategory( i );
 			if( i == ShopCategory.Gold )

@@ -338,6 +338,7 @@ public class StrengthenRunePanel : GuiPanel
 					
 					EnhanceRuneIcon icon = clone.GetComponent<EnhanceRuneIcon>();
 					icon.SetIcon( kv.Value[j], delegateClickIcon );
+					clone.name = "Rune" + kv.Value[j];	// the rune's entry is found by its save index
 					Util.AddGridChild( clone, grid );
 				}
 			}

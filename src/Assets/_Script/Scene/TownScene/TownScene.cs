@@ -87,9 +87,14 @@ public class TownScene : FFMonoBehaviour
 		ResourceManager.Instance.LoadPrefabFloder("Prefabs/TownPrefab");
 		ResourceManager.Instance.ClonePrefab("StageManager");
 		ResourceManager.Instance.ClonePrefab("AchivementManager");
+		ResourceManager.Instance.ClonePrefab("AssetsPanel");
 
 		m_talkDialog.SetActive(true);
 		m_selectButtonPanel.SetActive(true);
+		m_inputPanel.SetActive(false);
+		m_masuPanel.SetActive(false);	// closed in the scene: it shows when a Masu dungeon appears
+		m_teamManager.SetActive(false);	// closed in the scene: its list is made when it first opens
+		m_autoBattleSystemPanel.gameObject.SetActive(false);	// closed in the scene: Start shows it while battles repeat
 	}
 
 	public override void OnDestroy()

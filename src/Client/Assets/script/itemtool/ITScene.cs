@@ -105,7 +105,7 @@ public class ITScene : FFMonoBehaviour
 			root.AppendChild(element);
 		}
 
-		doc.Save("Assets/Resources/GameData/ItemScriptList.xml");
+		doc.Save(Application.dataPath + "/Resources/GameData/ItemScriptList.xml");
 	}
 
 	public void SelectData(string itemIndexName)

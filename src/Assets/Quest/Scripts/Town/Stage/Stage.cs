@@ -44,6 +44,7 @@ public class Stage : FFMonoBehaviour
     {
         m_prevStageScript = prevStage;
         m_stageScript = info;
+        name = m_stageScript._stageIndexName;	// the stage's button is found by its stage
         m_name.text = m_stageScript._stageName;
 
         RefreshInfo();

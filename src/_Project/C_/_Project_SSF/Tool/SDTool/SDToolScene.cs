@@ -32,6 +32,15 @@ public class SDToolScene : FFMonoBehaviour
         instance = this;
 
         ResourceManager.Instance.LoadAllPrefab();
+
+        // 씬에 있던 매니저와 컨트롤 패널, 툴 카메라 (필드 위에서 내려다본다)
+        gameObject.AddComponent<TileManager>();
+        gameObject.AddComponent<SkillManager>();
+        gameObject.AddComponent<SkillDirectionManager>();
+        ResourceManager.Instance.ClonePrefab("SDToolControllerPanel");
+        GameObject cameraObject = ResourceManager.Instance.ClonePrefab("SDToolCamera");
+        cameraObject.transform.position = new Vector3(2.4f, 10.0f, 3.0f);
+        cameraObject.transform.rotation = Quaternion.Euler(90.0f, 0.0f, 0.0f);
     }
 
     public void Start()

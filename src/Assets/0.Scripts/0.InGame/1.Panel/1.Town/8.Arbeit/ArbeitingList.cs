@@ -57,6 +57,7 @@ public class ArbeitingList : FFMonoBehaviour
     {
         m_arrayIndex = arrayIndex;
         m_saveData = saveData;
+        name = "ArbeitingList" + arrayIndex;	// the slot's entry is found by its place
 
         if (saveData.unitIndex == 0)
         {

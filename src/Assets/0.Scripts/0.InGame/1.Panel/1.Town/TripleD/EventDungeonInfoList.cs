@@ -18,6 +18,7 @@ public class EventDungeonInfoList : MonoBehaviour
     {
         m_saveDungeonData = saveData;
         m_dungeonInfo = ScriptManager.Instance.GetStageScript(saveData._stageIndex);
+        name = m_dungeonInfo._stageIndexName;	// the entry is found by its stage
         m_nameLabel.SetText(m_dungeonInfo._stageName);
 
         SetRemainTime();

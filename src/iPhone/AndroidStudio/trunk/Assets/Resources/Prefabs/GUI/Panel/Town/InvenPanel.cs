@@ -310,6 +310,9 @@ public class InvenPanel : GuiPanel
 
         Util.ResetDragPanelPosition(m_dragPanel);
 
+        m_enhanceRuneGrid.gameObject.SetActive(false);
+        m_invenGrid.gameObject.SetActive(true);
+
         for (int i = 0; i < m_invenGrid.transform.childCount; ++i)
         {
             m_invenGrid.transform.GetChild(i).gameObject.SetActive(true);
@@ -385,6 +388,7 @@ public class InvenPanel : GuiPanel
                 for (int j = 0; j < arrayIndex.Value.Count; ++j)
                 {
                     m_enhanceRuneList[iter].SetIcon(arrayIndex.Value[j], m_enhanceRuneClick);
+                    m_enhanceRuneList[iter].name = "Rune" + arrayIndex.Value[j];	// the rune's entry is found by its save index
                     ++iter;
                 }
 

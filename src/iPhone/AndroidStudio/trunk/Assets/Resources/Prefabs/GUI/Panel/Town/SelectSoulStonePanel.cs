@@ -41,6 +41,7 @@ public class SelectSoulStonePanel : GuiPanel
             GameObject createObject = ResourceManager.Instance.ClonePrefab("ItemIcon");
             ItemIcon itemIcon = createObject.GetComponent<ItemIcon>();
             itemIcon.SetIcon(soulStoneList[i]._itemIndex, 0, m_clickItemIcon);
+            createObject.name = soulStoneList[i]._itemIndexName;	// the stone's entry is found by its item
 
             Util.AddGridChild(createObject, m_soulStoneListGrid);
         }
