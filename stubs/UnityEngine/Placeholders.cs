@@ -151,6 +151,10 @@ namespace UnityEngine
 					if (fact[0] == '<')
 					{
 						Transform t = g.m_transform, parent = rest.Length == 0 ? go.m_transform.m_parent : FieldObject(c, rest).m_transform;
+						if (parent == null)
+						{
+							continue;
+						}
 						t.m_parent.m_children.Remove(t);
 						t.m_parent = parent;
 						parent.m_children.Add(t);
