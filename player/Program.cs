@@ -130,26 +130,17 @@ public static class Program
 			{
 				return "no UIInput, UIPopupList, UISlider or UIToggle on " + w[1];
 			}
-			Type t = input.GetType();
-			PropertyInfo p = t.GetProperty("value");
-			if (p != null)
+			PropertyInfo p = input.GetType().GetProperty("value");
+			object value;
+			try
 			{
-				object value;
-				try
-				{
-					value = Convert.ChangeType(w[2], p.PropertyType, CultureInfo.InvariantCulture);
-				}
-				catch (FormatException)
-				{
-					return "not a " + p.PropertyType.Name + ": " + w[2];
-				}
-				p.SetValue(input, value);
+				value = Convert.ChangeType(w[2], p.PropertyType, CultureInfo.InvariantCulture);
 			}
-			else
+			catch (FormatException)
 			{
-				t.GetField("value")?.SetValue(input, w[2]);
+				return "not a " + p.PropertyType.Name + ": " + w[2];
 			}
-			t.GetMethod("Submit", Type.EmptyTypes)?.Invoke(input, null);
+			p.SetValue(input, value);
 		}
 		Engine.Settle();
 		return "";

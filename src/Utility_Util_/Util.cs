@@ -432,17 +432,8 @@ public class Util
 		List<EnhanceStatusIndex> list = new List<EnhanceStatusIndex>();
 		foreach (EnhanceStatusIndex index in Enum.GetValues(typeof(EnhanceStatusIndex)))
 		{
-			switch (index.ToString())
-			{
-				case "None":
-				case "Max":
-				case "Count":
-				case "End":
-					break;
-				default:
-					list.Add(index);
-					break;
-			}
+			if (index != EnhanceStatusIndex.None)
+				list.Add(index);
 		}
 
 		return list[UnityEngine.Random.Range(0, list.Count)];

@@ -28,7 +28,7 @@ public class GoogleIAB
 			skuInfos.Add(new GoogleSkuInfo { productId = sku, description = sku, price = "-" });
 			if (s_owned.Contains(sku))
 			{
-				purchases.Add(new GooglePurchase { productId = sku });
+				purchases.Add(new GooglePurchase());
 			}
 		}
 		PluginCallbacks.Post(() => GoogleIABManager.OnQueryInventorySucceeded(purchases, skuInfos));
@@ -44,7 +44,7 @@ public class GoogleIAB
 				return;
 			}
 			s_owned.Add(sku);
-			GoogleIABManager.OnPurchaseSucceeded(new GooglePurchase { productId = sku });
+			GoogleIABManager.OnPurchaseSucceeded(new GooglePurchase());
 		});
 	}
 
@@ -54,7 +54,7 @@ public class GoogleIAB
 		{
 			if (s_owned.Remove(sku))
 			{
-				GoogleIABManager.OnConsumePurchaseSucceeded(new GooglePurchase { productId = sku });
+				GoogleIABManager.OnConsumePurchaseSucceeded(new GooglePurchase());
 			}
 			else
 			{

@@ -1,7 +1,6 @@
 // Stands in for the Google Play billing plugin's records: a purchase and a product (SKU) as the store lists it.
 public class GooglePurchase
 {
-	public string productId;
 }
 
 public class GoogleSkuInfo

@@ -29,7 +29,6 @@ namespace GooglePlayGames.BasicApi.SavedGame
 
 	public interface ISavedGameMetadata
 	{
-		string Filename { get; }
 	}
 
 	public struct SavedGameMetadataUpdate

@@ -37,15 +37,4 @@ public class EventDelegate
 		list.Add(added);
 		return added;
 	}
-
-	public static void Set(List<EventDelegate> list, Callback call)
-	{
-		list.Clear();
-		list.Add(new EventDelegate(call));
-	}
-
-	public static bool Remove(List<EventDelegate> list, Callback call)
-	{
-		return list.RemoveAll(del => del.m_callback == call) > 0;
-	}
 }

@@ -1,24 +1,16 @@
-// Stands in for NGUI's UICamera: the UI's event camera. Each frame it finds the collider under the pointer (on the
-// layers its camera sees) and turns a press of the pointer's first button into OnPress(true), OnPress(false) and
-// OnClick messages to that object.
+// Stands in for NGUI's UICamera: the UI's event camera. On a press or release of the pointer's first button it finds
+// the collider under the pointer (on the layers its camera sees) and turns the press into OnPress(true), OnPress(false)
+// and OnClick messages to that object.
 using System.Collections.Generic;
 using UnityEngine;
 
 public class UICamera : MonoBehaviour
 {
-	public class MouseOrTouch
-	{
-		public Vector2 pos;
-		public GameObject current;
-		public GameObject pressed;
-	}
-
 	static List<UICamera> s_list = new List<UICamera>();
-	static MouseOrTouch s_mouse = new MouseOrTouch();
+	// the object the pointer's button went down on
+	static GameObject s_pressed;
 
 	public static Camera currentCamera;
-	public static MouseOrTouch currentTouch;
-	public static GameObject hoveredObject;
 
 	public static Camera mainCamera
 	{
@@ -50,8 +42,7 @@ public class UICamera : MonoBehaviour
 		if (s_list.Count == 0 || s_list[0] != this)
 			return;
 
-		s_mouse.pos = Input.mousePosition;
-		hoveredObject = null;
+		GameObject hovered = null;
 		currentCamera = null;
 		// only a press or a release needs the object under the pointer
 		bool press = Input.GetMouseButtonDown(0) || Input.GetMouseButtonUp(0);
@@ -62,31 +53,30 @@ public class UICamera : MonoBehaviour
 				continue;
 			if (currentCamera == null)
 				currentCamera = cam;
+			if (!press)
+				break;
 			RaycastHit hit;
-			if (press && Physics.Raycast(cam.ScreenPointToRay(Input.mousePosition), out hit, float.PositiveInfinity, cam.cullingMask))
+			if (Physics.Raycast(cam.ScreenPointToRay(Input.mousePosition), out hit, float.PositiveInfinity, cam.cullingMask))
 			{
 				currentCamera = cam;
-				hoveredObject = hit.collider.gameObject;
+				hovered = hit.collider.gameObject;
 				break;
 			}
 		}
-		s_mouse.current = hoveredObject;
 
-		currentTouch = s_mouse;
 		if (Input.GetMouseButtonDown(0))
 		{
-			s_mouse.pressed = hoveredObject;
-			Notify(s_mouse.pressed, "OnPress", true);
+			s_pressed = hovered;
+			Notify(s_pressed, "OnPress", true);
 		}
-		if (Input.GetMouseButtonUp(0) && s_mouse.pressed != null)
+		if (Input.GetMouseButtonUp(0) && s_pressed != null)
 		{
-			GameObject pressed = s_mouse.pressed;
-			s_mouse.pressed = null;
+			GameObject pressed = s_pressed;
+			s_pressed = null;
 			Notify(pressed, "OnPress", false);
-			if (pressed == hoveredObject)
+			if (pressed == hovered)
 				Notify(pressed, "OnClick", null);
 		}
-		currentTouch = null;
 	}
 
 	static void Notify(GameObject go, string message, object arg)

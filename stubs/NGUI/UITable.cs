@@ -1,45 +1,14 @@
 // Stands in for NGUI's UITable: places its children in a table of `columns` columns (0 = one row), each column as
-// wide and each row as high as its largest widget, plus padding, on Reposition(), at its start, and on the next
-// Update after repositionNow is set.
+// wide and each row as high as its largest widget, plus padding.
 using System.Collections.Generic;
 using UnityEngine;
 
-public class UITable : MonoBehaviour
+public class UITable : UIWidgetContainer
 {
-	public enum Sorting { None, Alphabetic }
-
 	public int columns = 0;
 	public Vector2 padding = Vector2.zero;
-	public Sorting sorting = Sorting.None;
-	public bool hideInactive = true;
-	public bool repositionNow = false;
 
-	void Start()
-	{
-		Reposition();
-	}
-
-	void Update()
-	{
-		if (repositionNow)
-			Reposition();
-	}
-
-	public List<Transform> GetChildList()
-	{
-		List<Transform> list = new List<Transform>();
-		for (int i = 0; i < transform.childCount; i++)
-		{
-			Transform child = transform.GetChild(i);
-			if (!hideInactive || child.gameObject.activeSelf)
-				list.Add(child);
-		}
-		if (sorting == Sorting.Alphabetic)
-			list.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
-		return list;
-	}
-
-	public void Reposition()
+	public override void Reposition()
 	{
 		repositionNow = false;
 		List<Transform> list = GetChildList();

@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class UIWidget : MonoBehaviour
 {
-	public enum Pivot { TopLeft, Top, TopRight, Left, Center, Right, BottomLeft, Bottom, BottomRight }
+	public enum Pivot { Center }
 
 	public Color color = Color.white;
 	public Pivot pivot = Pivot.Center;

@@ -1,8 +1,7 @@
 // Stands in for Unity's assets: Resources (text files read from src/**/Resources, prefabs as placeholders, blank art), TextAsset,
-// textures, materials, shaders, sounds, fonts, and PlayerPrefs kept in GAME_DATA_DIR.
+// textures, materials, shaders, sounds, and PlayerPrefs kept in GAME_DATA_DIR.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Text;
 
@@ -126,7 +125,6 @@ namespace UnityEngine
 		public static Object[] LoadAll(string path) { return Engine.LoadFolder(path, typeof(Object)).ToArray(); }
 		public static Object[] LoadAll(string path, Type systemTypeInstance) { return Engine.LoadFolder(path, systemTypeInstance).ToArray(); }
 		public static T[] LoadAll<T>(string path) where T : Object { return Engine.LoadFolder(path, typeof(T)).ConvertAll(o => (T)o).ToArray(); }
-		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { m_done = true }; }
 	}
 
 	public class TextAsset : Object
@@ -135,7 +133,6 @@ namespace UnityEngine
 		string m_text;
 		public TextAsset() : this(new byte[0], "") { }
 		internal TextAsset(byte[] bytes, string name) { m_bytes = bytes; m_name = name; }
-		public byte[] bytes { get { return m_bytes; } }
 		public string text
 		{
 			get
@@ -161,20 +158,15 @@ namespace UnityEngine
 
 	public class Texture2D : Texture
 	{
-		public Texture2D() { }
-		public Texture2D(int width, int height) { this.width = width; this.height = height; }
 	}
 
 	public class RenderTexture : Texture
 	{
 		public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
-		public bool Create() { return true; }
-		public void Release() { }
 	}
 
 	public class Shader : Object
 	{
-		public static Shader Find(string name) { return new Shader { name = name }; }
 	}
 
 	public class Material : Object
@@ -191,7 +183,6 @@ namespace UnityEngine
 		public void SetColor(string name, Color value) { m_values[name] = value; }
 		public Color GetColor(string name) { return Get(name, Color.white); }
 		public void SetFloat(string name, float value) { m_values[name] = value; }
-		public float GetFloat(string name) { return Get(name, 0f); }
 		public void SetTexture(string name, Texture value) { m_values[name] = value; }
 		public Texture GetTexture(string name) { return Get<Texture>(name, null); }
 		public void SetTextureOffset(string name, Vector2 value) { m_values[name + "_ST"] = value; }
@@ -200,17 +191,12 @@ namespace UnityEngine
 
 	public class AudioClip : Object
 	{
-		public float length { get { return 0f; } }
-	}
-
-	public class Font : Object
-	{
 	}
 
 	// PlayerPrefs in one file of GAME_DATA_DIR, written on each change.
 	public static class PlayerPrefs
 	{
-		static readonly Dictionary<string, object> s_values = new Dictionary<string, object>();
+		static readonly Dictionary<string, string> s_values = new Dictionary<string, string>();
 		static string FilePath { get { return Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt"); } }
 
 		internal static void Load()
@@ -225,8 +211,7 @@ namespace UnityEngine
 				string[] p = line.Split('\t');
 				if (p.Length == 3)
 				{
-					string key = Unescape(p[1]), v = Unescape(p[2]);
-					s_values[key] = p[0] == "i" ? int.Parse(v, CultureInfo.InvariantCulture) : p[0] == "f" ? float.Parse(v, CultureInfo.InvariantCulture) : (object)v;
+					s_values[Unescape(p[1])] = Unescape(p[2]);
 				}
 			}
 		}
@@ -249,24 +234,17 @@ namespace UnityEngine
 		public static void Save()
 		{
 			StringBuilder b = new StringBuilder();
-			foreach (KeyValuePair<string, object> p in s_values)
+			foreach (KeyValuePair<string, string> p in s_values)
 			{
-				string kind = p.Value is int ? "i" : p.Value is float ? "f" : "s";
-				b.Append(kind).Append('\t').Append(Escape(p.Key)).Append('\t').Append(Escape(Convert.ToString(p.Value, CultureInfo.InvariantCulture) ?? "")).Append('\n');
+				b.Append("s\t").Append(Escape(p.Key)).Append('\t').Append(Escape(p.Value)).Append('\n');
 			}
 			Directory.CreateDirectory(Application.persistentDataPath);
 			string tmp = FilePath + ".tmp";
 			File.WriteAllText(tmp, b.ToString());
 			File.Move(tmp, FilePath, true);
 		}
-		static void Set(string key, object value) { s_values[key] = value; Save(); }
-		static T Get<T>(string key, T none) { return s_values.TryGetValue(key, out object v) && v is T t ? t : none; }
-		public static void SetInt(string key, int value) { Set(key, value); }
-		public static void SetFloat(string key, float value) { Set(key, value); }
-		public static void SetString(string key, string value) { Set(key, value ?? ""); }
-		public static int GetInt(string key, int defaultValue = 0) { return Get(key, defaultValue); }
-		public static float GetFloat(string key, float defaultValue = 0f) { return Get(key, defaultValue); }
-		public static string GetString(string key, string defaultValue = "") { return Get(key, defaultValue); }
+		public static void SetString(string key, string value) { s_values[key] = value ?? ""; Save(); }
+		public static string GetString(string key, string defaultValue = "") { return s_values.TryGetValue(key, out string v) ? v : defaultValue; }
 		public static bool HasKey(string key) { return s_values.ContainsKey(key); }
 		public static void DeleteKey(string key) { if (s_values.Remove(key)) Save(); }
 		public static void DeleteAll() { s_values.Clear(); Save(); }

@@ -8,14 +8,11 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public bool orthographic;
-		public float orthographicSize = 5f, fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f, depth;
+		public float orthographicSize = 5f, fieldOfView = 60f, nearClipPlane = 0.3f, depth;
 		public int cullingMask = -1;
-		public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
 		public RenderTexture targetTexture;
 		float m_aspect = -1f;
 		public float aspect { get { return m_aspect > 0f ? m_aspect : Screen.width / (float)Screen.height; } set { m_aspect = value; } }
-		public int pixelWidth { get { return Screen.width; } }
-		public int pixelHeight { get { return Screen.height; } }
 
 		static Camera s_main;
 		// The enabled camera tagged MainCamera on an active object.
@@ -59,9 +56,7 @@ namespace UnityEngine
 			return t.position + t.rotation * new Vector3((v.x - 0.5f) * 2f * h.x, (v.y - 0.5f) * 2f * h.y, v.z);
 		}
 		public Vector3 WorldToScreenPoint(Vector3 p) { Vector3 v = WorldToViewportPoint(p); return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z); }
-		public Vector3 ScreenToWorldPoint(Vector3 s) { return ViewportToWorldPoint(ScreenToViewportPoint(s)); }
 		public Vector3 ScreenToViewportPoint(Vector3 s) { return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z); }
-		public Vector3 ViewportToScreenPoint(Vector3 v) { return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z); }
 		public Ray ScreenPointToRay(Vector3 s)
 		{
 			Vector3 v = ScreenToViewportPoint(s);
@@ -74,27 +69,11 @@ namespace UnityEngine
 	{
 		Material m_material;
 		public bool enabled = true;
-		public Material sharedMaterial { get { return m_material; } set { m_material = value; m_own = false; } }
-		// as in Unity, the first use of .material gives this renderer its own copy
-		public Material material
-		{
-			get
-			{
-				if (m_material == null || !m_own)
-				{
-					m_material = m_material != null ? new Material(m_material) : new Material((Shader)null);
-					m_own = true;
-				}
-				return m_material;
-			}
-			set { m_material = value; m_own = true; }
-		}
-		bool m_own;
+		public Material material { get { return m_material ?? (m_material = new Material((Shader)null)); } set { m_material = value; } }
 	}
 
 	public class LineRenderer : Renderer
 	{
-		public bool useWorldSpace = true;
 		public int positionCount;
 		public float startWidth = 1f, endWidth = 1f;
 		Vector3[] m_positions = new Vector3[0];
@@ -107,15 +86,12 @@ namespace UnityEngine
 			}
 			m_positions[index] = position;
 		}
-		public Vector3 GetPosition(int index) { return m_positions[index]; }
-		public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
 	}
 
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
 		public bool loop, mute;
-		public float volume = 1f;
 		bool m_playing;
 		public bool isPlaying { get { return m_playing && clip != null; } }
 		public void Play() { m_playing = true; }
@@ -139,7 +115,31 @@ namespace UnityEngine
 			Transform t = transform;
 			Quaternion back = Quaternion.Inverse(t.rotation);
 			Vector3 lo = Vector3.Scale(center - size * 0.5f, t.lossyScale), hi = Vector3.Scale(center + size * 0.5f, t.lossyScale);
-			return Bounds.Hit(new Vector3(Math.Min(lo.x, hi.x), Math.Min(lo.y, hi.y), Math.Min(lo.z, hi.z)), new Vector3(Math.Max(lo.x, hi.x), Math.Max(lo.y, hi.y), Math.Max(lo.z, hi.z)), back * (origin - t.position), back * direction);
+			return Hit(new Vector3(Math.Min(lo.x, hi.x), Math.Min(lo.y, hi.y), Math.Min(lo.z, hi.z)), new Vector3(Math.Max(lo.x, hi.x), Math.Max(lo.y, hi.y), Math.Max(lo.z, hi.z)), back * (origin - t.position), back * direction);
+		}
+		// The distance along the ray to the box from lo to hi, or -1 when the ray misses it.
+		static float Hit(Vector3 lo, Vector3 hi, Vector3 o, Vector3 d)
+		{
+			float tmin = float.NegativeInfinity, tmax = float.PositiveInfinity;
+			for (int i = 0; i < 3; i++)
+			{
+				if (Math.Abs(d[i]) < 1E-12f)
+				{
+					if (o[i] < lo[i] || o[i] > hi[i])
+					{
+						return -1f;
+					}
+					continue;
+				}
+				float t1 = (lo[i] - o[i]) / d[i], t2 = (hi[i] - o[i]) / d[i];
+				tmin = Math.Max(tmin, Math.Min(t1, t2));
+				tmax = Math.Min(tmax, Math.Max(t1, t2));
+			}
+			if (tmax < tmin || tmax < 0f)
+			{
+				return -1f;
+			}
+			return Math.Max(tmin, 0f);
 		}
 	}
 
@@ -163,7 +163,7 @@ namespace UnityEngine
 					float d = col != null && col.enabled ? col.Hit(ray.origin, ray.direction) : -1f;
 					if (d >= 0f && d <= distance)
 					{
-						l.Add(new RaycastHit { collider = col, distance = d, point = ray.GetPoint(d), normal = -ray.direction });
+						l.Add(new RaycastHit { collider = col, distance = d });
 					}
 				}
 			}
@@ -171,7 +171,6 @@ namespace UnityEngine
 			return l;
 		}
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray, out hitInfo, float.PositiveInfinity, DefaultRaycastLayers); }
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { return Raycast(ray, out hitInfo, maxDistance, DefaultRaycastLayers); }
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
 		{
 			List<RaycastHit> l = Hits(ray, maxDistance, layerMask);
@@ -179,14 +178,12 @@ namespace UnityEngine
 			return l.Count > 0;
 		}
 		public static RaycastHit[] RaycastAll(Ray ray) { return Hits(ray, float.PositiveInfinity, DefaultRaycastLayers).ToArray(); }
-		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask) { return Hits(ray, maxDistance, layerMask).ToArray(); }
 	}
 
 	public struct LayerMask
 	{
 		// Unity's built-in layers; a name the project's layer list would have held gets the next free user layer (8-31).
 		static readonly List<string> s_names = new List<string> { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "" };
-		public int value;
 		public static int NameToLayer(string layerName)
 		{
 			int i = s_names.IndexOf(layerName);
@@ -197,8 +194,5 @@ namespace UnityEngine
 			}
 			return i;
 		}
-		public static string LayerToName(int layer) { return layer >= 0 && layer < s_names.Count ? s_names[layer] : ""; }
-		public static implicit operator int(LayerMask m) { return m.value; }
-		public static implicit operator LayerMask(int v) { return new LayerMask { value = v }; }
 	}
 }

@@ -1,4 +1,4 @@
-// Stands in for Unity's player loop: the host API (Boot, Reset, Frame, Settle, scene loading, input), message order, coroutines, Invoke, Destroy.
+// Stands in for Unity's player loop: the host API (Boot, Reset, Frame, Settle, scene loading, input), message order, coroutines, Destroy.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -9,17 +9,9 @@ namespace UnityEngine
 {
 	public static partial class Engine
 	{
-		internal sealed class Invocation
-		{
-			public MonoBehaviour owner;
-			public string name;
-			public float due, rate;
-		}
-
 		internal static readonly List<GameObject> s_objects = new List<GameObject>();
 		internal static readonly List<MonoBehaviour> s_behaviours = new List<MonoBehaviour>();
 		internal static readonly List<Coroutine> s_coroutines = new List<Coroutine>();
-		internal static readonly List<Invocation> s_invokes = new List<Invocation>();
 		static readonly List<KeyValuePair<Object, float>> s_destroys = new List<KeyValuePair<Object, float>>();
 		internal static bool s_assetMode;
 		internal static int s_building;
@@ -28,12 +20,12 @@ namespace UnityEngine
 		static string s_pendingScene;
 		static AsyncOperation s_pendingOp;
 		internal static int s_frame;
-		internal static float s_time, s_unscaledTime, s_fixedTime, s_timeScale = 1f;
+		internal static float s_time, s_fixedTime, s_timeScale = 1f;
 		internal const float FrameTime = 1f / 30f;
 
 		// Anything that says "still moving" (a tween, a fade); Settle runs frames while one of them is true.
 		public static readonly List<Func<bool>> BusyChecks = new List<Func<bool>>();
-		// Every exception a message, coroutine or Invoke threw (logged, and play went on).
+		// Every exception a message or coroutine threw (logged, and play went on).
 		public static readonly List<Exception> Exceptions = new List<Exception>();
 		// Set by Application.Quit; the engine never ends the process.
 		public static bool QuitRequested;
@@ -90,7 +82,6 @@ namespace UnityEngine
 			s_objects.Clear();
 			s_behaviours.Clear();
 			s_coroutines.Clear();
-			s_invokes.Clear();
 			s_destroys.Clear();
 			s_assets.Clear();
 			s_texts.Clear();
@@ -100,7 +91,7 @@ namespace UnityEngine
 			s_assetMode = false;
 			s_building = 0;
 			s_frame = 0;
-			s_time = s_unscaledTime = s_fixedTime = 0f;
+			s_time = s_fixedTime = 0f;
 			s_timeScale = 1f;
 			LoadedScene = "";
 			QuitRequested = false;
@@ -121,14 +112,13 @@ namespace UnityEngine
 			}
 		}
 
-		// One frame: Start for the new, FixedUpdate, Update, Invoke, coroutines, LateUpdate, end of frame (destroys, scene swap).
+		// One frame: Start for the new, FixedUpdate, Update, coroutines, LateUpdate, end of frame (destroys, scene swap).
 		public static void Frame()
 		{
 			Boot();
 			s_frame++;
 			s_moved = false;
 			s_time += FrameTime * s_timeScale;
-			s_unscaledTime += FrameTime;
 			Input.BeginFrame();
 			RunStarts();
 			while (s_fixedTime + Time.fixedDeltaTime <= s_time)
@@ -139,29 +129,8 @@ namespace UnityEngine
 				s_inFixed = false;
 			}
 			Broadcast("Update");
-			foreach (Invocation inv in s_invokes.ToArray())
-			{
-				if (inv.due <= s_time && s_invokes.Contains(inv))
-				{
-					if (!Object.Alive(inv.owner))
-					{
-						s_invokes.Remove(inv);
-						continue;
-					}
-					if (inv.rate < 0f)
-					{
-						s_invokes.Remove(inv);
-					}
-					else
-					{
-						inv.due += inv.rate * Math.Max(1f, (float)Math.Ceiling((s_time - inv.due) / inv.rate));
-					}
-					CallNamed(inv.owner, inv.name, null, false);
-				}
-			}
-			RunCoroutines(false);
+			RunCoroutines();
 			Broadcast("LateUpdate");
-			RunCoroutines(true);
 			foreach (KeyValuePair<Object, float> d in s_destroys.ToArray())
 			{
 				if (d.Value <= s_time)
@@ -208,7 +177,7 @@ namespace UnityEngine
 
 		static bool Busy()
 		{
-			if (s_moved || s_pendingScene != null || s_destroys.Count > 0 || s_coroutines.Exists(c => !c.m_done) || s_invokes.Exists(i => i.rate < 0f))
+			if (s_moved || s_pendingScene != null || s_destroys.Count > 0 || s_coroutines.Exists(c => !c.m_done))
 			{
 				return true;
 			}
@@ -237,8 +206,7 @@ namespace UnityEngine
 		}
 
 		// Runs frames (at least one) until nothing moves: a frame that moved no transform and left no scene to load, no coroutine, no
-		// pending Invoke or Destroy, no Start to run, every BusyChecks entry false; or maxFrames. Gives the number of frames run.
-		// InvokeRepeating ticks do not count as moving.
+		// pending Destroy, no Start to run, every BusyChecks entry false; or maxFrames. Gives the number of frames run.
 		public static int Settle(int maxFrames = 300)
 		{
 			int n = 0;
@@ -301,12 +269,10 @@ namespace UnityEngine
 			return s_pendingOp = s_pendingOp ?? new AsyncOperation();
 		}
 
-		// Host input: the pointer position (screen pixels); button 0 down (from the next frame on) and up again; a key pressed for one frame.
+		// Host input: the pointer position (screen pixels); button 0 down (from the next frame on) and up again.
 		public static Vector3 PointerPosition { get { return Input.s_mouse; } set { Input.s_mouse = value; } }
 		public static void PointerDown() { Input.s_downPending = true; }
 		public static void PointerUp() { Input.s_upPending = true; }
-		public static void PressKey(KeyCode key) { Input.s_keysPending.Add(key); }
-		public static void SetAxis(string axis, float value) { Input.s_axes[axis] = value; }
 
 		// Messages ---------------------------------------------------------------------------------------------
 		static readonly Dictionary<(Type, string, bool, Type), MethodInfo> s_methods = new Dictionary<(Type, string, bool, Type), MethodInfo>();
@@ -366,7 +332,7 @@ namespace UnityEngine
 				object r = m.Invoke(b, args);
 				if (r is IEnumerator e)
 				{
-					StartCoroutine(b, e, m.Name);
+					StartCoroutine(b, e);
 				}
 				return r;
 			}
@@ -377,10 +343,10 @@ namespace UnityEngine
 			}
 		}
 
-		// A method by name on a behaviour (Invoke, StartCoroutine by name); a coroutine method is returned, not started.
-		internal static object CallNamed(MonoBehaviour b, string name, object arg, bool hasArg)
+		// A method by name on a behaviour (StartCoroutine by name); a coroutine method is returned, not started.
+		internal static object CallNamed(MonoBehaviour b, string name)
 		{
-			MethodInfo m = FindMethod(b.GetType(), name, hasArg);
+			MethodInfo m = FindMethod(b.GetType(), name, false);
 			if (m == null)
 			{
 				Debug.LogError("Trying to Invoke method: " + b.GetType().Name + "." + name + " couldn't be called.");
@@ -388,7 +354,7 @@ namespace UnityEngine
 			}
 			try
 			{
-				return m.Invoke(b, m.GetParameters().Length == 1 ? new object[] { ConvertArg(arg, m.GetParameters()[0].ParameterType) } : null);
+				return m.Invoke(b, m.GetParameters().Length == 1 ? new object[] { ConvertArg(null, m.GetParameters()[0].ParameterType) } : null);
 			}
 			catch (Exception e)
 			{
@@ -527,7 +493,7 @@ namespace UnityEngine
 				if (c is MonoBehaviour b)
 				{
 					Disable(b);
-					StopCoroutines(b, x => true);
+					StopCoroutines(b);
 				}
 			}
 			foreach (Transform t in go.m_transform.m_children.ToArray())
@@ -625,7 +591,7 @@ namespace UnityEngine
 			{
 				if (o is MonoBehaviour b)
 				{
-					StopCoroutines(b, x => true);
+					StopCoroutines(b);
 					if (b.m_awake)
 					{
 						Call(b, "OnDestroy");
@@ -693,7 +659,7 @@ namespace UnityEngine
 		public static GameObject[] Roots() { return s_objects.FindAll(g => !g.m_destroyed && g.m_transform.m_parent == null).ToArray(); }
 
 		// Coroutines -------------------------------------------------------------------------------------------
-		internal static Coroutine StartCoroutine(MonoBehaviour b, IEnumerator e, string name)
+		internal static Coroutine StartCoroutine(MonoBehaviour b, IEnumerator e)
 		{
 			if (e == null)
 			{
@@ -704,18 +670,18 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + b.name + "' is inactive!");
 				return null;
 			}
-			Coroutine c = new Coroutine { m_owner = b, m_root = e, m_name = name };
+			Coroutine c = new Coroutine { m_owner = b };
 			c.m_stack.Push(e);
 			s_coroutines.Add(c);
 			Advance(c);
 			return c;
 		}
 
-		internal static void StopCoroutines(MonoBehaviour b, Predicate<Coroutine> which)
+		static void StopCoroutines(MonoBehaviour b)
 		{
 			foreach (Coroutine c in s_coroutines)
 			{
-				if (c.m_owner == (object)b && which(c))
+				if (c.m_owner == (object)b)
 				{
 					c.m_done = true;
 				}
@@ -759,13 +725,12 @@ namespace UnityEngine
 				}
 				c.m_wait = y;
 				c.m_waitFrame = s_frame;
-				c.m_waitUntil = y is WaitForSeconds w ? s_time + w.m_seconds : 0f;
 				return;
 			}
 			c.m_done = true;
 		}
 
-		static void RunCoroutines(bool endOfFrame)
+		static void RunCoroutines()
 		{
 			foreach (Coroutine c in s_coroutines.ToArray())
 			{
@@ -779,11 +744,7 @@ namespace UnityEngine
 					continue;
 				}
 				object w = c.m_wait;
-				bool due = w is WaitForEndOfFrame ? endOfFrame
-					: !endOfFrame && (w is WaitForSeconds ? s_time >= c.m_waitUntil
-					: w is Coroutine o ? o.m_done
-					: w is AsyncOperation a ? a.isDone
-					: s_frame > c.m_waitFrame);
+				bool due = w is Coroutine o ? o.m_done : w is AsyncOperation a ? a.isDone : s_frame > c.m_waitFrame;
 				if (due)
 				{
 					Advance(c);

@@ -144,20 +144,22 @@ namespace UnityEngine
 			string prefix = c.GetType().Name + ".";
 			foreach (KeyValuePair<string, string> p in s_fieldFacts)
 			{
-				GameObject g = p.Key.StartsWith(prefix) ? FieldObject(c, p.Key.Substring(prefix.Length)) : null;
-				foreach (string fact in g != null ? p.Value.Split(' ') : new string[0])
+				string field = p.Key.StartsWith(prefix) ? p.Key.Substring(prefix.Length) : null;
+				GameObject g = field != null ? FieldObject(c, field) : null;
+				if (g == null)
+				{
+					continue;
+				}
+				foreach (string fact in p.Value.Split(' '))
 				{
 					string rest = fact.Substring(1);
 					if (fact[0] == '<')
 					{
-						Transform t = g.m_transform, parent = rest.Length == 0 ? go.m_transform.m_parent : FieldObject(c, rest).m_transform;
-						if (parent == null)
+						Transform parent = rest.Length == 0 ? go.m_transform.m_parent : FieldObject(c, rest).m_transform;
+						if (parent != null)
 						{
-							continue;
+							g.m_transform.SetParent(parent, false);
 						}
-						t.m_parent.m_children.Remove(t);
-						t.m_parent = parent;
-						parent.m_children.Add(t);
 					}
 					else if (fact[0] == '#')
 					{
@@ -171,7 +173,7 @@ namespace UnityEngine
 					{
 						g.m_transform.m_parent.m_children.Remove(g.m_transform);
 						Kill(g);
-						c.GetType().GetField(p.Key.Substring(prefix.Length), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(c, null);
+						c.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(c, null);
 					}
 					else if (fact[0] == '.')
 					{
@@ -292,8 +294,7 @@ namespace UnityEngine
 		static GameObject Child(GameObject owner, string name)
 		{
 			GameObject g = new GameObject(name);
-			g.m_transform.m_parent = owner.m_transform;
-			owner.m_transform.m_children.Add(g.m_transform);
+			g.m_transform.SetParent(owner.m_transform, false);
 			return g;
 		}
 
@@ -386,9 +387,7 @@ namespace UnityEngine
 			}
 			foreach (Transform ch in st.m_children)
 			{
-				GameObject cg = CloneTree(ch.m_gameObject, map);
-				cg.m_transform.m_parent = t;
-				t.m_children.Add(cg.m_transform);
+				CloneTree(ch.m_gameObject, map).m_transform.SetParent(t, false);
 			}
 			return g;
 		}

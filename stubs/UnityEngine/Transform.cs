@@ -19,7 +19,6 @@ namespace UnityEngine
 		public Vector3 localPosition { get { return m_pos; } set { Engine.s_moved |= !m_pos.Equals(value); m_pos = value; } }
 		public Quaternion localRotation { get { return m_rot; } set { Engine.s_moved |= !m_rot.Equals(value); m_rot = value; } }
 		public Vector3 localScale { get { return m_scale; } set { Engine.s_moved |= !m_scale.Equals(value); m_scale = value; } }
-		public Vector3 localEulerAngles { get { return m_rot.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 
 		public Vector3 position
 		{
@@ -34,8 +33,6 @@ namespace UnityEngine
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 lossyScale { get { return m_parent == null ? m_scale : Vector3.Scale(m_parent.lossyScale, m_scale); } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
 
 		public Vector3 TransformPoint(Vector3 p)
 		{
@@ -53,12 +50,8 @@ namespace UnityEngine
 		}
 		static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
 		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 
-		public void Translate(Vector3 v) { Translate(v, Space.Self); }
 		public void Translate(Vector3 v, Space relativeTo) { position += relativeTo == Space.World ? v : TransformDirection(v); }
-		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z), Space.Self); }
-		public void Translate(float x, float y, float z, Space relativeTo) { Translate(new Vector3(x, y, z), relativeTo); }
 		public void Rotate(Vector3 euler) { Rotate(euler, Space.Self); }
 		public void Rotate(Vector3 euler, Space relativeTo)
 		{
@@ -73,19 +66,6 @@ namespace UnityEngine
 			}
 		}
 		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z), Space.Self); }
-		public void Rotate(float x, float y, float z, Space relativeTo) { Rotate(new Vector3(x, y, z), relativeTo); }
-		public void Rotate(Vector3 axis, float angle, Space relativeTo)
-		{
-			if (relativeTo == Space.Self)
-			{
-				localRotation = m_rot * Quaternion.AngleAxis(angle, axis);
-			}
-			else
-			{
-				rotation = Quaternion.AngleAxis(angle, axis) * rotation;
-			}
-		}
-		public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
 		public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
 		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
 		{
@@ -97,7 +77,6 @@ namespace UnityEngine
 		}
 
 		public Transform parent { get { return m_parent; } set { SetParent(value, true); } }
-		public void SetParent(Transform p) { SetParent(p, true); }
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
 			if (p == m_parent || p == this)
@@ -126,31 +105,8 @@ namespace UnityEngine
 			}
 			Engine.ActiveChanged(m_gameObject, was);
 		}
-		public Transform root { get { Transform t = this; while (t.m_parent != null) t = t.m_parent; return t; } }
 		public int childCount { get { return m_children.Count; } }
 		public Transform GetChild(int index) { return m_children[index]; }
-		public int GetSiblingIndex() { return m_parent == null ? 0 : m_parent.m_children.IndexOf(this); }
-		public void SetSiblingIndex(int index)
-		{
-			if (m_parent != null)
-			{
-				m_parent.m_children.Remove(this);
-				m_parent.m_children.Insert(System.Math.Max(0, System.Math.Min(index, m_parent.m_children.Count)), this);
-			}
-		}
-		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-		public void SetAsFirstSibling() { SetSiblingIndex(0); }
-		public bool IsChildOf(Transform p)
-		{
-			for (Transform t = this; t != null; t = t.m_parent)
-			{
-				if (t == p)
-				{
-					return true;
-				}
-			}
-			return false;
-		}
 		public void DetachChildren()
 		{
 			foreach (Transform c in m_children.ToArray())

@@ -17,7 +17,7 @@ public class BattleJobsTests
 		Play p = new Play();
 		UnityEngine.Random.InitState(seed);
 		UserInfo.Instance.FirstSettingAfterPlay();
-		UserInfo.Instance.teamData.SavePlayerUnitIndex(Util.ChangeFromUnitNameToUnitIndex("PlayerDefender"));
+		UserInfo.Instance.teamData.SavePlayerUnitIndex(Play.Unit("PlayerDefender"));
 		ChanceManager.Instance.m_difficult = StageDifficult.Normal;
 		UserInfo.Instance.stageData.stageScript = ScriptManager.Instance.GetStageScript(Util.ChangeFromStageNameToStageIndex(stage));
 		p.Do("load BattleScene");
@@ -28,8 +28,7 @@ public class BattleJobsTests
 	// The first start: English, then the first quest's class choice (the Knight) links to the tutorial battle (BattleBasic5).
 	static Play FromTown(int seed)
 	{
-		Play p = new Play();
-		p.Do("LoginScene/m_changeLanguagePanel SelectEnglish");
+		Play p = Play.Town();
 		UnityEngine.Random.InitState(seed);
 		p.Do("TownScene/m_selectButtonPanel SelectButton1");
 		Until(p, () => Scene != null && Scene.IsCurrState(GameState.Disposition));

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 // Jobs 20-32: the bag, the shop (stock, refresh, cash tab) and the laboratory's runes, driven by the player's commands.
 // A new player owns only action points, so a test hands over what a job needs through the game's own InvenData/EnhanceRuneData.
@@ -11,17 +12,6 @@ public class InvenShopJobsTests
 	const string Shop = "TownScene/m_shopManager";
 	const string Lab = "TownScene/m_laboratoryPanel";
 
-	static Play Town()
-	{
-		Play p = new Play();
-		p.Do("LoginScene/m_changeLanguagePanel SelectEnglish");
-		return p;
-	}
-
-	static int Item(string name) { return Util.ChangeFromItemNameToItemIndex(name); }
-	static void Give(string name, int num) { UserInfo.Instance.invenData.AddItem(Item(name), num); }
-	static int Num(string name) { return UserInfo.Instance.invenData.GetNumItem(Item(name)); }
-	static int Gold { get { return UserInfo.Instance.invenData.gold; } }
 	static Dictionary<int, EnhanceRuneSaveData> Runes { get { return UserInfo.Instance.enhanceRuneData.GetEnhanceRuneList(); } }
 
 	static int Rune(ItemGrade grade, EnhanceStatusIndex status, int level)
@@ -29,10 +19,6 @@ public class InvenShopJobsTests
 		return UserInfo.Instance.enhanceRuneData.AddEnhanceRune(Util.GetEnhanceRuneItemIndexByGrade(grade), status, EnhanceStatusIndex.None, grade, level);
 	}
 
-	static string Text(string path) { return GameObject.Find(path).GetComponent<CustomLabel>().GetText(); }
-	static bool On(string path) { return GameObject.Find(path).GetComponent<CustomButton>().IsEnable(); }
-	static bool Shown(string path) { return GameObject.Find(path) != null; }
-	static string Popup() { return Text("NoRemoveManager/PopupInfo/m_textLabel"); }
 	static string Txt(string key) { return ScriptManager.Instance.GetText(key); }
 
 	// Job 20: the bag's tabs show their kind of item; a tap on an entry opens its details.
@@ -140,7 +126,7 @@ public class InvenShopJobsTests
 			{
 				Give(name, 1);
 			}
-			UserInfo.Instance.teamData.SavePlayerUnitIndex(Util.ChangeFromUnitNameToUnitIndex("PlayerDefender"));	// the class choice
+			UserInfo.Instance.teamData.SavePlayerUnitIndex(Unit("PlayerDefender"));	// the class choice
 			UserInfo.Instance.invenData.actionPoint = 5;
 			p.Do("TownScene InvenEnter");
 			System.Action<string> use = name =>

@@ -2,19 +2,12 @@ using System;
 using System.IO;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 // Jobs 2-10: options, language, quit and cloud backup/restore, asset bar, credits, coupon, review, debug reset, auto test.
 public class OptionJobsTests
 {
 	const string Option = "AssetsPanel/m_optionPanel";
-
-	static Play Town()
-	{
-		Play p = new Play();
-		p.Do("LoginScene/m_changeLanguagePanel SelectEnglish");
-		Assert.Equal("TownScene", Application.loadedLevelName);
-		return p;
-	}
 
 	static string Label(string text)
 	{
@@ -37,11 +30,6 @@ public class OptionJobsTests
 		return output.ToString();
 	}
 
-	static int ItemIndex(string name)
-	{
-		return Util.ChangeFromItemNameToItemIndex(name);
-	}
-
 	// Job 2; Japanese has no texts in the data, so each falls back to the Korean one.
 	[Theory]
 	[InlineData("SelectKorean", LanguageIndex.Korean)]
@@ -50,7 +38,7 @@ public class OptionJobsTests
 	{
 		using (Play p = Town())
 		{
-			Assert.Equal("Action Point Potion", ScriptManager.Instance.GetItemScript(ItemIndex("ActionPointPotion"))._itemName);
+			Assert.Equal("Action Point Potion", ScriptManager.Instance.GetItemScript(Item("ActionPointPotion"))._itemName);
 
 			p.Do("AssetsPanel AssetOption");
 			p.Do(Option + " ChangeLanguage");
@@ -59,7 +47,7 @@ public class OptionJobsTests
 			Assert.Equal("TownScene", Application.loadedLevelName);
 			Assert.Equal(language, ScriptManager.Instance.LoadLanguageData());
 			Assert.Contains(Label("음악 끄기"), p.Screen(Option + "/m_musicOnOffButton"));
-			Assert.Equal("행동력 물약", ScriptManager.Instance.GetItemScript(ItemIndex("ActionPointPotion"))._itemName);
+			Assert.Equal("행동력 물약", ScriptManager.Instance.GetItemScript(Item("ActionPointPotion"))._itemName);
 			Assert.Empty(Engine.Exceptions);
 		}
 	}
@@ -170,7 +158,7 @@ public class OptionJobsTests
 	{
 		using (Play p = Town())
 		{
-			UserInfo.Instance.invenData.AddItem(ItemIndex("ActionPointPotion"), 1);
+			Give("ActionPointPotion", 1);
 			UserInfo.Instance.invenData.actionPoint = 3;
 
 			p.Do("AssetsPanel AssetDetailEnter");

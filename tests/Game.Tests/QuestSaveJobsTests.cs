@@ -4,6 +4,7 @@ using System.IO;
 using System.Xml;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 // Jobs 60-64: quests from GameData/Quest, the tutorial's dialogues, choices, naming and recruit, the timers, local and cloud saving.
 public class QuestSaveJobsTests
@@ -22,16 +23,7 @@ public class QuestSaveJobsTests
 		}
 	}
 
-	static Play Town()
-	{
-		Play p = new Play();
-		p.Do("LoginScene/m_changeLanguagePanel SelectEnglish");
-		return p;
-	}
-
 	static int Quest(string name) { return Util.ChangeFromQuestNameToQuestIndex(name); }
-	static int Unit(string name) { return Util.ChangeFromUnitNameToUnitIndex(name); }
-	static int Item(string name) { return Util.ChangeFromItemNameToItemIndex(name); }
 	static QuestData Quests { get { return UserInfo.Instance.questData; } }
 	static bool Started(string name) { return QuestManager.Instance.excuteQuestList[Quest(name)].IsStart(); }
 
@@ -94,7 +86,7 @@ public class QuestSaveJobsTests
 			Assert.False(FFMonoBehaviourManager.Instance.lockBackFunction);
 			Assert.True(Quests.IsRemoveQuest(Quest("Tutorial1")));
 			Assert.True(Started("Tutorial2"));
-			Assert.NotNull(UserInfo.Instance.teamData.GetTeamMateByUnitIndex(Unit("Naby")));
+			Assert.NotNull(Mate("Naby"));
 			Assert.Equal(3000, UserInfo.Instance.invenData.gold);
 			Assert.Equal(1000, UserInfo.Instance.invenData.soul);
 			Assert.Contains("Gold 3000 Soul 1000", p.Screen("MessageBoxOK"));
@@ -103,11 +95,11 @@ public class QuestSaveJobsTests
 			Assert.Null(GameObject.Find("MessageBoxOK"));
 			Assert.True(Started("Tutorial3"));
 			Assert.Contains("Sindy", p.Screen("m_joinPanel/m_titleLabel"));
-			Assert.NotNull(UserInfo.Instance.teamData.GetTeamMateByUnitIndex(Unit("Sindy")));
+			Assert.NotNull(Mate("Sindy"));
 
 			p.Do("m_joinPanel JoinOK");
 			p.Do("frames 10");
-			Assert.Null(UserInfo.Instance.teamData.GetTeamMateByUnitIndex(Unit("Naby")));
+			Assert.Null(Mate("Naby"));
 			Assert.True(Quests.IsCompleteQuest(Quest("Tutorial3")));
 			Assert.False(Quests.IsRemoveQuest(Quest("Tutorial3")));
 			string reward = p.Screen("TownScene/m_rewardPanel");
@@ -177,23 +169,6 @@ public class QuestSaveJobsTests
 		}
 	}
 
-	// Job 61 / rule: each class choice of Tutorial1 picks and saves its player class.
-	[Theory]
-	[InlineData(1, "PlayerDefender", UnitType.Defender)]
-	[InlineData(5, "PlayerHealer", UnitType.Healer)]
-	public void ClassChoiceSavesThePlayerClass(int button, string unit, UnitType type)
-	{
-		using (Play p = Town())
-		{
-			p.Do("TownScene/m_selectButtonPanel SelectButton" + button);
-			using (Play q = p.Restart())
-			{
-				Assert.Equal(Unit(unit), UserInfo.Instance.teamData.GetPlayerUnitSaveData().unitIndex);
-				Assert.True(UserInfo.Instance.playerData.LoadEnablePlayerType(type));
-			}
-		}
-	}
-
 	// Rule: each quest condition is met by the event the game sends (or the state it reads) and not before.
 	[Fact]
 	public void EachQuestConditionIsMetByItsEvent()
@@ -259,7 +234,7 @@ public class QuestSaveJobsTests
 			add(actionEvent);
 			info.teamData.LevelUp(info.teamData.GetPlayerUnitSaveData().unitIndex);
 			add(playerLevel);
-			info.teamData.AddTeamMate(Unit("Sindy"), false);
+			Join("Sindy");
 			info.teamData.LevelUp(Unit("Sindy"));
 			met(now.ToArray());
 			FFMonoBehaviourManager.Instance.SendEventActionMessage(ActionEventMessage.UnitLevelUp, Unit("Sindy"), 2);
@@ -267,16 +242,16 @@ public class QuestSaveJobsTests
 			info.playerData.numCompleteArbeit++;
 			FFMonoBehaviourManager.Instance.SendEventActionMessage(ActionEventMessage.CompleteArbeit, Unit("Sindy"));
 			add(arbeit);
-			info.invenData.AddItem(Item("SkillStone"), 1);
+			Give("SkillStone", 1);
 			met(now.ToArray());
-			info.invenData.AddItem(Item("SkillStone"), 1);
+			Give("SkillStone", 1);
 			now.Remove(lackItem);
 			add(haveItem);
 			info.enhanceRuneData.AddEnhanceRune(Item("EnhanceRune1"), EnhanceStatusIndex.PhysicalDefence, EnhanceStatusIndex.MagicalDefence, ItemGrade.Normal);
 			now.Remove(lackRune);
 			met(now.ToArray());
 			// the VIP ticket as the inventory uses it
-			info.invenData.AddItem(Item("VipTicket"), 1);
+			Give("VipTicket", 1);
 			info.playerData.SaveVipTicketStartDay(TimerManager.Instance._durationDay);
 			info.invenData.UseItem(Item("VipTicket"), 1);
 			add(vip);
@@ -434,7 +409,7 @@ public class QuestSaveJobsTests
 			p.Do("load TownScene");
 			p.Do("MessageBoxOK ClickOK");
 			p.Do("AssetsPanel/m_optionPanel BgmOnOff");
-			UserInfo.Instance.invenData.AddItem(Item("SkillStone"), 2);
+			Give("SkillStone", 2);
 			UserInfo.Instance.enhanceRuneData.AddEnhanceRune(Item("EnhanceRune2"), EnhanceStatusIndex.MagicalDefence, EnhanceStatusIndex.None, ItemGrade.High, 2);
 			UserInfo.Instance.playerData.playerName = "Bora";
 			string before = Snapshot();
@@ -446,6 +421,7 @@ public class QuestSaveJobsTests
 				Assert.Equal(before, Snapshot());
 				Assert.False(UserInfo.Instance.optionData.onMusic);
 				Assert.Equal(Unit("PlayerMagician"), UserInfo.Instance.teamData.GetPlayerUnitSaveData().unitIndex);
+				Assert.True(UserInfo.Instance.playerData.LoadEnablePlayerType(UnitType.Magician));
 				Assert.Contains("3000", q.Screen("AssetsPanel/m_goldLabel"));
 				// the tutorial goes on where it was: Sindy's recruit
 				Assert.True(Started("Tutorial3"));
@@ -487,9 +463,8 @@ public class QuestSaveJobsTests
 		Assert.NotNull(root.SelectSingleNode("Team/Unit[@Index='" + Unit("Sindy") + "'][@Player='False']"));
 		Assert.NotNull(root.SelectSingleNode("Inven/Item[@Index='1'][@Num='3000']"));
 
-		using (Play q = new Play())
+		using (Play q = Town())
 		{
-			q.Do("LoginScene/m_changeLanguagePanel SelectEnglish");
 			File.WriteAllText(Path.Combine(q.SaveDir, "PlayGames_FirstTactics.sav"), file);
 			q.Do("NoRemoveManager LoadGame FirstTactics");
 			using (Play r = q.Restart())

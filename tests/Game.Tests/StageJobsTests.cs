@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
-using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 // Jobs 40-47: story stages, the party and the battle's start, stamina, sweeps, auto-repeat, myst suppression, event dungeons
 // and endless training, run as the player runs them, up to the BattleScene load and back from it.
@@ -18,11 +18,9 @@ public class StageJobsTests
 	const string EVENTS = NOTICE + "/m_eventDungeonPanel/m_listGrid";
 	const string TRAINING = "TownScene/m_trainingPanel/m_endlessTrainingPanel";
 
-	static InvenData Inven { get { return UserInfo.Instance.invenData; } }
 	static StageData Stages { get { return UserInfo.Instance.stageData; } }
 	static DungeonData Dungeon { get { return UserInfo.Instance.dungeonData; } }
-	static int Sindy { get { return Util.ChangeFromUnitNameToUnitIndex("Sindy"); } }
-	static UnitSaveData Mate { get { return UserInfo.Instance.teamData.GetTeamMateByUnitIndex(Sindy); } }
+	static int Sindy { get { return Unit("Sindy"); } }
 
 	static int Stage(string name) { return Util.ChangeFromStageNameToStageIndex(name); }
 
@@ -36,20 +34,15 @@ public class StageJobsTests
 	// setup (what other battles or the shop would give) before the town starts again.
 	static Play Town(Action setup = null)
 	{
-		Play p = new Play();
-		p.Do("LoginScene/m_changeLanguagePanel SelectEnglish");
+		Play p = Play.Town();
 		Stages.CompleteStage(Stage("BattleBasic5"), StageDifficult.Normal, 0, 0, false);
-		UserInfo.Instance.teamData.AddTeamMate(Sindy, false);
+		Join("Sindy");
 		if (setup != null)
 			setup();
 		p.Do("load TownScene");
 		p.Do("frames 31");	// a second for the timers to see the new teammate
 		return p;
 	}
-
-	static string Label(Play p, string path) { return Regex.Match(p.Screen(path), "\\[label \"(.*?)\"\\]").Groups[1].Value; }
-	static string Button(Play p, string path) { return Regex.Match(p.Screen(path), "\\[button (on|off)").Groups[1].Value; }
-	static bool Shown(Play p, string path) { return !p.Screen(path).StartsWith("not found"); }
 
 	// What the pop-up says after the command ("" if it says nothing).
 	static string Popup(Play p, string command)
@@ -74,24 +67,24 @@ public class StageJobsTests
 	{
 		using (Play p = Town())
 		{
-			Assert.True(Shown(p, GRID + "/Stage1"));
-			Assert.False(Shown(p, GRID + "/Stage2"));
+			Assert.True(Shown(GRID + "/Stage1"));
+			Assert.False(Shown(GRID + "/Stage2"));
 			p.Do(GRID + "/Stage1 StageEnter");
-			Assert.Equal("Forest Entrance Normal", Label(p, INFO + "/m_titleLabel"));
-			Assert.Equal("2 3 5", Label(p, INFO + "/m_stageInfoLabel"));	// monster level, action points, stamina
+			Assert.Equal("Forest Entrance Normal", p.Label(INFO + "/m_titleLabel"));
+			Assert.Equal("2 3 5", p.Label(INFO + "/m_stageInfoLabel"));	// monster level, action points, stamina
 			p.Do(INFO + " StageCancel");
 
 			Perfect("Stage1", StageDifficult.Normal);
 			p.Do("load TownScene");
-			Assert.True(Shown(p, GRID + "/Stage2"));
-			Assert.True(Shown(p, GRID + "/Stage1/m_difficultStar0"));
-			Assert.False(Shown(p, GRID + "/Stage1/m_difficultStar1"));
+			Assert.True(Shown(GRID + "/Stage2"));
+			Assert.True(Shown(GRID + "/Stage1/m_difficultStar0"));
+			Assert.False(Shown(GRID + "/Stage1/m_difficultStar1"));
 			p.Do(GRID + "/Stage1 StageEnter");
-			Assert.Equal("on", Button(p, DIFFICULT + "/m_difficultButtonList1"));
-			Assert.Equal("off", Button(p, DIFFICULT + "/m_difficultButtonList2"));
+			Assert.Equal("on", p.Button(DIFFICULT + "/m_difficultButtonList1"));
+			Assert.Equal("off", p.Button(DIFFICULT + "/m_difficultButtonList2"));
 			p.Do(DIFFICULT + " DifficultHard");
-			Assert.Equal("Forest Entrance Hard", Label(p, INFO + "/m_titleLabel"));
-			Assert.Equal("17 4 5", Label(p, INFO + "/m_stageInfoLabel"));
+			Assert.Equal("Forest Entrance Hard", p.Label(INFO + "/m_titleLabel"));
+			Assert.Equal("17 4 5", p.Label(INFO + "/m_stageInfoLabel"));
 			Assert.Empty(Engine.Exceptions);
 		}
 	}
@@ -106,35 +99,35 @@ public class StageJobsTests
 			int ap = Inven.actionPoint;
 			p.Do(GRID + "/Stage1 StageEnter");
 			p.Do(INFO + " StageTeamListSelect " + Sindy);
-			Assert.Equal("lv 1 Sindy", Label(p, INFO + "/m_stageEntryList0"));
-			Assert.Equal("1", Label(p, INFO + "/m_entryTitleLabel"));	// places left
+			Assert.Equal("lv 1 Sindy", p.Label(INFO + "/m_stageEntryList0"));
+			Assert.Equal("1", p.Label(INFO + "/m_entryTitleLabel"));	// places left
 			p.Do(INFO + " LookClearReward");
 			string reward = p.Screen(INFO + "/m_firstClearPanel");
 			Assert.Contains("IconCrystal", reward);
 			Assert.Contains("IconActionPointPotion", reward);
 			p.Do(INFO + " RightPartyIdex");
-			Assert.Equal("2", Label(p, INFO + "/m_numPartyLabel"));
-			Assert.Equal("", Label(p, INFO + "/m_stageEntryList0"));
+			Assert.Equal("2", p.Label(INFO + "/m_numPartyLabel"));
+			Assert.Equal("", p.Label(INFO + "/m_stageEntryList0"));
 			p.Do(INFO + " LeftPartyIndex");
-			Assert.Equal("lv 1 Sindy", Label(p, INFO + "/m_stageEntryList0"));
+			Assert.Equal("lv 1 Sindy", p.Label(INFO + "/m_stageEntryList0"));
 			Assert.Empty(Engine.Exceptions);
 
 			p.Do(INFO + " StageStart");
 			InBattle("Stage1");
 			Assert.Equal(ap - 3, Inven.actionPoint);
-			Assert.Equal(55, Mate.currStamina);
+			Assert.Equal(55, Mate("Sindy").currStamina);
 			Assert.Equal(1, UserInfo.Instance.playerData.LoadEnterStage(Stage("Stage1"))[0]);
 
 			p.Do("BattleScene BattleExit");
 			Assert.Equal("TownScene", Application.loadedLevelName);
 			Assert.True(Stages.IsCompleteStage(Stage("Stage1")));
-			Assert.True(Shown(p, GRID + "/Stage2"));
+			Assert.True(Shown(GRID + "/Stage2"));
 			Assert.Empty(Engine.Exceptions);
 
 			using (Play again = p.Restart())
 			{
 				Assert.Equal(ap - 3, Inven.actionPoint);
-				Assert.Equal(55, Mate.currStamina);
+				Assert.Equal(55, Mate("Sindy").currStamina);
 				Assert.Equal(Sindy, Stages.LoadEntryList()[0]);
 				Assert.Equal(1, Stages.GetCompleteStageInfo(Stage("Stage1"))._difficultData[0]._clearNum);
 				Assert.Equal(1, UserInfo.Instance.playerData.numVictory);
@@ -174,7 +167,7 @@ public class StageJobsTests
 
 			Assert.Equal("TownScene", Application.loadedLevelName);
 			Assert.Equal(ap, Inven.actionPoint);
-			Assert.Equal(60, Mate.currStamina);
+			Assert.Equal(60, Mate("Sindy").currStamina);
 			Assert.Empty(Engine.Exceptions);
 		}
 	}
@@ -187,25 +180,25 @@ public class StageJobsTests
 		{
 			UserInfo.Instance.teamData.UseStamina(Sindy, 58);
 			p.Do(GRID + "/Stage1 StageEnter");
-			Assert.Equal("2 / 60", Label(p, INFO + "/m_teamListGrid/StageTeamList/m_staminaValueLabel"));
+			Assert.Equal("2 / 60", p.Label(INFO + "/m_teamListGrid/StageTeamList/m_staminaValueLabel"));
 			p.Do(INFO + " StageTeamListSelect " + Sindy);
-			Assert.Equal("", Label(p, INFO + "/m_stageEntryList0"));
-			Assert.Equal("1", Label(p, INFO + "/m_recoveryStaminaPanel/m_calcCrystalLabel"));
+			Assert.Equal("", p.Label(INFO + "/m_stageEntryList0"));
+			Assert.Equal("1", p.Label(INFO + "/m_recoveryStaminaPanel/m_calcCrystalLabel"));
 			Assert.Equal("Not enough resources.", Popup(p, INFO + "/m_recoveryStaminaPanel RecoveryOK"));
-			Assert.Equal(2, Mate.currStamina);
+			Assert.Equal(2, Mate("Sindy").currStamina);
 
 			Inven.crystal = 5;
 			p.Do(INFO + "/m_recoveryStaminaPanel RecoveryOK");
 			Assert.Equal(4, Inven.crystal);
-			Assert.Equal(60, Mate.currStamina);
+			Assert.Equal(60, Mate("Sindy").currStamina);
 			p.Do("frames 31");
-			Assert.Equal("60 / 60", Label(p, INFO + "/m_teamListGrid/StageTeamList/m_staminaValueLabel"));
+			Assert.Equal("60 / 60", p.Label(INFO + "/m_teamListGrid/StageTeamList/m_staminaValueLabel"));
 			Assert.Empty(Engine.Exceptions);
 
 			using (Play again = p.Restart())
 			{
 				Assert.Equal(4, Inven.crystal);
-				Assert.Equal(60, Mate.currStamina);
+				Assert.Equal(60, Mate("Sindy").currStamina);
 			}
 		}
 	}
@@ -220,13 +213,13 @@ public class StageJobsTests
 			p.Do(GRID + "/Stage1 StageEnter");
 			p.Do(DIFFICULT + " DifficultNormal");
 			p.Do(INFO + " StageAutoBattle");
-			Assert.Equal("2", Label(p, AUTO + "/m_cleanupTicketLabel"));
+			Assert.Equal("2", p.Label(AUTO + "/m_cleanupTicketLabel"));
 			p.Do(AUTO + "/m_useCleanupTicketToggle OnClick");
 			p.Do(AUTO + " AutoBattleOK");
 
 			Assert.Equal("TownScene", Application.loadedLevelName);
-			Assert.Equal("3", Label(p, CLEANUP + "/m_spendActionPointLabel"));
-			Assert.Equal("1", Label(p, CLEANUP + "/m_spendCleanupTicketLabel"));
+			Assert.Equal("3", p.Label(CLEANUP + "/m_spendActionPointLabel"));
+			Assert.Equal("1", p.Label(CLEANUP + "/m_spendCleanupTicketLabel"));
 			Assert.Equal(ap - 3, Inven.actionPoint);
 			Assert.Equal(1, Inven.cleanUpTicket);
 			Assert.True(Inven.gold > gold && Inven.soul > soul);
@@ -262,13 +255,13 @@ public class StageJobsTests
 			p.Do(AUTO + " AutoBattleOK");
 
 			int sweeps = Math.Min(ap / 3, 5);
-			Assert.Equal(sweeps.ToString(), Label(p, CLEANUP + "/m_spendCleanupTicketLabel"));
+			Assert.Equal(sweeps.ToString(), p.Label(CLEANUP + "/m_spendCleanupTicketLabel"));
 			Assert.Equal(ap - sweeps * 3, Inven.actionPoint);
 			Assert.Equal(5 - sweeps, Inven.cleanUpTicket);
 			DropAsset table = ScriptManager.Instance.GetStageScript(Stage("Stage1"))._stageReward[0]._dropAssets;
-			int monsters = (int)((Inven.gold - before[Util.ChangeFromItemNameToItemIndex("Gold")]) / table._gold);	// at player level 1
+			int monsters = (int)((Inven.gold - before[Item("Gold")]) / table._gold);	// at player level 1
 			Assert.InRange(monsters, 5 * sweeps, 10 * sweeps);
-			Assert.Equal((int)(monsters * table._soul), Inven.soul - before[Util.ChangeFromItemNameToItemIndex("Soul")]);
+			Assert.Equal((int)(monsters * table._soul), Inven.soul - before[Item("Soul")]);
 			foreach (ItemScript item in ScriptManager.Instance.GetItemScriptList().Values)
 			{
 				if (item._itemIndexName != "Gold" && item._itemIndexName != "Soul" && Inven.GetNumItem(item._itemIndex) > before[item._itemIndex])
@@ -298,7 +291,7 @@ public class StageJobsTests
 			p.Do(INFO + " StageAutoBattle");
 			p.Do(AUTO + "/m_useCleanupTicketToggle OnClick");	// no tickets: it does not switch
 			p.Do(AUTO + "/m_allSpendActionPointToggle OnClick");
-			Assert.False(Shown(p, "TownScene/m_autoBattleSystemPanel"));
+			Assert.False(Shown("TownScene/m_autoBattleSystemPanel"));
 			p.Do(AUTO + " AutoBattleOK");
 			InBattle("Stage1");
 			Assert.True(Stages.autoBattleSystem && Stages.allSpendActionPoint);
@@ -306,7 +299,7 @@ public class StageJobsTests
 
 			p.Do("BattleScene BattleExit");
 			Assert.Equal("TownScene", Application.loadedLevelName);
-			Assert.True(Shown(p, "TownScene/m_autoBattleSystemPanel"));
+			Assert.True(Shown("TownScene/m_autoBattleSystemPanel"));
 			p.Do("frames 100");
 			InBattle("Stage1");
 			Assert.Equal(0, Inven.actionPoint);
@@ -315,7 +308,7 @@ public class StageJobsTests
 			Assert.Equal("Not enough action points.", Popup(p, "frames 100"));
 			Assert.Equal("TownScene", Application.loadedLevelName);
 			Assert.False(Stages.autoBattleSystem || Stages.allSpendActionPoint);
-			Assert.False(Shown(p, "TownScene/m_autoBattleSystemPanel"));
+			Assert.False(Shown("TownScene/m_autoBattleSystemPanel"));
 			Assert.Equal(3, Stages.GetCompleteStageInfo(Stage("Stage1"))._difficultData[0]._clearNum);	// the perfect clear and two
 			Assert.Empty(Engine.Exceptions);
 		}
@@ -339,7 +332,7 @@ public class StageJobsTests
 			p.Do("TownScene StopAutoBattleSystem");
 			p.Do("frames 100");
 			Assert.Equal("TownScene", Application.loadedLevelName);
-			Assert.False(Shown(p, "TownScene/m_autoBattleSystemPanel"));
+			Assert.False(Shown("TownScene/m_autoBattleSystemPanel"));
 			Assert.Equal(ap - 3, Inven.actionPoint);
 			Assert.Empty(Engine.Exceptions);
 		}
@@ -354,10 +347,10 @@ public class StageJobsTests
 			StageScript myst = ScriptManager.Instance.GetStageScript(Dungeon.mystStageList[0]);
 			int ap = Inven.actionPoint;
 			p.Do("TownScene EmergencyNoticeEnter");
-			Assert.Equal(myst._stageName, Label(p, MYST + "/" + myst._stageIndexName + "/m_nameLabel"));
+			Assert.Equal(myst._stageName, p.Label(MYST + "/" + myst._stageIndexName + "/m_nameLabel"));
 			p.Do(MYST + "/" + myst._stageIndexName + " DifficultNormal");
-			Assert.Equal(myst._stageName + " Normal", Label(p, INFO + "/m_titleLabel"));
-			Assert.False(Shown(p, INFO + "/m_autoBattleButton"));
+			Assert.Equal(myst._stageName + " Normal", p.Label(INFO + "/m_titleLabel"));
+			Assert.False(Shown(INFO + "/m_autoBattleButton"));
 			p.Do(INFO + " StageTeamListSelect " + Sindy);
 			p.Do(INFO + " StageStart");
 			InBattle(myst._stageIndexName);
@@ -415,19 +408,19 @@ public class StageJobsTests
 	[Fact]
 	public void EventDungeonOpensFromAPortalAndIsFought()
 	{
-		using (Play p = Town(() => Inven.AddItem(Util.ChangeFromItemNameToItemIndex("DungeonPotal"), 1)))
+		using (Play p = Town(() => Give("DungeonPotal", 1)))
 		{
 			int ap = Inven.actionPoint;
 			p.Do("TownScene InvenEnter");
 			p.Do("TownScene/m_invenPanel/m_invenGrid/DungeonPotal InvenClick");
 			p.Do("TownScene/m_invenPanel/m_detailPanel InvenDetailUse");
 			p.Do("TownScene/m_invenPanel/m_eventDungeonPotalPanel GoldDungeonOpen");
-			Assert.Equal("Gold Dungeon", Label(p, EVENTS + "/GoldDungeon/m_nameLabel"));
+			Assert.Equal("Gold Dungeon", p.Label(EVENTS + "/GoldDungeon/m_nameLabel"));
 			Assert.Equal(3600, Dungeon.LoadEventDungeonData(Stage("GoldDungeon"))._durationTime.totalSeconds);
-			Assert.Equal(0, Inven.GetNumItem(Util.ChangeFromItemNameToItemIndex("DungeonPotal")));
+			Assert.Equal(0, Num("DungeonPotal"));
 			p.Do(EVENTS + "/GoldDungeon DifficultNormal");
-			Assert.Equal("Gold Dungeon Normal", Label(p, INFO + "/m_titleLabel"));
-			Assert.Equal("8 5 5", Label(p, INFO + "/m_stageInfoLabel"));
+			Assert.Equal("Gold Dungeon Normal", p.Label(INFO + "/m_titleLabel"));
+			Assert.Equal("8 5 5", p.Label(INFO + "/m_stageInfoLabel"));
 			p.Do(INFO + " StageTeamListSelect " + Sindy);
 			p.Do(INFO + " StageStart");
 			InBattle("GoldDungeon");
@@ -455,7 +448,7 @@ public class StageJobsTests
 			Dungeon.SaveEventDungeonData(soul);
 			int ap = Inven.actionPoint;
 			p.Do("TownScene EmergencyNoticeEnter");
-			Assert.StartsWith("0 ", Label(p, EVENTS + "/SoulDungeon/m_remainTimeLabel"));	// minutes, seconds
+			Assert.StartsWith("0 ", p.Label(EVENTS + "/SoulDungeon/m_remainTimeLabel"));	// minutes, seconds
 			p.Do(EVENTS + "/SoulDungeon DifficultNormal");
 			p.Do(INFO + " StageTeamListSelect " + Sindy);
 			Assert.NotEmpty(Dungeon.GetEventDungeonList());
@@ -464,7 +457,7 @@ public class StageJobsTests
 			Assert.Equal("The event dungeon has closed.", Popup(p, INFO + " StageStart"));
 			Assert.Equal("TownScene", Application.loadedLevelName);
 			Assert.Equal(ap, Inven.actionPoint);
-			Assert.False(Shown(p, EVENTS + "/SoulDungeon"));
+			Assert.False(Shown(EVENTS + "/SoulDungeon"));
 			Assert.Empty(Engine.Exceptions);
 		}
 	}
@@ -477,7 +470,7 @@ public class StageJobsTests
 		{
 			p.Do("TownScene EmergencyNoticeEnter");
 			p.Do(EVENTS + "/MasuDungeon1 DifficultHard");
-			Assert.Equal("30 8 8", Label(p, INFO + "/m_stageInfoLabel"));
+			Assert.Equal("30 8 8", p.Label(INFO + "/m_stageInfoLabel"));
 			p.Do(INFO + " StageTeamListSelect " + Sindy);
 			p.Do(INFO + " StageStart");
 			InBattle("MasuDungeon1");
@@ -496,24 +489,24 @@ public class StageJobsTests
 		{
 			int ap = Inven.actionPoint;
 			p.Do("TownScene TrainingEnter");
-			Assert.Equal("1", Label(p, TRAINING + "/m_endlessInfo2/m_enterButton"));
-			Assert.Equal("off", Button(p, TRAINING + "/m_endlessInfo3/m_enterButton"));
-			Assert.False(Shown(p, TRAINING + "/m_endlessInfo1"));
+			Assert.Equal("1", p.Label(TRAINING + "/m_endlessInfo2/m_enterButton"));
+			Assert.Equal("off", p.Button(TRAINING + "/m_endlessInfo3/m_enterButton"));
+			Assert.False(Shown(TRAINING + "/m_endlessInfo1"));
 			p.Do(TRAINING + "/m_endlessInfo2 TrainingEndlessSelect");
-			Assert.Equal("Endless Training 1F Normal", Label(p, INFO + "/m_titleLabel"));
+			Assert.Equal("Endless Training 1F Normal", p.Label(INFO + "/m_titleLabel"));
 			Assert.Contains("StageTeamList2", p.Screen(INFO + "/m_teamListGrid"));
 			p.Do(INFO + " StageTeamListSelect " + Sindy);
 			p.Do(INFO + " StageStart");
 			InBattle("Endless1");
 			Assert.Equal(ap, Inven.actionPoint);
-			Assert.Equal(57, Mate.currStamina);
+			Assert.Equal(57, Mate("Sindy").currStamina);
 			Assert.True(Dungeon.IsStartEndlessDungeon());
 
 			p.Do("BattleScene BattleExit");
 			Assert.Equal(1, Dungeon.endlessTriningIndex);
 			Assert.False(Dungeon.IsStartEndlessDungeon());
-			Assert.Equal("2", Label(p, TRAINING + "/m_endlessInfo2/m_enterButton"));
-			Assert.Equal("off", Button(p, TRAINING + "/m_endlessInfo1/m_enterButton"));
+			Assert.Equal("2", p.Label(TRAINING + "/m_endlessInfo2/m_enterButton"));
+			Assert.Equal("off", p.Button(TRAINING + "/m_endlessInfo1/m_enterButton"));
 			Assert.Empty(Engine.Exceptions);
 			using (Play again = p.Restart())
 			{
@@ -531,22 +524,22 @@ public class StageJobsTests
 		{
 			p.Do("TownScene TrainingEnter");
 			p.Do(TRAINING + "/m_endlessInfo2 TrainingEndlessSelect");
-			Assert.Equal("Endless Training 1F Hard", Label(p, INFO + "/m_titleLabel"));	// floor 6 is the first floor's map again
+			Assert.Equal("Endless Training 1F Hard", p.Label(INFO + "/m_titleLabel"));	// floor 6 is the first floor's map again
 			p.Do(INFO + " StageTeamListSelect " + Sindy);
 			p.Do(INFO + " StageStart");
 			InBattle("Endless1");
 
 			using (Play again = p.Restart())
 			{
-				Assert.Equal(0, Mate.currHp);
+				Assert.Equal(0, Mate("Sindy").currHp);
 				Assert.Equal(5, Dungeon.endlessTriningIndex);
 				Assert.False(Dungeon.IsStartEndlessDungeon());
 				again.Do("TownScene TrainingEnter");
-				Assert.Equal("on", Button(again, TRAINING + "/m_resetButton"));
+				Assert.Equal("on", again.Button(TRAINING + "/m_resetButton"));
 				again.Do(TRAINING + " TrainingResetEndless");
-				Assert.Equal(Mate.maxHp, Mate.currHp);
+				Assert.Equal(Mate("Sindy").maxHp, Mate("Sindy").currHp);
 				Assert.Equal(0, Dungeon.endlessTriningIndex);
-				Assert.Equal("off", Button(again, TRAINING + "/m_resetButton"));
+				Assert.Equal("off", again.Button(TRAINING + "/m_resetButton"));
 				Assert.Empty(Engine.Exceptions);
 			}
 		}

@@ -1,8 +1,8 @@
-using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 // Jobs 11-19: player classes and teammates (level up, combination, evolution, rebirth, runes, skills), run as the player runs them.
 public class TeamJobsTests
@@ -20,46 +20,8 @@ public class TeamJobsTests
 	const string DELETE = ENHANCE + "/m_deleteConfirmPanel";
 	const string SKILL = "TownScene/m_skillPanel";
 	const string LEARN = "TownScene/m_skillLearnPanel";
-	const string POPUP = "NoRemoveManager/PopupInfo";
 
-	static InvenData Inven { get { return UserInfo.Instance.invenData; } }
 	static TeamData Team { get { return UserInfo.Instance.teamData; } }
-
-	static int Item(string name) { return Util.ChangeFromItemNameToItemIndex(name); }
-	static int Unit(string name) { return Util.ChangeFromUnitNameToUnitIndex(name); }
-	static UnitSaveData Mate(string name) { return Team.GetTeamMateByUnitIndex(Unit(name)); }
-
-	// A new save in the town, then setup: the save data quests and battles would have given.
-	static Play Town(Action setup)
-	{
-		Play p = new Play();
-		p.Do("LoginScene/m_changeLanguagePanel SelectEnglish");
-		if (setup != null)
-			setup();
-		return p;
-	}
-
-	// Items by name and number: "Gold", 100, "BlackRune", 5, ...
-	static void Give(params object[] list)
-	{
-		for (int i = 0; i < list.Length; i += 2)
-			Inven.AddItem(Item((string)list[i]), (int)list[i + 1]);
-	}
-
-	// A teammate at that max grade, grade and level.
-	static UnitSaveData Join(string name, int grade = 1, int level = 1, int maxGrade = 0)
-	{
-		int unit = Unit(name);
-		Team.AddTeamMate(unit, false);
-		UnitSaveData data = Team.GetTeamMateByUnitIndex(unit);
-		while (data.maxGrade < Math.Max(grade, maxGrade))
-			Team.DoRebirth(unit);
-		while (data.grade < grade)
-			Team.DoEvolution(unit);
-		while (data.level < level)
-			Team.LevelUp(unit);
-		return data;
-	}
 
 	static void OpenTeammate(Play p, string name, string enter)
 	{
@@ -67,10 +29,6 @@ public class TeamJobsTests
 		p.Do(LIST + " TeamSelect " + Unit(name));
 		p.Do(TEAM + " " + enter);
 	}
-
-	static bool Shown(Play p, string path) { return !p.Screen(path).StartsWith("not found"); }
-	static string Label(Play p, string path) { return Regex.Match(p.Screen(path), "\\[label \"(.*?)\"\\]").Groups[1].Value; }
-	static string Button(Play p, string path) { return Regex.Match(p.Screen(path), "\\[button (on|off)").Groups[1].Value; }
 
 	static string Matches(string text, string pattern, string separator = ",")
 	{
@@ -99,12 +57,12 @@ public class TeamJobsTests
 	[Fact]
 	public void SwitchPlayerClassIsKeptAcrossARestart()
 	{
-		using (Play p = Town(null))
+		using (Play p = Town())
 		{
 			UserInfo.Instance.playerData.SaveEnablePlayerType(UnitType.Ranger);
 			p.Do("TownScene PlayerEnter");
 			// rows 0-4 are Defender..Healer; the current class (Defender on a new save) is hidden, locked ones show m_enableObject
-			Assert.False(Shown(p, JOBS + "/0"));
+			Assert.False(Shown(JOBS + "/0"));
 			Assert.DoesNotContain("m_enableObject", p.Screen(JOBS + "/2"));
 			Assert.Contains("m_enableObject", p.Screen(JOBS + "/4"));
 
@@ -112,8 +70,8 @@ public class TeamJobsTests
 
 			Assert.Equal(Unit("PlayerRanger"), Team.GetPlayerUnitSaveData().unitIndex);
 			Assert.Contains("Type_Ranger", p.Screen(PLAYER + "/m_mainMenuPanel/m_activePlayerUnitTypeSprite"));
-			Assert.Equal("Hunter", Label(p, "TownScene/m_infoPanel/m_nameLabel"));
-			Assert.False(Shown(p, JOBS + "/2"));
+			Assert.Equal("Hunter", p.Label("TownScene/m_infoPanel/m_nameLabel"));
+			Assert.False(Shown(JOBS + "/2"));
 			Assert.Contains("Type_Defender", p.Screen(JOBS + "/0"));
 			Assert.Empty(Engine.Exceptions);
 
@@ -129,27 +87,27 @@ public class TeamJobsTests
 	[Fact]
 	public void UnlockPlayerClassTakesTenPlayerStonesAndRefusesNine()
 	{
-		using (Play p = Town(null))
+		using (Play p = Town())
 		{
 			Give("Player_4", 9);
 			p.Do("TownScene PlayerEnter");
 			p.Do(JOBS + "/4 ClearLock");
-			Assert.Equal("10", Label(p, PLAYER + "/m_newJobPanel/m_asset"));
+			Assert.Equal("10", p.Label(PLAYER + "/m_newJobPanel/m_asset"));
 
 			p.Do(PLAYER + "/m_newJobPanel YesButton");
 
-			Assert.Equal("Not enough resources.", Label(p, POPUP));
+			Assert.Equal("Not enough resources.", Popup());
 			Assert.False(UserInfo.Instance.playerData.LoadEnablePlayerType(UnitType.Healer));
-			Assert.Equal(9, Inven.GetNumItem(Item("Player_4")));
+			Assert.Equal(9, Num("Player_4"));
 
 			Give("Player_4", 1);
 			p.Do(JOBS + "/4 ClearLock");
 			p.Do(PLAYER + "/m_newJobPanel YesButton");
 
 			Assert.True(UserInfo.Instance.playerData.LoadEnablePlayerType(UnitType.Healer));
-			Assert.Equal(0, Inven.GetNumItem(Item("Player_4")));
+			Assert.Equal(0, Num("Player_4"));
 			Assert.DoesNotContain("m_enableObject", p.Screen(JOBS + "/4"));
-			Assert.False(Shown(p, PLAYER + "/m_newJobPanel"));
+			Assert.False(Shown(PLAYER + "/m_newJobPanel"));
 			Assert.Empty(Engine.Exceptions);
 		}
 	}
@@ -158,8 +116,11 @@ public class TeamJobsTests
 	[Fact]
 	public void BrowseAndSortTeammatesKeepsTheOrderAcrossARestart()
 	{
-		using (Play p = Town(() => { Join("Sindy", 1, 3); Join("Adel"); Join("Medel", 1, 2); }))
+		using (Play p = Town())
 		{
+			Join("Sindy", 1, 3);
+			Join("Adel");
+			Join("Medel", 1, 2);
 			p.Do("TownScene TeamEnter");
 			Assert.Equal("Adel,Medel,Sindy", Rows(p));
 			p.Do(LIST + " LineupLevel");
@@ -168,8 +129,8 @@ public class TeamJobsTests
 			Assert.Equal("Medel,Sindy,Adel", Rows(p));
 
 			p.Do(LIST + " TeamSelect " + Unit("Sindy"));
-			Assert.Equal("Sindy", Label(p, "TownScene/m_infoPanel/m_nameLabel"));
-			Assert.Equal("3 (Max : 20)", Label(p, "TownScene/m_infoPanel/m_levelLabel"));
+			Assert.Equal("Sindy", p.Label("TownScene/m_infoPanel/m_nameLabel"));
+			Assert.Equal("3 (Max : 20)", p.Label("TownScene/m_infoPanel/m_levelLabel"));
 			p.Do("TownScene/m_infoPanel/m_cardInfo OnClick");
 			Assert.Contains("texture Sindy_1", p.Screen("TownScene/m_bigImagePanel"));
 			p.Do("TownScene/m_infoPanel/m_mainStatusInfo EnterDetailStatusPanel");
@@ -189,12 +150,14 @@ public class TeamJobsTests
 	[Fact]
 	public void LevelUpPaysSoulAndGold()
 	{
-		using (Play p = Town(() => { Join("Sindy"); Give("Gold", 55, "Soul", 22); }))
+		using (Play p = Town())
 		{
+			Join("Sindy");
+			Give("Gold", 55, "Soul", 22);
 			OpenTeammate(p, "Sindy", "StrengthenEnter");
-			Assert.Equal("22", Label(p, STRENGTHEN + "/m_requireSoulLabel"));
-			Assert.Equal("55", Label(p, STRENGTHEN + "/m_requireGoldLabel"));
-			Assert.Equal("on", Button(p, STRENGTHEN + "/m_levelUpButton"));
+			Assert.Equal("22", p.Label(STRENGTHEN + "/m_requireSoulLabel"));
+			Assert.Equal("55", p.Label(STRENGTHEN + "/m_requireGoldLabel"));
+			Assert.Equal("on", p.Button(STRENGTHEN + "/m_levelUpButton"));
 
 			p.Do(STRENGTHEN + " LevelUp");
 
@@ -202,12 +165,12 @@ public class TeamJobsTests
 			Assert.Equal(2, Team.LoadUnitData(Unit("Sindy")).level);
 			Assert.Equal(0, Inven.gold);
 			Assert.Equal(0, Inven.soul);
-			Assert.Equal("2", Label(p, STRENGTHEN + "/m_prevLevelLabel"));
+			Assert.Equal("2", p.Label(STRENGTHEN + "/m_prevLevelLabel"));
 			// the next level (48 soul, 120 gold) is more than is left
-			Assert.Equal("48", Label(p, STRENGTHEN + "/m_requireSoulLabel"));
-			Assert.Equal("120", Label(p, STRENGTHEN + "/m_requireGoldLabel"));
-			Assert.Equal("off", Button(p, STRENGTHEN + "/m_levelUpButton"));
-			Assert.True(Shown(p, STRENGTHEN + "/m_lackAssetsLabel"));
+			Assert.Equal("48", p.Label(STRENGTHEN + "/m_requireSoulLabel"));
+			Assert.Equal("120", p.Label(STRENGTHEN + "/m_requireGoldLabel"));
+			Assert.Equal("off", p.Button(STRENGTHEN + "/m_levelUpButton"));
+			Assert.True(Shown(STRENGTHEN + "/m_lackAssetsLabel"));
 			Assert.Empty(Engine.Exceptions);
 		}
 	}
@@ -216,17 +179,19 @@ public class TeamJobsTests
 	[Fact]
 	public void LevelUpStopsAtThePlayersBestLevelAndAtTheGradeCap()
 	{
-		using (Play p = Town(() => { Join("Sindy", 1, 3); Give("Gold", 100000, "Soul", 100000); }))
+		using (Play p = Town())
 		{
+			Join("Sindy", 1, 3);
+			Give("Gold", 100000, "Soul", 100000);
 			OpenTeammate(p, "Sindy", "StrengthenEnter");
-			Assert.Equal("off", Button(p, STRENGTHEN + "/m_levelUpButton"));
-			Assert.Equal("3", Label(p, STRENGTHEN + "/m_limitPlayerLevelLabel"));
+			Assert.Equal("off", p.Button(STRENGTHEN + "/m_levelUpButton"));
+			Assert.Equal("3", p.Label(STRENGTHEN + "/m_limitPlayerLevelLabel"));
 			p.Do(TEAM + " StrengthenExit");
 
 			UserInfo.Instance.playerData.maxPlayerLevel = 70;
 			p.Do(TEAM + " StrengthenEnter");
-			Assert.Equal("on", Button(p, STRENGTHEN + "/m_levelUpButton"));
-			Assert.False(Shown(p, STRENGTHEN + "/m_limitPlayerLevelLabel"));
+			Assert.Equal("on", p.Button(STRENGTHEN + "/m_levelUpButton"));
+			Assert.False(Shown(STRENGTHEN + "/m_limitPlayerLevelLabel"));
 			for (int level = 3; level < 20; level++)
 				p.Do(STRENGTHEN + " LevelUp");
 
@@ -234,11 +199,11 @@ public class TeamJobsTests
 			Assert.Equal(100000 - 8670, Inven.soul);
 			Assert.Equal(100000 - 21675, Inven.gold);
 			Assert.Equal(20, Mate("Sindy").level);
-			Assert.Equal("off", Button(p, STRENGTHEN + "/m_levelUpButton"));
-			Assert.False(Shown(p, STRENGTHEN + "/m_nextPanel"));
+			Assert.Equal("off", p.Button(STRENGTHEN + "/m_levelUpButton"));
+			Assert.False(Shown(STRENGTHEN + "/m_nextPanel"));
 			Team.LevelUp(Unit("Sindy"));
 			Assert.Equal(20, Mate("Sindy").level);
-			Assert.Equal("20 (Max : 20)", Label(p, "TownScene/m_infoPanel/m_levelLabel"));
+			Assert.Equal("20 (Max : 20)", p.Label("TownScene/m_infoPanel/m_levelLabel"));
 			Assert.Empty(Engine.Exceptions);
 		}
 	}
@@ -247,21 +212,22 @@ public class TeamJobsTests
 	[Fact]
 	public void RecruitByCombinationPaysGoldAndMaterialsAndRefusesWhenShort()
 	{
-		using (Play p = Town(() => Give("Gold", 9999, "Doomfa_3", 10, "BlackRune", 5)))
+		using (Play p = Town())
 		{
+			Give("Gold", 9999, "Doomfa_3", 10, "BlackRune", 5);
 			p.Do("TownScene TeamEnter");
 			// Doomfa is met in no talk, so no list row hands his index on: the teammate panel takes it directly
 			p.Do(TEAM + " TeamSelect " + Unit("Doomfa"));
 			p.Do(TEAM + " CombinationEnter");
-			Assert.Equal("10000", Label(p, COMBINATION + "/m_requireGoldLabel"));
+			Assert.Equal("10000", p.Label(COMBINATION + "/m_requireGoldLabel"));
 			Assert.Equal("SoulStone3 x10, IconBlackRune x5", Needs(p, COMBINATION + "/m_materialGrid"));
-			Assert.Equal("off", Button(p, COMBINATION + "/m_combinationDoButton"));
-			Assert.True(Shown(p, COMBINATION + "/m_lackAssetsLabel"));
+			Assert.Equal("off", p.Button(COMBINATION + "/m_combinationDoButton"));
+			Assert.True(Shown(COMBINATION + "/m_lackAssetsLabel"));
 			p.Do(TEAM + " CombinationExit");
 
 			Give("Gold", 1);
 			p.Do(TEAM + " CombinationEnter");
-			Assert.Equal("on", Button(p, COMBINATION + "/m_combinationDoButton"));
+			Assert.Equal("on", p.Button(COMBINATION + "/m_combinationDoButton"));
 			int combinations = UserInfo.Instance.playerData.numCombination;
 
 			p.Do(COMBINATION + " CombinationDo");
@@ -269,8 +235,8 @@ public class TeamJobsTests
 			Assert.Equal(2, Mate("Doomfa").grade);
 			Assert.Contains(Unit("Doomfa"), Team.LoadUnitList());
 			Assert.Equal(0, Inven.gold);
-			Assert.Equal(0, Inven.GetNumItem(Item("Doomfa_3")));
-			Assert.Equal(0, Inven.GetNumItem(Item("BlackRune")));
+			Assert.Equal(0, Num("Doomfa_3"));
+			Assert.Equal(0, Num("BlackRune"));
 			Assert.Equal(combinations + 1, UserInfo.Instance.playerData.numCombination);
 			Assert.Equal("Doomfa", Rows(p));
 			Assert.Empty(Engine.Exceptions);
@@ -281,12 +247,14 @@ public class TeamJobsTests
 	[Fact]
 	public void EvolveUnitRaisesTheGrade()
 	{
-		using (Play p = Town(() => { Join("Sindy"); Give("Gold", 30000, "Sindy_3", 5, "BlackRune", 5); }))
+		using (Play p = Town())
 		{
+			Join("Sindy");
+			Give("Gold", 30000, "Sindy_3", 5, "BlackRune", 5);
 			OpenTeammate(p, "Sindy", "EvolutionEnter");
-			Assert.Equal("30000", Label(p, EVOLUTION + "/m_requireGoldLabel"));
+			Assert.Equal("30000", p.Label(EVOLUTION + "/m_requireGoldLabel"));
 			Assert.Equal("SoulStone3 x5, IconBlackRune x5", Needs(p, EVOLUTION + "/m_materialGrid"));
-			Assert.Equal("on", Button(p, EVOLUTION + "/m_evolutionDoButton"));
+			Assert.Equal("on", p.Button(EVOLUTION + "/m_evolutionDoButton"));
 			int evolutions = UserInfo.Instance.playerData.numEvolution;
 
 			p.Do(EVOLUTION + " EvolutionDo");
@@ -295,17 +263,17 @@ public class TeamJobsTests
 			Assert.Equal(2, Team.LoadUnitData(Unit("Sindy")).grade);
 			Assert.Equal(evolutions + 1, UserInfo.Instance.playerData.numEvolution);
 			Assert.Equal(0, Inven.gold);
-			Assert.Equal(0, Inven.GetNumItem(Item("Sindy_3")));
-			Assert.Equal(0, Inven.GetNumItem(Item("BlackRune")));
-			Assert.False(Shown(p, EVOLUTION));
-			Assert.Equal("1 (Max : 30)", Label(p, "TownScene/m_infoPanel/m_levelLabel"));
+			Assert.Equal(0, Num("Sindy_3"));
+			Assert.Equal(0, Num("BlackRune"));
+			Assert.False(Shown(EVOLUTION));
+			Assert.Equal("1 (Max : 30)", p.Label("TownScene/m_infoPanel/m_levelLabel"));
 
 			// the next grade asks more than is left
 			p.Do(LIST + " TeamSelect " + Unit("Sindy"));
 			p.Do(TEAM + " EvolutionEnter");
-			Assert.Equal("150000", Label(p, EVOLUTION + "/m_requireGoldLabel"));
-			Assert.Equal("off", Button(p, EVOLUTION + "/m_evolutionDoButton"));
-			Assert.True(Shown(p, EVOLUTION + "/m_lackAssetsLabel"));
+			Assert.Equal("150000", p.Label(EVOLUTION + "/m_requireGoldLabel"));
+			Assert.Equal("off", p.Button(EVOLUTION + "/m_evolutionDoButton"));
+			Assert.True(Shown(EVOLUTION + "/m_lackAssetsLabel"));
 			Assert.Empty(Engine.Exceptions);
 		}
 	}
@@ -315,12 +283,10 @@ public class TeamJobsTests
 	[Fact]
 	public void EvolutionCostGrowsWithTheGradeAndStopsAtTheMaxGrade()
 	{
-		using (Play p = Town(() =>
+		using (Play p = Town())
 		{
 			Join("Sindy", 1, 1, 5);
 			Give("Gold", 10000000, "Sindy_5", 100, "BlackRune", 100, "BlueRune", 100, "GreenRune", 100, "RedRune", 100, "GoldRune", 100);
-		}))
-		{
 			string[] gold = { "30000", "150000", "500000", "1000000", "5000000" };
 			string[] needs =
 			{
@@ -335,9 +301,9 @@ public class TeamJobsTests
 			{
 				p.Do(LIST + " TeamSelect " + Unit("Sindy"));
 				p.Do(TEAM + " EvolutionEnter");
-				Assert.Equal(gold[grade - 1], Label(p, EVOLUTION + "/m_requireGoldLabel"));
+				Assert.Equal(gold[grade - 1], p.Label(EVOLUTION + "/m_requireGoldLabel"));
 				Assert.Equal(needs[grade - 1], Needs(p, EVOLUTION + "/m_materialGrid"));
-				Assert.Equal(grade < 5 ? "on" : "off", Button(p, EVOLUTION + "/m_evolutionDoButton"));
+				Assert.Equal(grade < 5 ? "on" : "off", p.Button(EVOLUTION + "/m_evolutionDoButton"));
 				p.Do(EVOLUTION + " EvolutionExit");
 				Team.DoEvolution(Unit("Sindy"));
 			}
@@ -346,13 +312,13 @@ public class TeamJobsTests
 			p.Do("TownScene TeamExit");
 			p.Do("TownScene PlayerEnter");
 			p.Do(PLAYER + " PlayerEvolutionEnter");
-			Assert.Equal("Reach the maximum level to evolve.", Label(p, POPUP));
-			Assert.False(Shown(p, EVOLUTION));
+			Assert.Equal("Reach the maximum level to evolve.", Popup());
+			Assert.False(Shown(EVOLUTION));
 			UnitSaveData player = Team.GetPlayerUnitSaveData();
 			for (int level = 1; level < 20; level++)
 				Team.LevelUp(player.unitIndex);
 			p.Do(PLAYER + " PlayerEvolutionEnter");
-			Assert.True(Shown(p, EVOLUTION));
+			Assert.True(Shown(EVOLUTION));
 			Assert.Equal("SoulStone3 x5, IconBlackRune x5", Needs(p, EVOLUTION + "/m_materialGrid"));
 			Assert.Empty(Engine.Exceptions);
 		}
@@ -362,24 +328,22 @@ public class TeamJobsTests
 	[Fact]
 	public void RebirthRaisesTheMaxGradeAndIsKeptAcrossARestart()
 	{
-		using (Play p = Town(() =>
+		using (Play p = Town())
 		{
 			Join("Sindy", 3, 40);
 			int rune = UserInfo.Instance.enhanceRuneData.AddEnhanceRune(Item("EnhanceRune1"), EnhanceStatusIndex.PhysicalDefence, EnhanceStatusIndex.None, ItemGrade.Normal, 1);
 			Team.Equip(Unit("Sindy"), 0, UserInfo.Instance.enhanceRuneData.GetEnhanceRuneSaveData(rune));
 			Give("Gold", 1500000, "Sindy_4", 10, "RedRune", 10, "GreenRune", 10, "RebirthStone", 5);
-		}))
-		{
 			p.Do("TownScene TeamEnter");
 			p.Do(LIST + " TeamSelect " + Unit("Sindy"));
-			Assert.True(Shown(p, LIST + "/m_rebirthButton"));
-			Assert.False(Shown(p, LIST + "/m_evolutionButton"));
+			Assert.True(Shown(LIST + "/m_rebirthButton"));
+			Assert.False(Shown(LIST + "/m_evolutionButton"));
 			p.Do(TEAM + " RebirthEnter");
-			Assert.Equal("1500000", Label(p, REBIRTH + "/m_requireGoldLabel"));
+			Assert.Equal("1500000", p.Label(REBIRTH + "/m_requireGoldLabel"));
 			Assert.Equal("SoulStone4 x10, IconRedRune x10, IconGreenRune x10, IconRebirthStone x5", Needs(p, REBIRTH + "/m_materialGrid"));
-			Assert.Equal("on", Button(p, REBIRTH + "/m_rebirthDoButton"));
+			Assert.Equal("on", p.Button(REBIRTH + "/m_rebirthDoButton"));
 			p.Do(REBIRTH + " RebirthDo");
-			Assert.True(Shown(p, REBIRTH + "/m_confirmPanel/m_runeWarningLabel"));
+			Assert.True(Shown(REBIRTH + "/m_confirmPanel/m_runeWarningLabel"));
 
 			p.Do(REBIRTH + "/m_confirmPanel RebirthConfirmOK");
 
@@ -388,10 +352,10 @@ public class TeamJobsTests
 			Assert.Equal(0, Team.GetEquipNum(Unit("Sindy")));
 			Assert.Equal(0, Inven.gold);
 			foreach (string item in new[] { "Sindy_4", "RedRune", "GreenRune", "RebirthStone" })
-				Assert.Equal(0, Inven.GetNumItem(Item(item)));
+				Assert.Equal(0, Num(item));
 			p.Do(LIST + " TeamSelect " + Unit("Sindy"));
-			Assert.True(Shown(p, LIST + "/m_evolutionButton"));
-			Assert.False(Shown(p, LIST + "/m_rebirthButton"));
+			Assert.True(Shown(LIST + "/m_evolutionButton"));
+			Assert.False(Shown(LIST + "/m_rebirthButton"));
 			Assert.Empty(Engine.Exceptions);
 
 			using (Play again = p.Restart())
@@ -407,27 +371,25 @@ public class TeamJobsTests
 	[Fact]
 	public void RebirthNeedsTheMaxGradeAndLevelBelowThePotential()
 	{
-		using (Play p = Town(() =>
+		using (Play p = Town())
 		{
 			Join("Sindy", 4, 50);
 			Join("Adel", 3, 39);
 			Join("Medel", 5, 60);
 			Join("Doomfa", 2, 30);
-		}))
-		{
 			p.Do("TownScene TeamEnter");
 			foreach (string name in new[] { "Adel", "Medel", "Doomfa" })
 			{
 				p.Do(LIST + " TeamSelect " + Unit(name));
-				Assert.False(Shown(p, LIST + "/m_rebirthButton"), name);
+				Assert.False(Shown(LIST + "/m_rebirthButton"), name);
 			}
 			p.Do(LIST + " TeamSelect " + Unit("Sindy"));
-			Assert.True(Shown(p, LIST + "/m_rebirthButton"));
+			Assert.True(Shown(LIST + "/m_rebirthButton"));
 			p.Do(TEAM + " RebirthEnter");
-			Assert.Equal("3000000", Label(p, REBIRTH + "/m_requireGoldLabel"));
+			Assert.Equal("3000000", p.Label(REBIRTH + "/m_requireGoldLabel"));
 			Assert.Equal("SoulStone5 x10, IconGoldRune x10, IconRedRune x10, IconHighRebirthStone x5", Needs(p, REBIRTH + "/m_materialGrid"));
-			Assert.Equal("off", Button(p, REBIRTH + "/m_rebirthDoButton"));
-			Assert.True(Shown(p, REBIRTH + "/m_lackAssetsLabel"));
+			Assert.Equal("off", p.Button(REBIRTH + "/m_rebirthDoButton"));
+			Assert.True(Shown(REBIRTH + "/m_lackAssetsLabel"));
 			Assert.Empty(Engine.Exceptions);
 		}
 	}
@@ -437,38 +399,36 @@ public class TeamJobsTests
 	[Fact]
 	public void EquipAndRemoveRunes()
 	{
-		using (Play p = Town(() =>
+		using (Play p = Town())
 		{
 			Join("Sindy", 3);
 			UserInfo.Instance.enhanceRuneData.AddEnhanceRune(Item("EnhanceRune3"), EnhanceStatusIndex.MagicalDefence, EnhanceStatusIndex.None, ItemGrade.Highest, 2);
 			UserInfo.Instance.enhanceRuneData.AddEnhanceRune(Item("EnhanceRune1"), EnhanceStatusIndex.PhysicalDefence, EnhanceStatusIndex.None, ItemGrade.Normal, 1);
 			Give("Sindy_3", 1, "EnhanceCancelPotion", 1);
-		}))
-		{
 			EnhanceRuneData runes = UserInfo.Instance.enhanceRuneData;
 			int sindy = Unit("Sindy");
 			OpenTeammate(p, "Sindy", "EnhanceEnter");
-			Assert.True(Shown(p, ENHANCE + "/m_equipList1"));
-			Assert.False(Shown(p, ENHANCE + "/m_equipList2"));
+			Assert.True(Shown(ENHANCE + "/m_equipList1"));
+			Assert.False(Shown(ENHANCE + "/m_equipList2"));
 
 			// the first rune is free; the bag lists the best grade first
 			p.Do(ENHANCE + "/m_equipList0 EnhanceEquip");
-			Assert.False(Shown(p, EQUIP + "/m_material"));
+			Assert.False(Shown(EQUIP + "/m_material"));
 			p.Do(EQUIP + "/m_enhanceRuneGrid/EnhanceRuneIcon EnhanceRuneIconClick");
-			Assert.Equal("on", Button(p, EQUIP + "/m_equipButton"));
+			Assert.Equal("on", p.Button(EQUIP + "/m_equipButton"));
 			p.Do(EQUIP + " EquipComplete");
 			Assert.Equal(ItemGrade.Highest, Team.LoadEquipData(sindy)._equipData[0]._itemGrade);
 			Assert.Equal(1, runes.GetTotalNum());
-			Assert.Equal("Magic Defense", Label(p, ENHANCE + "/m_equipList0/m_currIcon/m_nameLabel"));
+			Assert.Equal("Magic Defense", p.Label(ENHANCE + "/m_equipList0/m_currIcon/m_nameLabel"));
 
 			// the second costs one Sindy_3
 			p.Do(ENHANCE + "/m_equipList1 EnhanceEquip");
-			Assert.Equal("1", Label(p, EQUIP + "/m_material"));
+			Assert.Equal("1", p.Label(EQUIP + "/m_material"));
 			p.Do(EQUIP + "/m_enhanceRuneGrid/EnhanceRuneIcon EnhanceRuneIconClick");
 			p.Do(EQUIP + " EquipComplete");
 			Assert.Equal(2, Team.GetEquipNum(sindy));
 			Assert.Equal(0, runes.GetTotalNum());
-			Assert.Equal(0, Inven.GetNumItem(Item("Sindy_3")));
+			Assert.Equal(0, Num("Sindy_3"));
 
 			// a Normal rune comes back to the bag; equipping it again needs a stone there isn't
 			p.Do(ENHANCE + "/m_equipList1 EnhanceRemove");
@@ -477,25 +437,25 @@ public class TeamJobsTests
 			Assert.Equal(1, runes.GetTotalNum());
 			p.Do(ENHANCE + "/m_equipList1 EnhanceEquip");
 			p.Do(EQUIP + "/m_enhanceRuneGrid/EnhanceRuneIcon EnhanceRuneIconClick");
-			Assert.Equal("off", Button(p, EQUIP + "/m_equipButton"));
+			Assert.Equal("off", p.Button(EQUIP + "/m_equipButton"));
 			p.Do(EQUIP + " EquipCancel");
 
 			// the Highest one is kept with the potion...
 			p.Do(ENHANCE + "/m_equipList0 EnhanceRemove");
 			p.Do(DELETE + "/m_useCancelPotionToggle OnClick");
 			p.Do(DELETE + " ClickToggle");
-			Assert.True(Shown(p, DELETE + "/m_usePotionConfirmLabel"));
+			Assert.True(Shown(DELETE + "/m_usePotionConfirmLabel"));
 			p.Do(DELETE + " OKButton");
 			Assert.Equal(0, Team.GetEquipNum(sindy));
 			Assert.Equal(2, runes.GetTotalNum());
-			Assert.Equal(0, Inven.GetNumItem(Item("EnhanceCancelPotion")));
+			Assert.Equal(0, Num("EnhanceCancelPotion"));
 
 			// ...and lost without it
 			p.Do(ENHANCE + "/m_equipList0 EnhanceEquip");
 			p.Do(EQUIP + "/m_enhanceRuneGrid/EnhanceRuneIcon EnhanceRuneIconClick");
 			p.Do(EQUIP + " EquipComplete");
 			p.Do(ENHANCE + "/m_equipList0 EnhanceRemove");
-			Assert.False(Shown(p, DELETE + "/m_useCancelPotionToggle"));
+			Assert.False(Shown(DELETE + "/m_useCancelPotionToggle"));
 			p.Do(DELETE + " OKButton");
 			Assert.Equal(0, Team.GetEquipNum(sindy));
 			Assert.Equal(1, runes.GetTotalNum());
@@ -508,7 +468,7 @@ public class TeamJobsTests
 	[Fact]
 	public void RuneSlotsFollowTheGrade()
 	{
-		using (Play p = Town(null))
+		using (Play p = Town())
 		{
 			UnitSaveData player = Team.GetPlayerUnitSaveData();
 			while (player.maxGrade < 6)
@@ -528,7 +488,7 @@ public class TeamJobsTests
 				Team.Equip(player.unitIndex, i, runes.GetEnhanceRuneSaveData(runes.AddEnhanceRune(Item("EnhanceRune1"), EnhanceStatusIndex.PhysicalDefence, EnhanceStatusIndex.None, ItemGrade.Normal, 1)));
 			p.Do(PLAYER + " PlayerEnhanceEnter");
 			p.Do(ENHANCE + "/m_equipList2 EnhanceEquip");
-			Assert.Equal("2", Label(p, EQUIP + "/m_material"));
+			Assert.Equal("2", p.Label(EQUIP + "/m_material"));
 			Assert.Contains("SoulStone6", p.Screen(EQUIP + "/m_material"));
 			Assert.Empty(Engine.Exceptions);
 		}
@@ -538,33 +498,35 @@ public class TeamJobsTests
 	[Fact]
 	public void LearnStrengthenAndRemoveASkill()
 	{
-		using (Play p = Town(() => { Join("Sindy"); Give("BookRangerActive5", 1, "Gold", 5000, "SkillStone", 3); }))
+		using (Play p = Town())
 		{
+			Join("Sindy");
+			Give("BookRangerActive5", 1, "Gold", 5000, "SkillStone", 3);
 			int sindy = Unit("Sindy");
 			OpenTeammate(p, "Sindy", "SkillEnter");
 			p.Do(SKILL + " SkillSelect");
 			p.Do(SKILL + " ClickActiveNotHave Select1");
-			Assert.Equal("Crippling Arrow", Label(p, LEARN + "/m_buySkillLIstGrid/LearnSkillList/m_skillNameLabel"));
+			Assert.Equal("Crippling Arrow", p.Label(LEARN + "/m_buySkillLIstGrid/LearnSkillList/m_skillNameLabel"));
 			p.Do(LEARN + "/m_buySkillLIstGrid/LearnSkillList SkillLearn");
 			p.Do("TownScene/m_learnSkillConfirmPanel YesButton");
 
 			SkillSaveData skill = Team.LoadUnitData(sindy).skillListInfo[(int)SkillSlotIndex.Select1];
 			Assert.Equal(Util.ChangeFromSkillNameToSkillIndex("RangerActive5"), skill._skillIndex);
-			Assert.Equal(0, Inven.GetNumItem(Item("BookRangerActive5")));
-			Assert.False(Shown(p, LEARN));
+			Assert.Equal(0, Num("BookRangerActive5"));
+			Assert.False(Shown(LEARN));
 			Assert.Contains("Crippling Arrow", p.Screen(SKILL + "/m_selectSkillListGrid"));
 
 			// level 1 -> 2 at max grade 3: 2500 x 2 gold, 3 stones
-			Assert.Equal("5000", Label(p, SKILL + "/m_goldIcon"));
-			Assert.Equal("3", Label(p, SKILL + "/m_skillStoneIcon"));
-			Assert.Equal("on", Button(p, SKILL + "/m_strengthenButton"));
+			Assert.Equal("5000", p.Label(SKILL + "/m_goldIcon"));
+			Assert.Equal("3", p.Label(SKILL + "/m_skillStoneIcon"));
+			Assert.Equal("on", p.Button(SKILL + "/m_strengthenButton"));
 			p.Do(SKILL + " SkillDoStrengthen");
 			p.Do("TownScene/m_skillStrengthenConfirmPanel YesButton");
 			Assert.Equal(2, Team.LoadUnitData(sindy).skillListInfo[(int)SkillSlotIndex.Select1]._level);
 			Assert.Equal(0, Inven.gold);
 			Assert.Equal(0, Inven.skillStone);
-			Assert.Equal("10000", Label(p, SKILL + "/m_goldIcon"));
-			Assert.Equal("off", Button(p, SKILL + "/m_strengthenButton"));
+			Assert.Equal("10000", p.Label(SKILL + "/m_goldIcon"));
+			Assert.Equal("off", p.Button(SKILL + "/m_strengthenButton"));
 
 			p.Do(SKILL + " SkillDoRemove");
 			p.Do("TownScene/m_removeSkillConfirmPanel YesButton");
@@ -579,12 +541,10 @@ public class TeamJobsTests
 	[Fact]
 	public void SkillSlotsAndLearningLimits()
 	{
-		using (Play p = Town(() =>
+		using (Play p = Town())
 		{
 			Join("Sindy", 1, 1, 5);
 			Give("BookRangerActive5", 2, "BookCommonActive1", 1, "BookDefenderActive1", 1, "Gold", 1000000, "SkillStone", 1000);
-		}))
-		{
 			int[] slots = { 1, 1, 2, 2, 3 };
 			p.Do("TownScene TeamEnter");
 			for (int grade = 1; grade <= 5; grade++)
@@ -615,9 +575,9 @@ public class TeamJobsTests
 
 			// max grade 5: 10000 x 2^level gold, 10 x level stones; the last level (3) offers no more
 			p.Do(SKILL + " ClickSelectSkillList Select1");
-			Assert.Equal("20000", Label(p, SKILL + "/m_goldIcon"));
-			Assert.Equal("10", Label(p, SKILL + "/m_skillStoneIcon"));
-			Assert.True(Shown(p, SKILL + "/m_removeButton"));
+			Assert.Equal("20000", p.Label(SKILL + "/m_goldIcon"));
+			Assert.Equal("10", p.Label(SKILL + "/m_skillStoneIcon"));
+			Assert.True(Shown(SKILL + "/m_removeButton"));
 			for (int level = 1; level < 3; level++)
 			{
 				p.Do(SKILL + " SkillDoStrengthen");
@@ -626,12 +586,12 @@ public class TeamJobsTests
 			Assert.Equal(1000000 - 20000 - 40000, Inven.gold);
 			Assert.Equal(1000 - 10 - 20, Inven.skillStone);
 			Assert.Equal(3, Mate("Sindy").skillListInfo[(int)SkillSlotIndex.Select1]._level);
-			Assert.False(Shown(p, SKILL + "/m_strengthenButton"));
+			Assert.False(Shown(SKILL + "/m_strengthenButton"));
 
 			p.Do(SKILL + " SkillBelong");
 			p.Do(SKILL + " ClickBelongSkillList Belong1");
-			Assert.False(Shown(p, SKILL + "/m_removeButton"));
-			Assert.Equal("on", Button(p, SKILL + "/m_strengthenButton"));
+			Assert.False(Shown(SKILL + "/m_removeButton"));
+			Assert.Equal("on", p.Button(SKILL + "/m_strengthenButton"));
 			Assert.Empty(Engine.Exceptions);
 		}
 	}

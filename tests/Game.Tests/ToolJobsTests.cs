@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 // Jobs 66-71: the editor tools run from the player (LoginScene's managers, then the tool scene); each saves under
 // GAME_ASSETS_DIR (Application.dataPath) and the game's own loader reads the saved file back.
@@ -228,9 +229,9 @@ public class ToolJobsTests
 				Assert.Equal(3, steps.Count);
 				Assert.Equal(2, steps[0]._num);
 				Assert.Equal(3, steps[0]._questIndex);
-				Assert.Equal(5000, steps[0]._clearReward.GetItemNum(Util.ChangeFromItemNameToItemIndex("Gold")));
-				Assert.Equal(10, steps[0]._clearReward.GetItemNum(Util.ChangeFromItemNameToItemIndex("Soul")));
-				Assert.Equal(3, steps[0]._clearReward.GetItemNum(Util.ChangeFromItemNameToItemIndex("BlackRune")));
+				Assert.Equal(5000, steps[0]._clearReward.GetItemNum(Item("Gold")));
+				Assert.Equal(10, steps[0]._clearReward.GetItemNum(Item("Soul")));
+				Assert.Equal(3, steps[0]._clearReward.GetItemNum(Item("BlackRune")));
 				Assert.Equal(6, steps[1]._num);
 				Assert.Equal(0, steps[2]._num);
 				Assert.Equal(2, ScriptManager.Instance.GetAchiveScript(AchiveIndex.TutorialClear)._listAchive.Count);

@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 // Jobs 33-39: arbeit, the quest log, the duplicate-reward fix, achievements, the ads ladder, the gacha and the Masu dungeon.
 // A new player owns only action points: a test hands over what a job needs (teammates, items, won stages) through the game's own classes.
@@ -15,24 +16,6 @@ public class TownExtrasTests
 	const string Log = "TownScene/m_questPanel";
 	const string Achive = "TownScene/m_achivementPanel";
 	const string Ads = "TownScene/m_advertisingPanel";
-
-	static Play Town()
-	{
-		Play p = new Play();
-		p.Do("LoginScene/m_changeLanguagePanel SelectEnglish");
-		return p;
-	}
-
-	static int Item(string name) { return Util.ChangeFromItemNameToItemIndex(name); }
-	static void Give(string name, int num) { UserInfo.Instance.invenData.AddItem(Item(name), num); }
-	static int Num(string name) { return UserInfo.Instance.invenData.GetNumItem(Item(name)); }
-	static int Gold { get { return UserInfo.Instance.invenData.gold; } }
-	static int Unit(string name) { return Util.ChangeFromUnitNameToUnitIndex(name); }
-	static void Join(string name) { UserInfo.Instance.teamData.AddTeamMate(Unit(name), false); }
-	static string Text(string path) { return GameObject.Find(path).GetComponent<CustomLabel>().GetText(); }
-	static bool On(string path) { return GameObject.Find(path).GetComponent<CustomButton>().IsEnable(); }
-	static bool Shown(string path) { return GameObject.Find(path) != null; }
-	static string Popup() { return Text("NoRemoveManager/PopupInfo/m_textLabel"); }
 
 	static void Seconds(int n)
 	{
@@ -105,7 +88,7 @@ public class TownExtrasTests
 				{
 					Assert.Equal(1008, Gold);
 					Assert.Equal(0, UserInfo.Instance.arbeitData.LoadArbeitData(1)._unitIndex);
-					Assert.Equal(1, UserInfo.Instance.teamData.GetTeamMateByUnitIndex(Unit("Adel"))._numCompleteArbeit);
+					Assert.Equal(1, Mate("Adel")._numCompleteArbeit);
 				}
 			}
 		}
@@ -131,7 +114,7 @@ public class TownExtrasTests
 			p.Do(Slot + "0 ArbeitEnd");
 			p.Do(Arbeit + "/m_arbeitEndPanel ArbeitEndOK");
 			Assert.Equal(80, Gold);
-			Assert.Equal(1, UserInfo.Instance.teamData.GetTeamMateByUnitIndex(Unit("Adel")).numGiveupArbeit);
+			Assert.Equal(1, Mate("Adel").numGiveupArbeit);
 
 			Hired(p, 0, "UnitIcon", 2, true);
 			Assert.Equal("1", Text(Hire + "/m_giveupNumLabel"));

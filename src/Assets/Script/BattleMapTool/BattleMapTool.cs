@@ -63,7 +63,6 @@ public class BattleMapTool : FFMonoBehaviour
 			Util.AddGridChild(buttonObject, m_tileButtonGrid);
 			m_tileButtonList.Add(button);
 		}
-		m_tileButtonGrid.repositionNow = true;
 
 		NewButton();
 	}

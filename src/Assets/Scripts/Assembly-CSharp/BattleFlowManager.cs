@@ -172,10 +172,7 @@ public class BattleFlowManager : QuestParent
 			return;
 		}
 
-		if (IsStart() || m_activeConditionList.Count != 0)
-		{
-			base.UpdateFrame();
-		}
+		base.UpdateFrame();
 	}
 
 	public void OccurEventActionMessage(ActionEventMessage msg, params object[] paramList)

@@ -105,13 +105,12 @@ public class TurnListManager : FFMonoBehaviour
 		int id = (int)paramList[0];
 		for (int i = 0; i < m_turnList.Count; i++)
 		{
-			if (m_turnList[i]._unit.id != id || m_turnList[i]._dead)
+			if (m_turnList[i]._unit.id != id)
 			{
 				continue;
 			}
 
 			m_turnList[i].dead = true;
-			m_turnList[i]._deadEffectComplete = true;
 			m_turnList.RemoveAt(i);
 			break;
 		}
@@ -119,7 +118,7 @@ public class TurnListManager : FFMonoBehaviour
 
 	bool IsAlive(TurnListInfo info)
 	{
-		return !info._dead && info._unit.unitStatus != null && !info._unit.IsCurrState(UnitState.DEAD);
+		return info._unit.unitStatus != null && !info._unit.IsCurrState(UnitState.DEAD);
 	}
 
 	float GetSortValue(TurnListInfo info)

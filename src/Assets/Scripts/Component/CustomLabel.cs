@@ -13,7 +13,7 @@ public class CustomLabel : MonoBehaviour
 
 	public void Awake()
 	{
-		if (!string.IsNullOrEmpty(m_labelIndex) && UIControllManager.Instance != null)
+		if (UIControllManager.Instance != null)
 			UIControllManager.Instance.AddLabel(this);
 
 		if (!string.IsNullOrEmpty(m_textIndex))

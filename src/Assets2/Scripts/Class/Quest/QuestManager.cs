@@ -35,7 +35,6 @@ public class QuestManager : FFMonoBehaviour
 
 		m_excuteQuestList.Clear();
 		m_replayQuest = null;
-		replayQuest = false;
 
 		foreach (QuestScript script in ScriptManager.Instance.GetQuestScriptList().Values)
 		{
@@ -196,7 +195,6 @@ public class QuestManager : FFMonoBehaviour
 			{
 				return;
 			}
-			replayQuest = true;
 			m_replayQuest.StartQuest();
 			return;
 		}
@@ -269,7 +267,6 @@ public class QuestManager : FFMonoBehaviour
 	public void ResetReplayQuest()
 	{
 		m_replayQuest = null;
-		replayQuest = false;
 	}
 
 	public Dictionary<int, QuestBase> excuteQuestList
@@ -277,5 +274,8 @@ public class QuestManager : FFMonoBehaviour
 		get { return m_excuteQuestList; }
 	}
 
-	public bool replayQuest { get; private set; }
+	public bool replayQuest
+	{
+		get { return m_replayQuest != null; }
+	}
 }

@@ -4,12 +4,7 @@ using System.Collections.Generic;
 // 이동 가능 타일, 스킬 사정거리, 이동 경로 계산. (TileManager.pathFinding)
 public class PathFinding
 {
-    Unit m_owner;
-    SkillInfo m_skillInfo;
-    Tile m_startTile;
-
     Dictionary<Tile, int> m_costList = new Dictionary<Tile, int>();
-    Dictionary<Tile, Tile> m_parentList = new Dictionary<Tile, Tile>();
     Dictionary<Tile, int> m_searchCostList = new Dictionary<Tile, int>();
     Dictionary<Tile, Tile> m_searchParentList = new Dictionary<Tile, Tile>();
 
@@ -39,10 +34,6 @@ public class PathFinding
         m_skillRangeTileList.Clear();
         m_enableSkillTileList.Clear();
         m_costList.Clear();
-        m_parentList.Clear();
-        m_owner = null;
-        m_skillInfo = null;
-        m_startTile = null;
     }
 
     public void ResetTrail()
@@ -73,11 +64,7 @@ public class PathFinding
             return;
         }
 
-        m_owner = owner;
-        m_skillInfo = skillInfo;
-        m_startTile = startTile;
-
-        Search(owner, startTile, move, false, m_costList, m_parentList);
+        Search(owner, startTile, move, false, m_costList, m_searchParentList);
         foreach (Tile tile in m_costList.Keys)
         {
             if (tile == startTile || IsEnableStop(owner, tile))
