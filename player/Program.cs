@@ -95,6 +95,8 @@ public static class Program
 				return "";
 			case "screen":
 				return Screen(w.Length > 1 ? Split(command.Trim(), 2)[1] : null);
+			case "key":
+				return Key(w);
 			case "tap":
 			case "type":
 				break;
@@ -141,6 +143,30 @@ public static class Program
 				return "not a " + p.PropertyType.Name + ": " + w[2];
 			}
 			p.SetValue(input, value);
+		}
+		Engine.Settle();
+		return "";
+	}
+
+	// key KEYNAME: down for one frame, up on the next; key KEYNAME down|up: held down until sent up.
+	static string Key(string[] w)
+	{
+		KeyCode key;
+		if (w.Length < 2 || !Enum.TryParse(w[1], out key) || w.Length > 2 && w[2] != "down" && w[2] != "up")
+		{
+			return "usage: key KEYNAME [down|up]";
+		}
+		if (w.Length < 3 || w[2] == "down")
+		{
+			Engine.KeyDown(key);
+		}
+		if (w.Length < 3)
+		{
+			Engine.Frame();
+		}
+		if (w.Length < 3 || w[2] == "up")
+		{
+			Engine.KeyUp(key);
 		}
 		Engine.Settle();
 		return "";
@@ -245,7 +271,8 @@ public static class Program
 			}
 			if (l.Count == max - 1)
 			{
-				l.Add(line.Substring(i));
+				string rest = line.Substring(i).TrimEnd();
+				l.Add(rest.Length > 1 && rest[0] == '"' && rest[rest.Length - 1] == '"' ? rest.Substring(1, rest.Length - 2) : rest);
 				break;
 			}
 			int end;

@@ -273,6 +273,9 @@ namespace UnityEngine
 		public static Vector3 PointerPosition { get { return Input.s_mouse; } set { Input.s_mouse = value; } }
 		public static void PointerDown() { Input.s_downPending = true; }
 		public static void PointerUp() { Input.s_upPending = true; }
+		// a key down or up (from the next frame on)
+		public static void KeyDown(KeyCode key) { Input.s_keyDownPending.Add(key); }
+		public static void KeyUp(KeyCode key) { Input.s_keyUpPending.Add(key); }
 
 		// Messages ---------------------------------------------------------------------------------------------
 		static readonly Dictionary<(Type, string, bool, Type), MethodInfo> s_methods = new Dictionary<(Type, string, bool, Type), MethodInfo>();

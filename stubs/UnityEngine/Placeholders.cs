@@ -102,7 +102,7 @@ namespace UnityEngine
 		};
 		// ...and, by "Class.field", about that field's object: "<field" sits under that field's object ("<" alone: beside its owner), "#tag", "+Component" carries
 		// that component too, "*N:Component" has N children carrying that component (a grid's rows), "-" stays empty (made at run time),
-		// ".field" fills that field of its stand-in (NGUI) component.
+		// ".field" fills that field of its stand-in (NGUI) component; "=value" is that (plain) field's value.
 		static readonly Dictionary<string, string> s_fieldFacts = new Dictionary<string, string>
 		{
 			// the battle camera rig: yaw (root), pitch, distance, and on it the battle scene's main camera
@@ -124,6 +124,8 @@ namespace UnityEngine
 			{ "PlayerMainPanel.m_jobList", "*5:PlayerJobList" },
 			// the sweep-ticket check box takes its clicks through a collider that the panel switches off without tickets
 			{ "StageAutoBattlePanel.m_useCleanupTicketToggle", "+UnityEngine.BoxCollider" },
+			// the option panel closes on the back key
+			{ "TownOptionPanel.m_backPanel", "=true" },
 		};
 
 		static void Complete(Component c, int depth)
@@ -145,6 +147,12 @@ namespace UnityEngine
 			foreach (KeyValuePair<string, string> p in s_fieldFacts)
 			{
 				string field = p.Key.StartsWith(prefix) ? p.Key.Substring(prefix.Length) : null;
+				if (field != null && p.Value[0] == '=')
+				{
+					FieldInfo vf = c.GetType().GetField(field);
+					vf.SetValue(c, Convert.ChangeType(p.Value.Substring(1), vf.FieldType));
+					continue;
+				}
 				GameObject g = field != null ? FieldObject(c, field) : null;
 				if (g == null)
 				{

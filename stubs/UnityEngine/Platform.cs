@@ -1,6 +1,7 @@
-// Stands in for Unity's device side: Time (1/30 s a frame), Input (the pointer the host set for the frame), Screen (1280x720),
+// Stands in for Unity's device side: Time (1/30 s a frame), Input (the pointer and keys the host set for the frame), Screen (1280x720),
 // Application, Debug (standard error), AndroidJavaObject.
 using System;
+using System.Collections.Generic;
 using System.IO;
 
 namespace UnityEngine
@@ -23,14 +24,24 @@ namespace UnityEngine
 	{
 		internal static Vector3 s_mouse;
 		internal static bool s_downPending, s_upPending, s_held, s_down, s_up;
+		// keys the host pressed or released for the next frame, and those down or up on this frame
+		internal static readonly List<KeyCode> s_keyDownPending = new List<KeyCode>(), s_keyUpPending = new List<KeyCode>(),
+			s_keyDown = new List<KeyCode>(), s_keyUp = new List<KeyCode>();
 
 		internal static void Clear()
 		{
 			s_mouse = Vector3.zero;
 			s_downPending = s_upPending = s_held = s_down = s_up = false;
+			s_keyDownPending.Clear();
+			s_keyUpPending.Clear();
+			EndFrame();
 		}
 		internal static void BeginFrame()
 		{
+			s_keyDown.AddRange(s_keyDownPending);
+			s_keyUp.AddRange(s_keyUpPending);
+			s_keyDownPending.Clear();
+			s_keyUpPending.Clear();
 			if (s_downPending)
 			{
 				s_downPending = false;
@@ -46,15 +57,17 @@ namespace UnityEngine
 		internal static void EndFrame()
 		{
 			s_down = s_up = false;
+			s_keyDown.Clear();
+			s_keyUp.Clear();
 		}
 
 		public static Vector3 mousePosition { get { return s_mouse; } }
 		public static bool GetMouseButton(int button) { return button == 0 && s_held; }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && s_down; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && s_up; }
-		// the host has a pointer only: no key goes down or up, no axis moves
-		public static bool GetKeyDown(KeyCode key) { return false; }
-		public static bool GetKeyUp(KeyCode key) { return false; }
+		// no axis moves
+		public static bool GetKeyDown(KeyCode key) { return s_keyDown.Contains(key); }
+		public static bool GetKeyUp(KeyCode key) { return s_keyUp.Contains(key); }
 		public static float GetAxis(string axisName) { return 0f; }
 	}
 

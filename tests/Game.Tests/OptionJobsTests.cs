@@ -273,4 +273,23 @@ public class OptionJobsTests
 			Assert.Equal(1, UserInfo.Instance.playerData.numBattle);
 		}
 	}
+
+	// Job 72: the back key closes the option panel, but not while the tutorial's class choice locks it.
+	[Fact]
+	public void BackKeyClosesTheTopPanelUnlessLocked()
+	{
+		using (Play p = Town())
+		{
+			p.Do("AssetsPanel AssetOption");
+			p.Do("key Escape");
+			Assert.True(FFMonoBehaviourManager.Instance.lockBackFunction);
+			Assert.NotEqual("not found: " + Option, p.Screen(Option));
+
+			p.Do("TownScene/m_selectButtonPanel SelectButton3");
+			p.Do("load TownScene");
+			p.Do("AssetsPanel AssetOption");
+			p.Do("key Escape");
+			Assert.Equal("not found: " + Option, p.Screen(Option));
+		}
+	}
 }

@@ -240,7 +240,7 @@ public class TownExtrasTests
 		}
 	}
 
-	// Job 37: the first ad (AdColony's, once the wait panel has set the ads up) pays step 1 of the ladder, kept across a restart.
+	// Job 37: the first ad (Unity Ads', once the wait panel has set the ads up) pays step 1 of the ladder, kept across a restart.
 	[Fact]
 	public void WatchedAdPaysTheNextStepOfTheLadder()
 	{
