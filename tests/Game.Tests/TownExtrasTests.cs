@@ -167,7 +167,8 @@ public class TownExtrasTests
 		}
 	}
 
-	// Job 35: a save that lists a claimed quest twice; Yes takes that quest's reward back for 300 crystals, No only mends the list.
+	// Job 35: the town opens the panel only for a save that lists a claimed quest twice; Yes takes that quest's reward back for 300
+	// crystals, No only mends the list.
 	[Theory]
 	[InlineData("Yes", 0, 300)]
 	[InlineData("No", 1000, 30)]
@@ -175,6 +176,7 @@ public class TownExtrasTests
 	{
 		using (Play p = Town())
 		{
+			Assert.False(Shown("DuplicateQuestPanel"));
 			int quest = Util.ChangeFromQuestNameToQuestIndex("Tutorial3");	// 1000 gold, 30 crystals
 			Give("Gold", 1000);
 			Give("Crystal", 30);
@@ -183,7 +185,7 @@ public class TownExtrasTests
 			using (Play q = p.Restart())
 			{
 				Assert.Equal(new[] { quest }, UserInfo.Instance.questData.m_duplicateQuestReward);
-				q.Do("load DuplicateQuestPanel");
+				Assert.True(Shown("DuplicateQuestPanel"));
 				q.Do("DuplicateQuestPanel " + answer);
 				Assert.Equal(gold, Gold);
 				Assert.Equal(crystal, Num("Crystal"));
@@ -191,6 +193,7 @@ public class TownExtrasTests
 
 				using (q.Restart())
 				{
+					Assert.False(Shown("DuplicateQuestPanel"));
 					Assert.Empty(UserInfo.Instance.questData.m_duplicateQuestReward);
 					Assert.Equal(new[] { quest }, UserInfo.Instance.questData.LoadRemoveQuestList());
 					Assert.Equal(crystal, Num("Crystal"));

@@ -88,6 +88,8 @@ public class TownScene : FFMonoBehaviour
 		ResourceManager.Instance.ClonePrefab("StageManager");
 		ResourceManager.Instance.ClonePrefab("AchivementManager");
 		ResourceManager.Instance.ClonePrefab("AssetsPanel");
+		if(0 < UserInfo.Instance.questData.m_duplicateQuestReward.Count)
+			ResourceManager.Instance.ClonePrefab("DuplicateQuestPanel").GetComponent<DuplicateQuestPanel>().OpenPanel();
 
 		m_talkDialog.SetActive(true);
 		m_selectButtonPanel.SetActive(true);
