@@ -201,6 +201,22 @@ public class ToolJobsTests
 		}
 	}
 
+	// Job 68: a JumpAttack timeline plays to its end (Play first ends its marks, the jump's too before it ever started).
+	[Fact]
+	public void SkillDirectionToolPlaysAJumpAttack()
+	{
+		using (Play p = new Play("SDToolScene"))
+		{
+			p.Do("SDToolScene Load");
+			p.Do("SDToolScene/m_loadFilePanel/m_grid/AttackerActive4 OnClick");
+			p.Do("SDToolControllerPanel PlayButton");
+			Assert.True(SDToolControllerPanel.Instance.m_play);
+			p.Do("frames 60");
+			Assert.False(SDToolControllerPanel.Instance.m_play);
+			Assert.Empty(Engine.Exceptions);
+		}
+	}
+
 	[Fact]
 	public void AchievementToolEditsStepsAndRewardsAndSavesAchiveScriptList()
 	{

@@ -20,6 +20,7 @@ public class EffectDirection : DirectionBasic
             m_effectPosObject = new GameObject("EffectPos");
             m_effectPosObject.name = effectName;
         }
+        m_effectPosObject.transform.localPosition = localPos;
         m_effectName = effectName;
     }
 

@@ -192,7 +192,7 @@ public class JumpingTargetEvent : BasicSkillEvent
 	}
     public override void FinalSetting()
     {
-        if (m_return == false)
+        if (m_return == false && m_owner != null)
         {
             m_owner.GetCurrTile().UseTile(null, false);
             m_owner.SetCurrTile(m_jumpTile);
