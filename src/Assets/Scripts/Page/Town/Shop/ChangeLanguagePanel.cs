@@ -64,6 +64,7 @@ public class ChangeLanguagePanel : GuiPanel
         {
             ResourceManager.Instance.ClonePrefab("Loading", Vector3.zero);
             Loading.Instance.loadingScene = "TownScene";
+            QuestManager.Instance.CheckQuest();
         }
     }
 }
