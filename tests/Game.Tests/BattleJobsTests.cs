@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Xml;
 using UnityEngine;
 using Xunit;
 
@@ -22,6 +21,8 @@ public class BattleJobsTests
 		UserInfo.Instance.stageData.stageScript = ScriptManager.Instance.GetStageScript(Util.ChangeFromStageNameToStageIndex(stage));
 		p.Do("load BattleScene");
 		Until(p, () => Scene.IsCurrState(GameState.Disposition));
+		// the first battle's tutorial steps are job 59's (FromTown)
+		Scene.m_battleFlowManager.completeQuest = true;
 		return p;
 	}
 
@@ -36,13 +37,20 @@ public class BattleJobsTests
 	}
 
 	// Places the party (on the tapped gen tile, else where AutoDisposition puts it), closes the end-condition panel with a tap
-	// and runs to the first turn of the player's unit.
+	// and runs to the first turn of the player's unit (in the first battle, past the tutorial's forced move: job 59).
 	static Unit Start(Play p, string tile = "Tile_5_2")
 	{
 		p.Do(tile != null ? "tap TileArray/" + tile : "BattleScene/m_dispositionPanel AutoDisposition");
 		p.Do("BattleScene/m_dispositionPanel CompleteDisposition");
 		p.Do("tap TileArray/Tile_0_0");
-		return PlayerTurn(p);
+		Unit unit = PlayerTurn(p);
+		if (unit != null && Scene.m_inputManager.enableClickTile != null)
+		{
+			p.Do("tap TileArray/" + Scene.m_inputManager.enableClickTile.name);
+			p.Do("tap TileArray/Tile_0_0");
+			unit = PlayerTurn(p);
+		}
+		return unit;
 	}
 
 	// Runs frames until the player's unit waits for a command (null once the battle is over).
@@ -577,25 +585,31 @@ public class BattleJobsTests
 		}
 	}
 
-	// Job 59: a battle's quest steps: control limited to one tile the player must tap (MoveTile), then given back.
+	// Job 59: the first battle's tutorial (BattleBasic5's quest) at the party's first turn: only the tile to tap takes a tap
+	// (MoveTile), an end condition is added and shown, the event the town quest waits for is sent, the control comes back.
 	[Fact]
-	public void TutorialStepLimitsControlToTheTileToTap()
+	public void TutorialForcesTheFirstMoveAndAddsAnEndCondition()
 	{
-		using (Play p = Battle("BattleBasic5"))
+		using (Play p = FromTown(1))
 		{
-			XmlDocument doc = new XmlDocument();
-			doc.LoadXml("<Quest><Phase Name=\"Phase1\"><LimitControll Limit=\"True\"/><MoveTile VerticalIndex=\"5\" HorizontalIndex=\"1\"/>"
-				+ "<LimitControll Limit=\"False\"/></Phase></Quest>");
-			QuestParser.ParseRootNode(Scene.m_battleFlowManager, doc.DocumentElement.ChildNodes);
-			Unit knight = Start(p);
-			Until(p, () => Scene.m_inputManager.enableClickTile != null);
+			p.Do("tap TileArray/Tile_5_2");
+			p.Do("BattleScene/m_dispositionPanel CompleteDisposition");
+			p.Do("tap TileArray/Tile_0_0");
+			Unit knight = PlayerTurn(p);
 			Assert.True(Scene.isControllLimit);
-			p.Do("tap TileArray/Tile_4_2");
+			Assert.Equal("Tile_4_2", Scene.m_inputManager.enableClickTile.name);
+			p.Do("tap TileArray/Tile_3_2");
 			Assert.Equal("Tile_5_2", knight.GetCurrTile().name);
-			p.Do("tap TileArray/Tile_5_1");
-			Until(p, () => !Scene.isControllLimit);
-			Assert.Equal("Tile_5_1", knight.GetCurrTile().name);
+			p.Do("tap TileArray/Tile_4_2");
+			Until(p, () => Scene.m_endConditionPanel.IsCompleteAppearEffect());
+			Assert.Contains("Ends after turn 30", p.Screen("BattleScene/m_endConditionPanel/m_loseGrid"));
+			Assert.False(QuestManager.Instance.excuteQuestList[Util.ChangeFromQuestNameToQuestIndex("Unit2")].IsSatisFyCondition());
+			p.Do("tap TileArray/Tile_0_0");
+			Until(p, () => !Scene.isControllLimit && knight.GetCurrTile().name == "Tile_4_2");
 			Assert.Null(Scene.m_inputManager.enableClickTile);
+			Assert.IsType<ReachTotalTurn>(Scene.m_loseConditionList[1]);
+			// the town quest "Doomfa the Mercenary" waits for the StartGame event the tutorial sends
+			Assert.True(QuestManager.Instance.excuteQuestList[Util.ChangeFromQuestNameToQuestIndex("Unit2")].IsSatisFyCondition());
 			Assert.Empty(Engine.Exceptions);
 		}
 	}

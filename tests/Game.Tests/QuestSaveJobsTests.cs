@@ -259,6 +259,38 @@ public class QuestSaveJobsTests
 		}
 	}
 
+	// Rule: the data's side quests stay out of the quest log until their condition holds (HaveItem, BattleLose and -Victory,
+	// LackEnhanceRuneItem and LackItem behind Main19's reward).
+	[Fact]
+	public void DataQuestsShowInTheLogOnlyOnceTheirConditionHolds()
+	{
+		using (Play p = Town())
+		{
+			Func<string, bool> listed = name =>
+			{
+				p.Do("TownScene QuestEnter");
+				return p.Screen("TownScene/m_questPanel/m_questGrid").Contains(name);
+			};
+			Give("BlackRune", 4);
+			Assert.False(listed("Black Runes"));
+			Give("BlackRune", 1);
+			Assert.True(listed("Black Runes"));
+			FFMonoBehaviourManager.Instance.SendEventActionMessage(ActionEventMessage.EndBattle, false);
+			Assert.True(listed("Back on Your Feet"));
+			Assert.False(listed("Today's Victory"));
+			FFMonoBehaviourManager.Instance.SendEventActionMessage(ActionEventMessage.EndBattle, true);
+			Assert.True(listed("Today's Victory"));
+			Assert.False(listed("Your First Rune"));
+			QuestManager.Instance.RemoveQuest(Quest("Main19"));
+			Assert.True(listed("Your First Rune"));
+			Assert.False(listed("Rune Supply"));
+			Inven.UseItem(Item("BlackRune"), 1);
+			Assert.True(listed("Rune Supply"));
+			Assert.False(listed("Black Runes"));
+			Assert.Empty(Engine.Exceptions);
+		}
+	}
+
 	// Rule: phases run in order; ChangePhase and a Divergence after a choice jump to the named phase, skipping the rest; a skip ends a dialogue.
 	[Fact]
 	public void PhasesRunInOrderAndBranchOnTheChoice()
