@@ -152,19 +152,20 @@ public static class Program
 	static string Key(string[] w)
 	{
 		KeyCode key;
-		if (w.Length < 2 || !Enum.TryParse(w[1], out key) || w.Length > 2 && w[2] != "down" && w[2] != "up")
+		string how = w.Length > 2 ? w[2] : null;
+		if (w.Length < 2 || !Enum.TryParse(w[1], out key) || how != null && how != "down" && how != "up")
 		{
 			return "usage: key KEYNAME [down|up]";
 		}
-		if (w.Length < 3 || w[2] == "down")
+		if (how != "up")
 		{
 			Engine.KeyDown(key);
 		}
-		if (w.Length < 3)
+		if (how == null)
 		{
 			Engine.Frame();
 		}
-		if (w.Length < 3 || w[2] == "up")
+		if (how != "down")
 		{
 			Engine.KeyUp(key);
 		}
