@@ -487,6 +487,18 @@ public class BattleJobsTests
 			knight.unitStatus.AddBuff(howl.GetSkillLevelData()._buffList, knight, true, howl.GetSkillScript()._skillIndex, howl.GetSkillName());
 			knight.unitStatus.AddBuff(howl.GetSkillLevelData()._buffList, knight, true, howl.GetSkillScript()._skillIndex, howl.GetSkillName());
 			Assert.Equal(atk + 2 * howl.GetSkillLevelData()._buffList[0]._value, knight.unitStatus.GetStatusValue(StatusIndex.PhysicalAttack));
+
+			// a kill stack past its maximum (+15 a kill, at most 50) adds only what the maximum leaves, and its end takes it all back
+			SkillScript rage = ScriptManager.Instance.GetSkillScript(21);
+			float addDamage = knight.unitStatus.GetStatusValue(StatusIndex.AddDamage);
+			knight.unitStatus.AddBuff(rage._skillLevelData[1]._buffList, knight, true, 21, rage._skillName);
+			for (int i = 0; i < 4; ++i)
+			{
+				FFMonoBehaviourManager.Instance.SendEventActionMessage(ActionEventMessage.KillStart, knight.id);
+			}
+			Assert.Equal(addDamage + 50, knight.unitStatus.GetStatusValue(StatusIndex.AddDamage));
+			Pass(p, () => !knight.unitStatus.GetBuffList().Exists(b => b._castSkillIndex == 21));
+			Assert.Equal(addDamage, knight.unitStatus.GetStatusValue(StatusIndex.AddDamage));
 		}
 	}
 

@@ -245,6 +245,7 @@ public class AccumStatBuff : BuffEffectBase
 		m_numAccum++;
 
 		// 버프 누적
+		float prevAccum = m_accumValue;
 		m_accumValue += m_buffData._value;
 
 		// 만약 최대값이 0 이상이면, 최대값보다 높으면 최대값으로 한다.
@@ -265,8 +266,8 @@ public class AccumStatBuff : BuffEffectBase
 		}
 
 		// 버프 추가 
-		m_ownerStat.AddBuffStatus(m_buffData._statIndex, m_buffData._value );
-		SetBuffAlarmEffect( m_buffData._statIndex, m_buffData._value );
+		m_ownerStat.AddBuffStatus(m_buffData._statIndex, m_accumValue - prevAccum );
+		SetBuffAlarmEffect( m_buffData._statIndex, m_accumValue - prevAccum );
 
 		if( BattleScene.Instance && BattleScene.Instance.IsCurrState( GameState.Play ) )
 		{
@@ -364,6 +365,7 @@ public class AccumStatByMessageBuff : BuffEffectBase
 		m_numAccum++;
 
 		// 버프 누적
+		float prevAccum = m_accumValue;
 		m_accumValue += m_buffData._value;
 
 		// 만약 최대값이 0 이상이면, 최대값보다 높으면 최대값으로 한다.
@@ -376,8 +378,8 @@ public class AccumStatByMessageBuff : BuffEffectBase
 		}
 
 		// 버프 추가 
-		m_ownerStat.AddBuffStatus(m_buffData._statIndex, m_buffData._value );
-		SetBuffAlarmEffect( m_buffData._statIndex, m_buffData._value );
+		m_ownerStat.AddBuffStatus(m_buffData._statIndex, m_accumValue - prevAccum );
+		SetBuffAlarmEffect( m_buffData._statIndex, m_accumValue - prevAccum );
 
 		if( BattleScene.Instance && BattleScene.Instance.IsCurrState( GameState.Play ) )
 		{
