@@ -60,6 +60,13 @@ public class BattleInfoTargetPanel : GuiPanel
 
 	public void SetTarget()
 	{
+        m_damageFrameObject.SetActive (false);
+        m_healFrameObject.SetActive (false);
+        m_manaFrameObject.SetActive (false);
+        m_buffFrameObject.SetActive (false);
+        m_debuffFrameObject.SetActive (false);
+        m_purificationFrameObject.SetActive (false);
+
         if (!BattleScene.Instance.turnUnit.IsSameTeam (m_target)) {
             m_targetFrameSprite.color = m_enemyColor;
         }
@@ -119,6 +126,7 @@ public class BattleInfoTargetPanel : GuiPanel
                 result = m_currSkill.CalcSkill(m_target, false);
 
                 m_manaFrameObject.SetActive (true);
+                m_calcManaLabel.SetTextArgument("{0}", result);
                 break;
             case SkillActionType.Buff:
                 m_buffFrameObject.SetActive (true);
@@ -158,6 +166,10 @@ public class BattleInfoTargetPanel : GuiPanel
         if (m_target.unitStatus._shield > 0) {
             m_targetShieldLabel.SetTextArgument("{0}", Util.Lower(m_target.unitStatus._shield));
             m_targetShieldSlider.value = m_target.unitStatus._shield / m_target.unitStatus.GetStatusValue(StatusIndex.MaxHealthPoint);
+        }
+        else {
+            m_targetShieldLabel.SetTextArgument("{0}", 0);
+            m_targetShieldSlider.value = 0;
         }
 
         m_target.m_statusBar.Refresh();            
