@@ -140,16 +140,16 @@ public class SkillScript
 				ret._useEssence = bool.Parse(attr.Value);
 				break;
 			case "PAtkPercent":
-				ret._pAtkPercent = float.Parse(attr.Value);
+				ret._pAtkPercent = float.Parse(attr.Value, System.Globalization.CultureInfo.InvariantCulture);
 				break;
 			case "MAtkPercent":
-				ret._mAtkPercent = float.Parse(attr.Value);
+				ret._mAtkPercent = float.Parse(attr.Value, System.Globalization.CultureInfo.InvariantCulture);
 				break;
 			case "ApplyStatus":
 				ret._applyStatus = (StatusIndex)Enum.Parse(typeof(StatusIndex), attr.Value);
 				break;
 			case "ApplyStatusValue":
-				ret._applyStatusValue = float.Parse(attr.Value);
+				ret._applyStatusValue = float.Parse(attr.Value, System.Globalization.CultureInfo.InvariantCulture);
 				break;
 			case "AttackerStatus":
 				ret._attackerStatus = bool.Parse(attr.Value);
@@ -158,7 +158,7 @@ public class SkillScript
 				ret._cameraShakingPower = int.Parse(attr.Value);
 				break;
 			case "CameraShakingTime":
-				ret._cameraShakingTime = float.Parse(attr.Value);
+				ret._cameraShakingTime = float.Parse(attr.Value, System.Globalization.CultureInfo.InvariantCulture);
 				break;
 			case "ConnectionTurn":
 				ret._connectionTurn = int.Parse(attr.Value);

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using System.Globalization;
 
 public class UnitLevelData
 {
@@ -21,7 +22,7 @@ public class UnitLevelData
 			float statValue = 0.0f;
 			if (values[index+idx] != string.Empty)
 			{
-				statValue = float.Parse(values[index+idx]);
+				statValue = float.Parse(values[index+idx], CultureInfo.InvariantCulture);
 			}
 			_firstData.SetStatValue(i, statValue);
 			idx++;
@@ -32,7 +33,7 @@ public class UnitLevelData
 	{
 		int idx = 0;
 		
-		float correctValue = float.Parse(values[index+idx]);
+		float correctValue = float.Parse(values[index+idx], CultureInfo.InvariantCulture);
 		if (correctValue < 0.5f)
 		{
 			correctValue = 0.5f;
@@ -48,7 +49,7 @@ public class UnitLevelData
 			float statValue = 0.0f;
 			if (values[index+idx] != string.Empty)
 			{
-				statValue = float.Parse(values[index+idx]);
+				statValue = float.Parse(values[index+idx], CultureInfo.InvariantCulture);
 			}
 			_lastData.SetStatValue(i, statValue);
 			idx++;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using System.Globalization;
 
 // 강화 능력치별 레벨 수치 (CsvScript/EnhanceSkillScript)
 public class EnhanceSkillScript
@@ -16,7 +17,7 @@ public class EnhanceSkillScript
 			if (values[index + i] == string.Empty)
 				break;
 
-			_valueList.Add(float.Parse(values[index + i]));
+			_valueList.Add(float.Parse(values[index + i], CultureInfo.InvariantCulture));
 		}
 	}
 

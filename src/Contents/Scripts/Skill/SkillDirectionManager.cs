@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Xml;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class SkillDirectionManager : FFMonoBehaviour
 {
@@ -145,7 +146,7 @@ public class SkillDirectionManager : FFMonoBehaviour
         {
             switch(attr.Name)
             {
-                case "EndTime": endTime = float.Parse(attr.Value);
+                case "EndTime": endTime = float.Parse(attr.Value, CultureInfo.InvariantCulture);
                     break;
                 default: Debug.Log(string.Format("알수 없는 attr{0}", attr.Name));
                     break;
@@ -172,7 +173,7 @@ public class SkillDirectionManager : FFMonoBehaviour
         {
             switch (attr.Name)
             {
-                case "Value": time = float.Parse(attr.Value);
+                case "Value": time = float.Parse(attr.Value, CultureInfo.InvariantCulture);
                     break;
                 case "AttachIndex": attachIndex = (EffectAttachIndex)System.Enum.Parse(typeof(EffectAttachIndex) , attr.Value);
                     break;
@@ -182,11 +183,11 @@ public class SkillDirectionManager : FFMonoBehaviour
                     break;
                 case "DefenderEffect": defenderName = attr.Value;
                     break;
-                case "PosX": pos.x = float.Parse(attr.Value);
+                case "PosX": pos.x = float.Parse(attr.Value, CultureInfo.InvariantCulture);
                     break;
-                case "PosY": pos.y = float.Parse(attr.Value);
+                case "PosY": pos.y = float.Parse(attr.Value, CultureInfo.InvariantCulture);
                     break;
-                case "PosZ": pos.z = float.Parse(attr.Value);
+                case "PosZ": pos.z = float.Parse(attr.Value, CultureInfo.InvariantCulture);
                     break;
                 default: Debug.Log(string.Format("알수 없는 attr{0}", attr.Name));
                     break;
@@ -230,7 +231,7 @@ public class SkillDirectionManager : FFMonoBehaviour
         {
             switch (attr.Name)
             {
-                case "Value": time = float.Parse(attr.Value);
+                case "Value": time = float.Parse(attr.Value, CultureInfo.InvariantCulture);
                     break;
                 case "SoundName": soundName = attr.Value;
                     break;
@@ -254,7 +255,7 @@ public class SkillDirectionManager : FFMonoBehaviour
         {
             switch (attr.Name)
             {
-                case "Value": time = float.Parse(attr.Value);
+                case "Value": time = float.Parse(attr.Value, CultureInfo.InvariantCulture);
                     break;
                 case "AttackerEvent": attackerSkillEvent = attr.Value;
                     break;
@@ -281,27 +282,27 @@ public class SkillDirectionManager : FFMonoBehaviour
         {
             switch (attr.Name)
             {
-                case "Value": time = float.Parse(attr.Value);
+                case "Value": time = float.Parse(attr.Value, CultureInfo.InvariantCulture);
                     break;
-                case "PosX": pos.x = float.Parse(attr.Value);
+                case "PosX": pos.x = float.Parse(attr.Value, CultureInfo.InvariantCulture);
                     break;
-                case "PosY": pos.y = float.Parse(attr.Value);
+                case "PosY": pos.y = float.Parse(attr.Value, CultureInfo.InvariantCulture);
                     break;
-                case "PosZ": pos.z = float.Parse(attr.Value);
+                case "PosZ": pos.z = float.Parse(attr.Value, CultureInfo.InvariantCulture);
                     break;
-                case "ScaleX": scale.x = float.Parse(attr.Value);
+                case "ScaleX": scale.x = float.Parse(attr.Value, CultureInfo.InvariantCulture);
                     break;
-                case "ScaleY": scale.y = float.Parse(attr.Value);
+                case "ScaleY": scale.y = float.Parse(attr.Value, CultureInfo.InvariantCulture);
                     break;
-                case "ScaleZ": scale.z = float.Parse(attr.Value);
+                case "ScaleZ": scale.z = float.Parse(attr.Value, CultureInfo.InvariantCulture);
                     break;
-                case "RotX": rotate.x = float.Parse(attr.Value);
+                case "RotX": rotate.x = float.Parse(attr.Value, CultureInfo.InvariantCulture);
                     break;
-                case "RotY": rotate.y = float.Parse(attr.Value);
+                case "RotY": rotate.y = float.Parse(attr.Value, CultureInfo.InvariantCulture);
                     break;
-                case "RotZ": rotate.z = float.Parse(attr.Value);
+                case "RotZ": rotate.z = float.Parse(attr.Value, CultureInfo.InvariantCulture);
                     break;
-                case "RotW": rotate.w = float.Parse(attr.Value);
+                case "RotW": rotate.w = float.Parse(attr.Value, CultureInfo.InvariantCulture);
                     break;
                 default: Debug.Log(string.Format("알수 없는 attr{0}", attr.Name));
                     break;
@@ -332,27 +333,27 @@ public class SkillDirectionManager : FFMonoBehaviour
         {
             switch (attr.Name)
             {
-                case "Value": time = float.Parse(attr.Value);
+                case "Value": time = float.Parse(attr.Value, CultureInfo.InvariantCulture);
                     break;
-                case "PosX": pos.x = float.Parse(attr.Value);
+                case "PosX": pos.x = float.Parse(attr.Value, CultureInfo.InvariantCulture);
                     break;
-                case "PosY": pos.y = float.Parse(attr.Value);
+                case "PosY": pos.y = float.Parse(attr.Value, CultureInfo.InvariantCulture);
                     break;
-                case "PosZ": pos.z = float.Parse(attr.Value);
+                case "PosZ": pos.z = float.Parse(attr.Value, CultureInfo.InvariantCulture);
                     break;
-                case "ScaleX": scale.x = float.Parse(attr.Value);
+                case "ScaleX": scale.x = float.Parse(attr.Value, CultureInfo.InvariantCulture);
                     break;
-                case "ScaleY": scale.y = float.Parse(attr.Value);
+                case "ScaleY": scale.y = float.Parse(attr.Value, CultureInfo.InvariantCulture);
                     break;
-                case "ScaleZ": scale.z = float.Parse(attr.Value);
+                case "ScaleZ": scale.z = float.Parse(attr.Value, CultureInfo.InvariantCulture);
                     break;
-                case "RotX": rotate.x = float.Parse(attr.Value);
+                case "RotX": rotate.x = float.Parse(attr.Value, CultureInfo.InvariantCulture);
                     break;
-                case "RotY": rotate.y = float.Parse(attr.Value);
+                case "RotY": rotate.y = float.Parse(attr.Value, CultureInfo.InvariantCulture);
                     break;
-                case "RotZ": rotate.z = float.Parse(attr.Value);
+                case "RotZ": rotate.z = float.Parse(attr.Value, CultureInfo.InvariantCulture);
                     break;
-                case "RotW": rotate.w = float.Parse(attr.Value);
+                case "RotW": rotate.w = float.Parse(attr.Value, CultureInfo.InvariantCulture);
                     break;
                 default: Debug.Log(string.Format("알수 없는 attr{0}", attr.Name));
                     break;

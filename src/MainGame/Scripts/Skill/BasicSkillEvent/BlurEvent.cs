@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Xml;
+using System.Globalization;
 public class BlurEvent : BasicSkillEvent
 {
     private float m_time;
@@ -16,7 +17,7 @@ public class BlurEvent : BasicSkillEvent
 			{
 			    case "Time":
 				{
-					this.m_time = float.Parse(xmlAttribute.Value);
+					this.m_time = float.Parse(xmlAttribute.Value, CultureInfo.InvariantCulture);
 				    continue;
 				}
 			}

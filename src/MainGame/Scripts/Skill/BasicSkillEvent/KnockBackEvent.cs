@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Xml;
 using UnityEngine;
+using System.Globalization;
 public class KnockBackEvent : BasicSkillEvent
 {
     public class KnockBackInfo
@@ -33,12 +34,12 @@ public class KnockBackEvent : BasicSkillEvent
 				continue;
 			case "Time":
 				{
-					float time = float.Parse(xmlAttribute.Value);
+					float time = float.Parse(xmlAttribute.Value, CultureInfo.InvariantCulture);
 					this.m_frameTime = 1f / time;
 					continue;
 				}
 			case "Height":
-				this.m_height = float.Parse(xmlAttribute.Value);
+				this.m_height = float.Parse(xmlAttribute.Value, CultureInfo.InvariantCulture);
 				continue;
 			}
 			Debug.Log(string.Format("{0} invalid Data!!", xmlAttribute.Name));

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Xml;
 using UnityEngine;
+using System.Globalization;
 public class LineRenderEvent : BasicSkillEvent
 {
 
@@ -29,34 +30,34 @@ public class LineRenderEvent : BasicSkillEvent
 			switch (name)
 			{
 			case "Time":
-				this.m_elapsedTime = float.Parse(xmlAttribute.Value);
+				this.m_elapsedTime = float.Parse(xmlAttribute.Value, CultureInfo.InvariantCulture);
 				continue;
 			case "UVAnimationX":
-				this.m_uvAnimationX = float.Parse(xmlAttribute.Value);
+				this.m_uvAnimationX = float.Parse(xmlAttribute.Value, CultureInfo.InvariantCulture);
 				continue;
 			case "UVAnimationY":
-				this.m_uvAnimationY = float.Parse(xmlAttribute.Value);
+				this.m_uvAnimationY = float.Parse(xmlAttribute.Value, CultureInfo.InvariantCulture);
 				continue;
 			case "TexNumX":
-				this.m_texNumX = float.Parse(xmlAttribute.Value);
+				this.m_texNumX = float.Parse(xmlAttribute.Value, CultureInfo.InvariantCulture);
 				continue;
 			case "TexNumY":
-				this.m_texNumY = float.Parse(xmlAttribute.Value);
+				this.m_texNumY = float.Parse(xmlAttribute.Value, CultureInfo.InvariantCulture);
 				continue;
 			case "StartWidth":
-				this.m_startWidth = float.Parse(xmlAttribute.Value);
+				this.m_startWidth = float.Parse(xmlAttribute.Value, CultureInfo.InvariantCulture);
 				continue;
 			case "EndWidth":
-				this.m_endWidth = float.Parse(xmlAttribute.Value);
+				this.m_endWidth = float.Parse(xmlAttribute.Value, CultureInfo.InvariantCulture);
 				continue;
 			case "TextureName":
 				this.m_textureName = xmlAttribute.Value;
 				continue;
 			case "Height":
-				this.m_height = float.Parse(xmlAttribute.Value);
+				this.m_height = float.Parse(xmlAttribute.Value, CultureInfo.InvariantCulture);
 				continue;
 			case "AniSpeed":
-				this.m_aniSpped = float.Parse(xmlAttribute.Value);
+				this.m_aniSpped = float.Parse(xmlAttribute.Value, CultureInfo.InvariantCulture);
 				continue;
 			}
 			Debug.Log(string.Format("{0} invalid Data!!", xmlAttribute.Name));
