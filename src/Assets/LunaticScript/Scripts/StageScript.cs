@@ -62,6 +62,13 @@ public class StageScript
 		{
 			_exceptMember[i] = data._exceptMember[i];
 		}
+		for (int i = 0; i < _stageReward.Length; i++)
+		{
+			StageRewardScript stageReward = new StageRewardScript();
+			stageReward.Reset();
+			stageReward.CopyData(data._stageReward[i]);
+			_stageReward[i] = stageReward;
+		}
 	}
 
 	public static void LoadScript(string fileName, Dictionary<int, StageScript> list, 
@@ -305,15 +312,15 @@ public class StageScript
 			switch (attr.Name)
 			{
 			case "Gold" :
-				script._stageReward[difficult]._dropAssets._gold = float.Parse(attr.Value);
+				script._stageReward[difficult]._dropAssets._gold = float.Parse(attr.Value, System.Globalization.CultureInfo.InvariantCulture);
 				break;
 
 			case "Soul" :
-				script._stageReward[difficult]._dropAssets._soul = float.Parse(attr.Value);
+				script._stageReward[difficult]._dropAssets._soul = float.Parse(attr.Value, System.Globalization.CultureInfo.InvariantCulture);
 				break;
 
 			case "ItemChance":
-				script._stageReward[difficult]._dropAssets._chance = float.Parse(attr.Value);
+				script._stageReward[difficult]._dropAssets._chance = float.Parse(attr.Value, System.Globalization.CultureInfo.InvariantCulture);
 				break;
 
 			default:
@@ -345,7 +352,7 @@ public class StageScript
 					break;
 
 				case "ItemDropChance" :
-					dropChance = float.Parse(attr.Value);
+					dropChance = float.Parse(attr.Value, System.Globalization.CultureInfo.InvariantCulture);
 					break;
 
 				default:
