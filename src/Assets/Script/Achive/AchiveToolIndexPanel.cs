@@ -21,6 +21,7 @@ public class AchiveToolIndexPanel : FFMonoBehaviour
 	public void		AddData(int arrayIndex = -1)
 	{
 		AchiveScript currData = AchiveToolScene.Instance.GetCurrData();
+		SetData(currData);
 		AchiveList achive = new AchiveList();
 		achive.Reset();
 		if( -1 == arrayIndex)
@@ -39,6 +40,7 @@ public class AchiveToolIndexPanel : FFMonoBehaviour
 	public void		RemoveData(int arrayIndex)
 	{
 		AchiveScript currData = AchiveToolScene.Instance.GetCurrData();
+		SetData(currData);
 
 		currData._listAchive.RemoveAt(arrayIndex);
 
@@ -95,6 +97,8 @@ public class AchiveToolIndexPanel : FFMonoBehaviour
 		}
 		if( index == 0	)
 		{
+			SetData(AchiveToolScene.Instance.GetCurrData());
+			AchiveToolScene.Instance._currAchiveIndex = index;
 			Reset();
 			return;
 		}
