@@ -33,9 +33,12 @@ namespace IxviRo
 		public virtual T Pop()
 		{
 			T item = null;
-			if( m_queue.Count > 0 )
+			lock( m_lock )
 			{
-				item = m_queue.Dequeue();
+				if( m_queue.Count > 0 )
+				{
+					item = m_queue.Dequeue();
+				}
 			}
 			return item;
 		}
