@@ -419,9 +419,10 @@ namespace IxviRo
 				return false;
 			}
 
-			if( m_eventQueue.Size == 0 )
+			m_netEvent.Reset();
+			if( m_eventQueue.Size > 0 )
 			{
-				m_netEvent.Reset();
+				m_netEvent.Set();
 			}
 
 			outNetEvent = netEvent;
