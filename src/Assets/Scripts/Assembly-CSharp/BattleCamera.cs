@@ -124,7 +124,7 @@ public class BattleCamera : FFMonoBehaviour
 	{
 		m_startPos = m_myTransform.position;
 		
-		m_moveCameraPos = new Vector3(m_moveCameraPos.x, 0.0f, pos.z);
+		m_moveCameraPos = new Vector3(m_startPos.x, 0.0f, pos.z);
 		m_completeMove = false;
 		m_moveLerpTime = 0.0f;
 	}
