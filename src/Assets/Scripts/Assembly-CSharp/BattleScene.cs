@@ -264,6 +264,7 @@ public class BattleScene : FFMonoBehaviour
 			if ( m_victoryConditionList[i].IsSatisfyCondition() )
 			{
 				EndBattle(true);
+				return;
 			}
 		}
 		
@@ -272,6 +273,7 @@ public class BattleScene : FFMonoBehaviour
 			if ( m_loseConditionList[i].IsSatisfyCondition() )
 			{
 				EndBattle(false);
+				return;
 			}
 		}
 	}
