@@ -111,9 +111,11 @@ public class TurnListManager : FFMonoBehaviour
 			}
 
 			m_turnList[i].dead = true;
+			Destroy(m_turnList[i]._button.gameObject);
 			m_turnList.RemoveAt(i);
 			break;
 		}
+		RefreshList();
 	}
 
 	bool IsAlive(TurnListInfo info)
