@@ -367,7 +367,11 @@ public class DetailSkillInfo : MonoBehaviour
 
         GameObject obj = m_tileRadiusTransform.GetChild(index).gameObject;
         obj.SetActive(true);
-        UISprite sprite = obj.AddComponent<UISprite>();
+        UISprite sprite = obj.GetComponent<UISprite>();
+        if (sprite == null)
+        {
+            sprite = obj.AddComponent<UISprite>();
+        }
         sprite.atlas = ResourceManager.Instance.GetAtlas("GUI_Atlas");
         sprite.spriteName = "Tile";
         sprite.width = 14;
