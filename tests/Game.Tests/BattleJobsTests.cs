@@ -502,6 +502,22 @@ public class BattleJobsTests
 		}
 	}
 
+	// Falls (jobs 52 and 56): a unit left with one HP or less, but above none, fights on; one that falls leaves the turn list.
+	[Fact]
+	public void AUnitFallsOnlyAtNoHpAndLeavesTheTurnList()
+	{
+		using (Play p = Battle("BattleBasic5"))
+		{
+			Unit knight = Start(p);
+			Unit wolf = Unit("Wolf");
+			wolf.SetDamage(Mathf.CeilToInt(wolf.unitStatus._currHp) - 1, knight);
+			Assert.False(wolf.IsCurrState(UnitState.DEAD));
+			Unit("Scarecrow").SetDamage(99999, knight);
+			Until(p, () => Scene.m_turnListManager.m_grid.transform.childCount == 2, 300);
+			Assert.Empty(Engine.Exceptions);
+		}
+	}
+
 	// Job 55: Stage5's wolves come every four turns on a random enemy gen tile; the watchtower is a structure (Nexus).
 	[Fact]
 	public void WavesSpawnOnTheirTurns()

@@ -188,7 +188,7 @@ public partial class Unit : FFMonoBehaviour
 
         if (IsGigantic())
         {
-            m_modelTransform.localScale = new Vector3(3, 0, 3);
+            m_modelTransform.localScale = new Vector3(3, 3, 3);
         }
 
         m_statusBar.SetOwner(this);
@@ -501,7 +501,7 @@ public partial class Unit : FFMonoBehaviour
 
     public bool CheckDead()
     {
-        if (unitStatus._currHp> 1.0f)
+        if (unitStatus._currHp> 0.0f)
         {
             return false;
         }
