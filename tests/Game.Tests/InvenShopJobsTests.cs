@@ -694,6 +694,7 @@ public class InvenShopJobsTests
 			p.Do(Shop + "/m_shopList" + fresh + " ShopBuyClick");
 			p.Do(Shop + "/m_comfirmPanel CompleteTrade");
 			Assert.Equal(Txt("NoInvenNum"), Popup());
+			Assert.True(On(Shop + "/m_comfirmPanel/m_cancelButton"));
 			Assert.Equal(0, Num(ScriptManager.Instance.GetItemScript(stock[fresh]._buyIndex)._itemIndexName));
 			Assert.Equal(100000, Gold);
 

@@ -130,6 +130,8 @@ public class ConfirmTradePanel : GuiPanel
             if (!UserInfo.Instance.invenData.IsEnableGainItem(this.m_shopInfo._buyIndex))
             {
                 PopupInfo.Instance.SetTextIndex("NoInvenNum");
+                this.m_buyButton.SetEnable(true);
+                this.m_cancelButton.SetEnable(true);
                 return;
             }          
             ShopPanel.Instance.CompleteTrade(m_arrayIndex);
