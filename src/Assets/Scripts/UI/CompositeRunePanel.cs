@@ -59,6 +59,7 @@ public class CompositeRunePanel : GuiPanel
 
         //Init
         m_compositeGrade = ItemGrade.None;
+        m_compositeRune.Reset();
     }
 
     public void EnhanceClickMaterial(EnhanceRuneIcon currIcon, int arrayIndex)
