@@ -582,6 +582,9 @@ public class InvenShopJobsTests
 			Assert.Equal(EnhanceStatusIndex.PhysicalDefence, fused._mainStatus[1]._status);
 			Assert.Equal(5, fused._mainStatus[1]._level);
 			Assert.Contains("+7", p.Screen(Lab + "/m_gainEnhanceRunePanel/m_gainItem"));
+			p.Do(Lab + "/m_gainEnhanceRunePanel SellEnhanceRune");	// sells the fused rune, not another
+			Assert.Equal(3, Runes.Count);
+			Assert.DoesNotContain(fused, Runes.Values);
 
 			p.Do(composite + "/m_enhanceRuneGrid/Rune" + rare + " EnhanceRuneIconClick");
 			p.Do(composite + "/m_enhanceRuneGrid/Rune" + rare2 + " EnhanceRuneIconClick");
