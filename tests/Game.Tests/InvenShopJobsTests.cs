@@ -325,6 +325,7 @@ public class InvenShopJobsTests
 				p.Do(Shop + "/m_comfirmPanel CompleteTrade");
 			}
 			Assert.True(Shown(Shop + "/m_shopList" + pick + "/m_soldOutSprite"));
+			Assert.False(On(Shop + "/m_shopList" + pick + "/m_button"));
 			Assert.Empty(Engine.Exceptions);
 
 			using (Play again = p.Restart())

@@ -63,11 +63,11 @@ public class ShopList : MonoBehaviour
 			{
 				m_soldOutSprite.gameObject.SetActive( true );
 				m_enableSprite.gameObject.SetActive( true );
+				m_button.SetEnable( false );
 			}
 			else
 			{
 				m_soldOutSprite.gameObject.SetActive( false );
-				m_enableSprite.gameObject.SetActive( false );
 			}
 		}
 	}
