@@ -108,6 +108,10 @@ public class StrengthenRunePanel : GuiPanel
 		
 		m_currIcon._select = true;
 		
+		if( m_arrayIndex != arrayIndex ) {
+			m_failBonus = 0;
+		}
+		
 		m_arrayIndex = arrayIndex;
 		
 		RefreshRuneInfo();
