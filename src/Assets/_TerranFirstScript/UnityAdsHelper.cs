@@ -124,6 +124,10 @@ public class UnityAdsHelper
 			{
 				handleFailed();
 			}
+			if (!object.ReferenceEquals(onContinue, null))
+			{
+				onContinue();
+			}
 		}
 	}
 
