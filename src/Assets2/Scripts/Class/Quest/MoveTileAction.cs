@@ -51,6 +51,7 @@ public class MoveTileAction : QuestAction
 
     public override void StartAction()
     {
+        m_end = false;
         m_targetTile = TileManager.Instance.GetTile(m_verticalIndex, m_horizontalIndex);
         BattleScene.Instance.m_inputManager.enableClickTile = m_targetTile;
         GameObject effectObject = ResourceManager.Instance.ClonePrefab("ClickButtonEffect");
