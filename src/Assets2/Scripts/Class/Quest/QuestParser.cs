@@ -76,6 +76,10 @@ public class QuestParser
         for (int i = 0; i < list.Count; ++i)
         {
             XmlNode node = list[i];
+            if (node.Name.IndexOf("#") != -1)
+            {
+                continue;
+            }
             ActiveCondition activeCondition = null;
             Util.CreateInstanceToString<ActiveCondition>(ref activeCondition, string.Format("{0}{1}", node.Name, "Condition"));
             activeCondition.ParseCondition(node);
