@@ -174,6 +174,11 @@ public class BattleInfoPanel : GuiPanel
             m_playerShieldLabel.SetTextArgument("{0}", Util.Lower(m_owner.unitStatus._shield)); //shield 숫자.
             m_playerShieldSlider.value = m_owner.unitStatus._shield / m_owner.unitStatus.GetStatusValue(StatusIndex.MaxHealthPoint);
         }
+        else
+        {
+            m_playerShieldLabel.m_text.text = string.Empty;
+            m_playerShieldSlider.value = 0f;
+        }
 
         m_owner.m_statusBar.Refresh();
         
