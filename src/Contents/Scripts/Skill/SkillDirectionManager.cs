@@ -137,6 +137,12 @@ public class SkillDirectionManager : FFMonoBehaviour
                 m_currTime = 1f;
             }
         }
+
+        if (m_directionList.Count == 0)
+        {
+            m_directionEnd = true;
+            m_currTime = 0f;
+        }
     }
 
     private void ParseInfo(XmlNode node)
