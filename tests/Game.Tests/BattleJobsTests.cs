@@ -149,7 +149,7 @@ public class BattleJobsTests
 	[Fact]
 	public void FirstBattleFromTownIsWonByTapsAndTheTownRecordsItsRewards()
 	{
-		using (Play p = FromTown(5))
+		using (Play p = FromTown(1))
 		{
 			int stage = UserInfo.Instance.stageData.stageScript._stageIndex;
 			int gold = UserInfo.Instance.invenData.gold;

@@ -106,7 +106,7 @@ public class AIManager : FFMonoBehaviour
 						FindManyTargetUnitTile();
 						break;
 					case AIAgroIndex.CurrTile:
-						FindManyTargetUnitTile();
+						FindCurrTile();
 						break;
 					case AIAgroIndex.NoDebuff:
 						FindNoDebuffUnitTile();
@@ -196,6 +196,8 @@ public class AIManager : FFMonoBehaviour
 			for (int i = 0; i < moveSkillRangeTileList.Count; ++i)
 			{
 				Unit targetUnit = moveSkillRangeTileList[i].GetUseUnit();
+				if (targetUnit == null)
+					continue;
 				if (!EnableAttack(targetUnit))
 					continue;
 
@@ -497,6 +499,8 @@ public class AIManager : FFMonoBehaviour
 		{
 			Unit unit = unitList[i];
 
+			if (unit == m_owner)
+				continue;
 			if (m_owner.IsSameTeam(unit) != isSameTeam)
 				continue;
 			if (!EnableAttack(unit))
@@ -677,6 +681,9 @@ public class AIManager : FFMonoBehaviour
 			}
 		}
 
+		if (nearNexusTile == null)
+			return;
+
 		m_checkTileList[nearNexusTile] += score;
 	}
 
@@ -698,6 +705,9 @@ public class AIManager : FFMonoBehaviour
 				nextTile = tile;
 			}
 		}
+
+		if (nextTile == null)
+			return;
 
 		m_checkTileList[nextTile] += score;
 	}
