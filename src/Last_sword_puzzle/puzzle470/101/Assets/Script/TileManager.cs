@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Xml;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class TileManager : FFMonoBehaviour
 {
@@ -99,19 +100,19 @@ public class TileManager : FFMonoBehaviour
                         }
                         else if (el.Name == "PosX")
                         {
-                            vPos.x = float.Parse(el.Value);
+                            vPos.x = float.Parse(el.Value, CultureInfo.InvariantCulture);
                         }
                         else if (el.Name == "PosZ")
                         {
-                            vPos.z = float.Parse(el.Value);
+                            vPos.z = float.Parse(el.Value, CultureInfo.InvariantCulture);
                         }
                         else if (el.Name == "SizeX")
                         {
-                            vScale.x = float.Parse(el.Value);
+                            vScale.x = float.Parse(el.Value, CultureInfo.InvariantCulture);
                         }
                         else if (el.Name == "SizeZ")
                         {
-                            vScale.z = float.Parse(el.Value);
+                            vScale.z = float.Parse(el.Value, CultureInfo.InvariantCulture);
                         }
                     }
                     BattleScene.Instance.m_map.gameObject.transform.position = vPos;
@@ -209,15 +210,15 @@ public class TileManager : FFMonoBehaviour
                                 {
                                     if (at.Name == "x")
                                     {
-                                        vPosition.x = float.Parse(at.Value);
+                                        vPosition.x = float.Parse(at.Value, CultureInfo.InvariantCulture);
                                     }
                                     else if (at.Name == "y")
                                     {
-                                        vPosition.y = float.Parse(at.Value);
+                                        vPosition.y = float.Parse(at.Value, CultureInfo.InvariantCulture);
                                     }
                                     else if (at.Name == "z")
                                     {
-                                        vPosition.z = float.Parse(at.Value);
+                                        vPosition.z = float.Parse(at.Value, CultureInfo.InvariantCulture);
                                     }
                                     else if (at.Name == "name")
                                     {
@@ -438,7 +439,15 @@ public class TileManager : FFMonoBehaviour
         Tile returnTile = null;
         if (genList.Count == 0)
         {
-            returnTile = GetPlayerGen(0);
+            if (randomSourceList.Count > 0)
+            {
+                List<Tile> sourceTiles = new List<Tile>(randomSourceList.Values);
+                returnTile = FindNearEmptyTile(sourceTiles[UnityEngine.Random.Range(0, sourceTiles.Count)]);
+            }
+            else
+            {
+                returnTile = GetPlayerGen(0);
+            }
         }
         else
         {
