@@ -356,7 +356,7 @@ public class EnhanceRuneData
 
 	public void EnhanceRuneStrengthen(int arrayIndex)
 	{
-		EnhanceRuneSaveData saveData = LoadEnhanceRuneData(arrayIndex);
+		EnhanceRuneSaveData saveData = GetEnhanceRuneSaveData(arrayIndex) ?? LoadEnhanceRuneData(arrayIndex);
 		if(saveData == null)
 			return;
 
