@@ -582,6 +582,7 @@ public class AutoTestManager : FFMonoBehaviour
         }
 
         SetLog();
+        enabled = false;
     }
 
     void StartStage(int stageIndex, StageDifficult difficult )
