@@ -86,10 +86,7 @@ public class STAddBuffAroundUnitByMessageBuffPanel : STBuffBasePanel
         {
             currData._addBuffKeepTurn = int.Parse(m_addBuffKeepTurnInput.value);
         }
-        if (m_goodBuffToggle.value)
-        {
-            currData._addBuffGood = m_goodBuffToggle.value;
-        }
+        currData._addBuffGood = m_goodBuffToggle.value;
     }
 
     public override void ShowData(ref BuffData currData)
