@@ -38,10 +38,7 @@ public class STAddBuffByMessageBuffPanel : STBuffBasePanel
         {
             currData._addBuffKeepTurn = int.Parse(m_addBuffKeepTurnInput.value);
         }
-        if (m_addBuffGoodToggle.value)
-        {
-            currData._addBuffGood = m_addBuffGoodToggle.value;
-        }
+        currData._addBuffGood = m_addBuffGoodToggle.value;
     }
 
     public override void ShowData(ref BuffData currData)
