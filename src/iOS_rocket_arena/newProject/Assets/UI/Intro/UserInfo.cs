@@ -99,7 +99,10 @@ public class UserInfo : FFMonoBehaviour
 		teamData.CheckTransTurnSpeedEnhanceSystem();
 		teamData.CheckTransTurnSpeedEnhance2System();
 
-        TimerManager.Instance.FirstSettingAfterPlay();
+        if (TimerManager.Instance != null)
+        {
+            TimerManager.Instance.FirstSettingAfterPlay();
+        }
         m_sycnSaveData = true;
 
 	}
