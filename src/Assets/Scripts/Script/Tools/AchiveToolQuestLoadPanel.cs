@@ -22,9 +22,9 @@ public class AchiveToolQuestLoadPanel : GuiPanel {
 
         m_selectQuest = selectITem;
         
-        foreach( var FFMon in ScriptManager.Instance.GetQuestScriptList() )
+        foreach( var questPair in ScriptManager.Instance.GetQuestScriptList() )
         {
-            QuestScript script = FFMon.Value;
+            QuestScript script = questPair.Value;
             if (m_list.ContainsKey(script._questName))
             {
                 Debug.Log(string.Format("Quest Duplicate!! Name={0}", script._questName ));
@@ -34,9 +34,9 @@ public class AchiveToolQuestLoadPanel : GuiPanel {
                 m_list.Add(script._questName, script);
             }
         }
-        foreach( var FFMon in m_list )
+        foreach( var questPair in m_list )
         {
-            QuestScript script = FFMon.Value;
+            QuestScript script = questPair.Value;
             GameObject buttonInfo = ResourceManager.Instance.ClonePrefab("CustomButton");
             buttonInfo.name = script._questIndex.ToString();
             CustomButton customButton = buttonInfo.GetComponent<CustomButton>();

@@ -64,9 +64,9 @@ public class AchiveToolScene : FFMonoBehaviour
         XmlNode rootNode = doc.SelectSingleNode("ROOT");
         rootNode.RemoveAll();
 
-        foreach (var FFAch in m_achiveList)
+        foreach (var achivePair in m_achiveList)
         {
-            AchiveScript achive = FFAch.Value;
+            AchiveScript achive = achivePair.Value;
             XmlElement achiveElement = doc.CreateElement("Achive");
             
             achiveElement.SetAttribute("AchiveIndex", achive._achiveIndex.ToString());
@@ -92,11 +92,11 @@ public class AchiveToolScene : FFMonoBehaviour
         }
 
         // ItemList
-        foreach (var FFItems in achiveList._clearReward._itemList)
+        foreach (var itemPair in achiveList._clearReward._itemList)
         {
             XmlElement itemListElement = doc.CreateElement("ItemList");
-            itemListElement.SetAttribute("ItemIndex", FFItems.Key.ToString());
-            itemListElement.SetAttribute("ItemNum", FFItems.Value._num.ToString());
+            itemListElement.SetAttribute("ItemIndex", itemPair.Key.ToString());
+            itemListElement.SetAttribute("ItemNum", itemPair.Value._num.ToString());
 
             achiveListElement.AppendChild(itemListElement);
         }
