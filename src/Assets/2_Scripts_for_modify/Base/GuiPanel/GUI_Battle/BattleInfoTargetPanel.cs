@@ -60,12 +60,7 @@ public class BattleInfoTargetPanel : GuiPanel
 
 	public void SetTarget()
 	{
-        m_damageFrameObject.SetActive (false);
-        m_healFrameObject.SetActive (false);
-        m_manaFrameObject.SetActive (false);
-        m_buffFrameObject.SetActive (false);
-        m_debuffFrameObject.SetActive (false);
-        m_purificationFrameObject.SetActive (false);
+        HideResultFrames ();
 
         if (!BattleScene.Instance.turnUnit.IsSameTeam (m_target)) {
             m_targetFrameSprite.color = m_enemyColor;
@@ -80,12 +75,7 @@ public class BattleInfoTargetPanel : GuiPanel
 
     public void SetSkillTarget()
     {
-        m_damageFrameObject.SetActive (false);
-        m_healFrameObject.SetActive (false);
-        m_manaFrameObject.SetActive (false);
-        m_buffFrameObject.SetActive (false);
-        m_debuffFrameObject.SetActive (false);
-        m_purificationFrameObject.SetActive (false);
+        HideResultFrames ();
 
         switch (m_currSkill.GetSkillScript()._skillTargetType)
         {
@@ -143,6 +133,16 @@ public class BattleInfoTargetPanel : GuiPanel
 
         RefreshTarget ();
         RefreshBuff ();
+    }
+
+    void HideResultFrames()
+    {
+        m_damageFrameObject.SetActive (false);
+        m_healFrameObject.SetActive (false);
+        m_manaFrameObject.SetActive (false);
+        m_buffFrameObject.SetActive (false);
+        m_debuffFrameObject.SetActive (false);
+        m_purificationFrameObject.SetActive (false);
     }
 
     public void RefreshTarget()
