@@ -95,16 +95,14 @@ public class AchiveToolIndexPanel : FFMonoBehaviour
 		{
 			return;
 		}
-		if( index == 0	)
-		{
-			SetData(AchiveToolScene.Instance.GetCurrData());
-			AchiveToolScene.Instance._currAchiveIndex = index;
-			Reset();
-			return;
-		}
 		AchiveScript currData = AchiveToolScene.Instance.GetCurrData();
 		SetData(currData);
 		AchiveToolScene.Instance._currAchiveIndex = index;
+		if( index == 0	)
+		{
+			Reset();
+			return;
+		}
 		currData = AchiveToolScene.Instance.GetCurrData();
 		ShowData(currData);
 	}
