@@ -280,6 +280,9 @@ public class OptionJobsTests
 	{
 		using (Play p = Town())
 		{
+			// closing the option panel before it was opened leaves the buttons clickable
+			p.Do(Option + " GameContinue");
+			Assert.True(UIControllManager.Instance.IsEnableClick(GameObject.Find(Option + "/m_musicOnOffButton").GetComponent<CustomButton>()));
 			p.Do("AssetsPanel AssetOption");
 			p.Do("key Escape");
 			Assert.True(FFMonoBehaviourManager.Instance.lockBackFunction);

@@ -82,13 +82,13 @@ public class GuiPanel : FFMonoBehaviour
 
 	public virtual void ClosePanel()
 	{
+		if (m_show == false)
+			return;
+
 		if (m_noBlockButton)
 		{
 			UIControllManager.Instance.BlockClick(true, string.Empty);
 		}
-
-		if (m_show == false)
-			return;
 
 		if (m_backPanel)
 		{
