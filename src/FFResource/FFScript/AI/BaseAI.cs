@@ -179,10 +179,10 @@ public class BaseAI : FFMonoBehaviour
             }
             
             if( usableSkillInfo != null )
-                break;
+                return usableSkillInfo;
         }
         
-        return usableSkillInfo;
+        return null;
     }
     
     #region computeModule
