@@ -20,6 +20,13 @@ public sealed class Play : IDisposable
 		Directory.CreateDirectory(SaveDir);
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", SaveDir);
 		Engine.Reset();
+		if (m_ownDir)
+		{
+			// installed yesterday: the timers (action points, shop refresh, suppression) have run their full periods
+			// at any time of day, as they have on the install day only from two in the morning
+			Util.SaveBinaryFormat("FirstInstallTime", DateTime.Today.AddDays(-1));
+			Util.SaveBinaryFormat("DurationDay", 1);
+		}
 		Program.Start(scene);
 	}
 

@@ -410,16 +410,16 @@ public class QuestSaveJobsTests
 			info.questData.enableResetDailyQuest = false;
 			info.shopData.UseFreeRefreshNum();
 			info.dungeonData.SetEnableTrainingReset(false);
-			info.playerData.SaveVipTicketStartDay(-29);
+			int day = TimerManager.Instance._durationDay;
+			info.playerData.SaveVipTicketStartDay(day - 29);
 			// the game was installed a day earlier
 			Util.SaveBinaryFormat("FirstInstallTime", TimerManager.Instance.m_firstInstallTime.AddDays(-1));
-			Assert.Equal(0, TimerManager.Instance._durationDay);
 
 			using (Play q = p.Restart())
 			{
 				info = UserInfo.Instance;
-				Assert.Equal(1, TimerManager.Instance._durationDay);
-				Assert.Equal(1, (int)Util.LoadBinaryFormat("DurationDay"));
+				Assert.Equal(day + 1, TimerManager.Instance._durationDay);
+				Assert.Equal(day + 1, (int)Util.LoadBinaryFormat("DurationDay"));
 				Assert.Equal(3, info.shopData.GetShopSaveData().freeShopRefreshNum);
 				Assert.True(info.dungeonData.enableEndlessTrainingReset);
 				Assert.False(info.playerData.IsApplyVip());
