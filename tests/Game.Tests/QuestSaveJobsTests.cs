@@ -414,6 +414,7 @@ public class QuestSaveJobsTests
 			info.playerData.SaveVipTicketStartDay(day - 29);
 			// the game was installed a day earlier
 			Util.SaveBinaryFormat("FirstInstallTime", TimerManager.Instance.m_firstInstallTime.AddDays(-1));
+			Assert.Equal(1, day);
 
 			using (Play q = p.Restart())
 			{
